@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace LANTEBEX {
+	/// <summary>
+	/// There are 27 values, 0 to 26, e.g. WEATHER is 23. Inserting one shifts every later number.
+	/// </summary>
+	public enum PPARAM_CORRECT_ID
+	{
+		TSKILL_USER_1,
+		TSKILL_USER_2,
+		TSKILL_USER_3,
+		TSKILL_ENEMY_1,
+		TSKILL_ENEMY_2,
+		TSKILL_ENEMY_3,
+		PSKILL,
+		CSKILL,
+		ASKILL,
+		CHARGE_BALL,
+		COMPATIBILITY1,
+		COMPATIBILITY2,
+		COMPATIBILITY3,
+		BOOST_USER_1,
+		BOOST_USER_2,
+		BOOST_USER_3,
+		BOOST_USER_4,
+		BOOST_USER_5,
+		BOOST_ENEMY_1,
+		BOOST_ENEMY_2,
+		BOOST_ENEMY_3,
+		BOOST_ENEMY_4,
+		BOOST_ENEMY_5,
+		WEATHER,
+		DEFENSE_GAUGE,
+		ABILITY,
+		HCOSKILL,
+	}
+
+}

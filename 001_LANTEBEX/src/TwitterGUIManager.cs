@@ -1,0 +1,9 @@
+using UnityEngine;
+using Prime31;
+
+
+/// <summary>
+/// Empty test screen that adds nothing beyond MonoBehaviourGUI.
+/// </summary>
+public class TwitterGUIManager : MonoBehaviourGUI
+{}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members; it serves only as a component marker.
+/// </summary>
+public class ArenaPlayerSelect : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component that can be attached as a marker.
+/// </summary>
+public class DeletablePlayerSkill : MonoBehaviour {
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Prize3WinInformation : PopupPrizeInformation
+{
+	// Use this for initialization
+	void Start()
+	{
+		// The win count is set before ShowItemInformation, which may add 3 to it.
+		this.winTimes = 3;
+		this.ShowItemInformation();
+	}
+}

@@ -252,6 +252,10 @@ public class NativePluginMatchPlayer
 	//--------------------------------------
 	[DllImport(LIB)]
 	public static extern int PluginPlayer_GetSpecialStateFlag(TEAM_SIDE team_side, int regular_index);  // 特殊状態フラグを取得
+	[DllImport(LIB)]
+	public static extern void PluginPlayer_GetSpecialStateFlagSplitBySkill(TEAM_SIDE team_side, int regular_index, ref int skill_flag, ref int flag);
+	[DllImport(LIB)]
+	public static extern void PluginPlayer_GetSkillTypeProbGeneralDynamicCorrect(TEAM_SIDE team_side, int regular_index, ref bool up, ref bool down);
 	/// <summary>
 	/// Defence break is per team only. Setting and clearing it take no player index.
 	/// </summary>

@@ -35,4 +35,6 @@ public class NativePluginMatchTeam
 	public static extern void PluginTeam_SetBoost(TEAM_SIDE side, int slot, int status, int val); // タップで効果発動するバフ/デバフを設定 直接指定(ver 4.0)
 	[DllImport(LIB)]
 	public static extern void PluginTeam_ClearBoost(TEAM_SIDE side, int slot); // 設定したバフ/デバフをクリア(ver 4.0)
+	[DllImport(LIB)]
+	public static extern bool PluginTeam_GetIsGutsState(TEAM_SIDE team_side);
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using PlayerIconManager = seq_player_detail_popup.PlayerIconManager;
 
 // 賞品一覧画面のバナー
 public class EventPrizeBannerForMultiPrize : MonoBehaviour{

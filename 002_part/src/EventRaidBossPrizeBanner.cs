@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerIconManager = seq_player_detail_popup.PlayerIconManager;
 
 /// <summary>
 /// レイドイベントバナー

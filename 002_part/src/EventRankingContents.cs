@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ui_event_ranking;
+using static ui_event_ranking;
 using UnityEngine;
 
 public class EventRankingContents : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SRF;
 
 /// <summary>
 /// Banner for one joinable friend event, with the organizer, entrant count and a live entry

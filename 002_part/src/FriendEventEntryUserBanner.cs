@@ -1,5 +1,4 @@
 using UnityEngine;
-using SRF;
 
 /// <summary>
 /// Banner for one entrant of a friend event, showing role, club, level, keyman and team strength.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Master;
 
 /// <summary>
 /// レアガチャで排出されたプレイヤー一覧の表示を担当するスクリプト

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Master;
 
 /// <summary>
 /// One row of the rare-draw list: team name, player won, icon, star rank and friend actions for

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LdbPresent;
+using static LdbPresent;
 
 /// <summary>
 /// One row in the sale list: shows a Present's name, description and icon, and hands the Present

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LdbPresent;
+using static LdbPresent;
 
 /// <summary>
 /// One quantity choice. It shows the number and returns it unchanged to the callback when tapped.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SQLite4Unity3d;
 
 /// <summary>
 /// Client-side store for the league event. It owns one local SQLite row (event_id, entry_info,

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using P31RestKit;
 
 public partial class LdbGame : LDBTableBase {
 	
@@ -49,7 +48,6 @@ public partial class LdbGame : LDBTableBase {
 	//////////////////////////////////////////////////////////////////////////
 	public int gameContinueError { get { return game_continue_error; } }
 	
-	public delegate void OnNetworkContinueFinish();
 	public void NetworkContinue(bool is_continue_ticket,bool is_free_continue){
 		// The error is cleared before the request. The response handler only overwrites it when
 		// key "02" is present.

@@ -2,7 +2,6 @@ using LitJson;
 using System.Collections;
 using UnityEngine;
 using System.Linq;
-using PlazaSDKWrapper;
 
 public class LdbProfile : LDBTableBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LdBinary;
 
 public class LeagueUI : MonoBehaviour
 {

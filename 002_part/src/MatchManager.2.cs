@@ -3,8 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using LANTEBEX;
-using P31RestKit;
-using SkillData;
+using static SkillData;
 
 public partial class MatchManager : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using LANTEBEX;
 using SBI;
-using MTS;
 
 /// <summary>
 /// 試合管理クラス

@@ -12,7 +12,6 @@ using UnityEngine;
 
 
 
-using MTD;
 
 
 
@@ -20,17 +19,12 @@ using LANTEBEX;
 
 
 
-using LANTEBEX.TeamCondition;
 
 
 
-using P31;
 
-using P31.CrowdActionCat;
 
-using P31.CrowdCat;
 
-using P31.WeatherCat;
 
 
 

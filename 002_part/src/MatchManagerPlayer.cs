@@ -1,10 +1,7 @@
 using UnityEngine;
 
-using MTD;
 
 using LANTEBEX;
-using LANTEBEX.TeamCondition;
-using P31.StatusFlag;
 
 
 /// <summary>

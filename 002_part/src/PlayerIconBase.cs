@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Reflection;
 using System;
-using M39.DataBank;
 
 /// <summary>
 /// プレイヤーアイコン.

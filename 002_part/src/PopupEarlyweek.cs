@@ -1,6 +1,4 @@
 using UnityEngine;
-using VALVODOR.Util;
-using LdBinary;
 
 /// <summary>
 /// チーム同期 連盟結果

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VALVODOR.Util;
 
 public class PopupEarlyweekWhiteout : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 
 /// <summary>
 /// Popup shown when a prize is won. onFinish runs whenever the popup is destroyed, by whatever

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TownData;
 
 /// <summary>
 /// One banner in the present box: shows the gift's name and description, builds its reward icon,

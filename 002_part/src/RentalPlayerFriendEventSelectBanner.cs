@@ -1,4 +1,3 @@
-using SGNetwork;
 using UnityEngine;
 
 /// <summary>

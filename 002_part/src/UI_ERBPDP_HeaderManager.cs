@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerIconManager = seq_player_detail_popup.PlayerIconManager;
 
 public class UI_ERBPDP_HeaderManager : MonoBehaviour
 {

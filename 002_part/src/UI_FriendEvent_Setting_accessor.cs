@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cute;
 
 public class UI_FriendEvent_Setting_accessor : MonoBehaviour {
 	public enum E_FRIENDCHAMPIONSHIP_SELECTION_KIND{

@@ -1,9 +1,9 @@
 using UnityEngine;
+using PlayerHensei = seq_pre_game_confirm;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using P31RestKit;
 
 /// <summary>
 /// Lays out the eleven starters, the five bench slots and the coach, keeps their draw order in step

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PlayerHensei = seq_pre_game_confirm;
 using System.Collections.Generic;	// Listを使う時に必要
 
 public class UI_PG_RollManager : MonoBehaviour

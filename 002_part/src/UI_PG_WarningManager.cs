@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI_CONTROL;
 
 public class UI_PG_WarningManager : sub_seq_PG_base {
 

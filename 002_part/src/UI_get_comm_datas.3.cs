@@ -1,6 +1,4 @@
 using UnityEngine;
-using LdbMaster = LdbMasterPlayer;
-using LdbGame = LdbPlayerGameData;
 
 /// 選手データ共通処理
 public partial class UI_get_comm_datas : MonoBehaviour

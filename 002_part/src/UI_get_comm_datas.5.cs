@@ -1,8 +1,6 @@
 using UnityEngine;
-using P31RestKit;
 using System.Collections.Generic;
 using System;
-using DebugSettings;
 
 public partial class UI_get_comm_datas : MonoBehaviour
 {

@@ -10,7 +10,6 @@ public partial class UI_get_comm_datas : MonoBehaviour
     // ご都合ソート
     // クライアント側ローカルで動く。
     //////////////////////////////////////////////////////////////////////////
-    static List<long> pl_cmp_list;
     /// <summary>
     /// Sorts a copy of player_ids with PlayerListComparer for the given order and returns a new
     /// array, leaving the input array untouched. Shares one static list between calls, so it is not

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEnum;
 
 public class arena_condition_window : IgnoreTimeScale {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Hozon;
 
 
 public class hco_select_SelectPanel : MonoBehaviour {

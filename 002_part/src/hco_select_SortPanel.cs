@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hozon;
-using Scm.Common.MasterData;
 
 public class hco_select_SortPanel : MonoBehaviour
 {

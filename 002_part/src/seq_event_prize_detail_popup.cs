@@ -1,6 +1,4 @@
-using Message;
 using UnityEngine;
-using SGNetwork;
 
 /// <summary>
 /// Popup listing event ranking rewards as one banner per reward row, marking the row whose rank

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Message;
 using UnityEngine;
-using SGNetwork;
 
 /// <summary>
 /// Popup for raid boss rewards, sorted by required shoot count with the highest first. It marks the

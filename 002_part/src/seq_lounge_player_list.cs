@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MstConstant;
 
 /// <summary>
 /// Reserve-player list screen: multi-select up to 20 players, move them to the team or staff room,

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PlayerHensei = seq_pre_game_confirm;
 using System.Collections;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ValraLix;
-using ValraLix.Net.API;//!< ネットワーク関連
 
 /**
  * @brief	プレゲーム演出シーケンス.

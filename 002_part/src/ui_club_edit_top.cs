@@ -2,7 +2,6 @@ using System.Collections;
 
 using RestNames = RestAPINames;
 
-using P31RestKit;
 using UnityEngine;
 
 /// <summary>

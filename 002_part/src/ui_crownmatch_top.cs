@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SRF;
 
 /// <summary>
 /// Top page of the ranked event: rank and points, the event banner, and a vertical list of earned

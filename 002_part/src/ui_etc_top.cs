@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PlayerRequestData;
-using ValraLix;
 
 //---------------------------------------------------------
 // その他メニュー画面

@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using jp.co.lannotro.sp;
 
 /// <summary>
 /// Shows the player's invite code and rewards; the connecting popup stays open until both the code

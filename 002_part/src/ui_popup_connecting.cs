@@ -2,7 +2,6 @@ using UnityEngine;
 
 using RestNames = RestAPINames;
 
-using P31RestKit;
 
 /// <summary>
 /// Connecting popup; the static field exposes the live instance, and onFinish fires when it is

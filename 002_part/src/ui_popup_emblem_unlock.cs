@@ -1,6 +1,4 @@
 using UnityEngine;
-using Master;
-using ServerDataDefine;
 
 /// <summary>
 /// Popup shown when a new emblem is unlocked; the name is read once and used for both the icon and

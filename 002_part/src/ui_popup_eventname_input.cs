@@ -1,5 +1,4 @@
 using UnityEngine;
-using PRITANEX;
 
 public class ui_popup_eventname_input : SeqPopup
 {

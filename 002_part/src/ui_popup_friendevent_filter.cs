@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System;
 
-using PRITANEX;
 /// <summary>
 /// Popup.
 /// </summary>

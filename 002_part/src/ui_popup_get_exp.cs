@@ -1,5 +1,4 @@
 using UnityEngine;
-using TownData;
 
 public class ui_popup_get_exp : OneButtonPopup 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathLib;
 
 /// <summary>
 /// Popup for running out of CP. It offers a recovery bottle first, then a golden ball, and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathLib;
 
 public class ui_popup_lack_of_player_stock : YesNoButtonPopup
 {

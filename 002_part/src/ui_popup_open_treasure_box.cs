@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using ServerDataDefine;
 
 /// <summary>
 /// 宝箱使用時に表示するポップアップ

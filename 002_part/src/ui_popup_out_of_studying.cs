@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathLib;
 
 /// <summary>
 /// A yes/no popup whose only added behaviour is setting the message text.

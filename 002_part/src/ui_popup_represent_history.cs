@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Master;
-using ServerDataDefine;
 
 /// <summary>
 /// Shows one year of ranking events; the back and next buttons close it and reopen it for another

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Message;
-using ModelMessage;
-using LocalDataBase;
 
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Consts;
-using LocalDataBase;
 using System;
 using System.Collections.Generic;
 

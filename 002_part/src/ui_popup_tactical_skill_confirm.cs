@@ -1,6 +1,4 @@
 using UnityEngine;
-using Master;
-using ServerDataDefine;
 
 
 /// <summary>

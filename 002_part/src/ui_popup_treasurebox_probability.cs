@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ServerDataDefine;
 
 /// <summary>
 /// 報酬表示用のポップアップ

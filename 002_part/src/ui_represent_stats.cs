@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANTEBEX;
-using LANTEBEX.ClientServer;
 
 /// <summary>
 /// Match result page that stacks team info, goals, player ratings and MOM vertically, with a 20 gap

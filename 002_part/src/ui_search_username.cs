@@ -1,4 +1,5 @@
 using UnityEngine;
+using UIInput_Custom = UIInput;
 
 /// <summary>
 /// Screen for looking up a user by numeric id and sending a friend request; the id is kept in

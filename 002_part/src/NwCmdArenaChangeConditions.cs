@@ -1,0 +1,36 @@
+using LitJson;
+
+/// <summary>
+/// アリーナ追加条件の変更
+/// </summary>
+public class NwCmdArenaChangeConditions : NwCmdBase
+{
+	string first_send_time = string.Empty;
+
+	public NwCmdArenaChangeConditions()
+	{
+	}
+
+	public void SetFirstSendTime()
+	{
+		first_send_time = NetworkManager.GetUnixTime().ToString();
+	}
+
+	public void ExecCmd()
+	{
+		Init();
+		if (string.IsNullOrEmpty(first_send_time))
+		{
+			SetFirstSendTime();
+		}
+		SetStrParam("unique_id", first_send_time);
+		Exec();
+	}
+
+	protected override int MakeData(JsonData data)
+	{
+		LdbArena ldb_arena = LDBManager.Instance.GetTable<LdbArena>();
+		ldb_arena.ResponseChangeConditions(data["data"]);
+		return 0;
+	}
+}

@@ -1,0 +1,206 @@
+// Stand-in for the NGUI toolkit: touch events (UICamera, UIButton, UIButtonMessage, UIEventListener) and input widgets (UIInput, UIPopupList).
+using UnityEngine;
+
+// Delivers touches to objects as NGUI does, by the messages OnPress(bool) and OnClick; the host or a test calls Click / Press.
+public class UICamera : MonoBehaviour
+{
+	public static int currentTouchID = -1;
+	public static Camera currentCamera;
+	public static Vector2 lastTouchPosition = Vector2.zero;
+
+	// a touch down and up on go, then OnClick; nothing when go is inactive, its collider is off or its button is disabled
+	public static bool Click(GameObject go)
+	{
+		if (!Press(go, true)) return false;
+		Press(go, false);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static bool Press(GameObject go, bool isPressed)
+	{
+		if (go == null || !go.activeInHierarchy) return false;
+		var col = go.GetComponent<Collider>();
+		if (col != null && !col.enabled) return false;
+		var button = go.GetComponent<UIButton>();
+		if (button != null && !button.isEnabled) return false;
+		go.SendMessage("OnPress", isPressed, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+}
+
+// Tints its target by state; isEnabled turns the collider (and so the touches) on or off.
+public class UIButton : MonoBehaviour
+{
+	public GameObject tweenTarget;
+	public Color hover = Color.white;
+	public Color pressed = Color.grey;
+	public Color disabledColor = Color.grey;
+	public float duration = 0.2f;
+
+	bool mEnabled = true;
+	bool mStarted;
+	Color mDefaultColor = Color.white;
+
+	public bool isEnabled
+	{
+		get
+		{
+			var col = GetComponent<Collider>();
+			return col != null ? col.enabled : mEnabled;
+		}
+		set
+		{
+			mEnabled = value;
+			var col = GetComponent<Collider>();
+			if (col != null) col.enabled = value;
+			UpdateColor(value, false);
+		}
+	}
+
+	UIWidget Target()
+	{
+		if (tweenTarget == null) tweenTarget = gameObject;
+		var w = tweenTarget.GetComponent<UIWidget>();
+		if (w != null && !mStarted) { mStarted = true; mDefaultColor = w.color; }
+		return w;
+	}
+
+	void Tint(Color c, bool immediate)
+	{
+		if (Target() == null) return;
+		if (immediate) tweenTarget.GetComponent<UIWidget>().color = c;
+		else TweenColor.Begin(tweenTarget, duration, c);
+	}
+
+	public void UpdateColor(bool shouldBeEnabled, bool immediate)
+	{
+		Target();
+		Tint(shouldBeEnabled ? mDefaultColor : disabledColor, immediate);
+	}
+
+	public void OnHover(bool isOver)
+	{
+		if (isEnabled) { Target(); Tint(isOver ? hover : mDefaultColor, false); }
+	}
+
+	public void OnPress(bool isPressed)
+	{
+		if (isEnabled) { Target(); Tint(isPressed ? pressed : mDefaultColor, false); }
+	}
+}
+
+// Sends functionName to target (its own object when unset) on the chosen touch event, with its own object as the argument.
+public class UIButtonMessage : MonoBehaviour
+{
+	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+
+	public GameObject target;
+	public string functionName;
+	public Trigger trigger = Trigger.OnClick;
+
+	void OnHover(bool isOver)
+	{
+		if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send();
+	}
+
+	void OnClick()
+	{
+		if (enabled && trigger == Trigger.OnClick) Send();
+	}
+
+	void OnDoubleClick()
+	{
+		if (enabled && trigger == Trigger.OnDoubleClick) Send();
+	}
+
+	void Send()
+	{
+		if (string.IsNullOrEmpty(functionName)) return;
+		if (target == null) target = gameObject;
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+// Hands the touch events of its object to delegates.
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+
+	public static UIEventListener Get(GameObject go)
+	{
+		var listener = go.GetComponent<UIEventListener>();
+		if (listener == null) listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}
+
+// A text field: typed characters go through validator and maxChars; Submit sends functionName with the text to eventReceiver (its own object when unset).
+public class UIInput : MonoBehaviour
+{
+	public delegate char Validator(string currentText, char nextChar);
+
+	public UILabel label;
+	public string defaultText = "";
+	public int maxChars;
+	public Validator validator;
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+	[SerializeField] string mText = "";
+
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? ""; if (label != null) label.text = mText.Length > 0 ? mText : defaultText; }
+	}
+
+	// types s at the end of the text
+	public void Insert(string s)
+	{
+		string t = mText;
+		foreach (char ch in s ?? "")
+		{
+			if (maxChars > 0 && t.Length >= maxChars) break;
+			char c = validator != null ? validator(t, ch) : ch;
+			if (c != '\0') t += c;
+		}
+		text = t;
+	}
+
+	public void Submit()
+	{
+		(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+// A choice list: setting selection sends functionName with it to eventReceiver.
+public class UIPopupList : MonoBehaviour
+{
+	public GameObject eventReceiver;
+	public string functionName = "OnSelectionChange";
+	[SerializeField] string mSelection = "";
+
+	public string selection
+	{
+		get { return mSelection; }
+		set
+		{
+			if (mSelection == value) return;
+			mSelection = value;
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, mSelection, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

@@ -7,4 +7,5 @@ public enum LANTEBEX_ACTOR_CTRLMODE_ID
 	/// </summary>
 	AI,
 	STREAM,
+	PASSIVE,
 }

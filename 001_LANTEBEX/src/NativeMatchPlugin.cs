@@ -104,7 +104,7 @@ public class NativeMatchPlugin
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetOutOfPlayPlayer")]
 	public static extern void Plugin_GetOutOfPlayPlayer(
-		out int ridx, out int goals, out int assist_ridx, out int assist_num);
+		ref int ridx, ref int goals, ref int assist_ridx, ref int assist_num);
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetRestartID")]
@@ -186,7 +186,7 @@ public class NativeMatchPlugin
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetDefenseChangeValue")]
-	public static extern bool Plugin_GetDefenseChangeValue(int team_side, out int ridx, out float value, out int id, out float time, out float value_act, out float value_combo, out int skill);
+	public static extern bool Plugin_GetDefenseChangeValue(int team_side, ref int ridx, ref float value, ref int id, ref float time, ref float value_act, ref float value_combo, ref int skill, ref bool enable_stock_guts);
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetShootPlayer")]
@@ -214,7 +214,7 @@ public class NativeMatchPlugin
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetHistoryPlayInfo")]
-	public static extern void Plugin_GetHistoryPlayInfo(int index, out int side, out int ridx, out int sub_side, out int sub_ridx, out int state, out int aim);
+	public static extern void Plugin_GetHistoryPlayInfo(int index, ref int side, ref int ridx, ref int sub_side, ref int sub_ridx, ref int state, ref int aim);
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetHistoryInfo")]
@@ -222,7 +222,7 @@ public class NativeMatchPlugin
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetPlayerSkill")]
-	public static extern int Plugin_GetPlayerSkill(out int side, out int ridx, out int skill_id, out Vector3 pos);
+	public static extern int Plugin_GetPlayerSkill(ref int side, ref int ridx, ref int skill_id, ref Vector3 pos);
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetPlayerSkillHoldEffectNum")]
@@ -238,7 +238,7 @@ public class NativeMatchPlugin
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetSceneEventTypeNow")]
-	public static extern LANTEBEX.SCENE_EVENT_TYPE Plugin_GetSceneEventTypeNow(out int actor_type, out LANTEBEX.TEAM_SIDE side, out int ridx, out LANTEBEX.TEAM_SIDE lastside, out int lastridx);
+	public static extern LANTEBEX.SCENE_EVENT_TYPE Plugin_GetSceneEventTypeNow(ref int actor_type, ref LANTEBEX.TEAM_SIDE side, ref int ridx, ref LANTEBEX.TEAM_SIDE lastside, ref int lastridx);
 
 	[DllImport(LIB,
 		EntryPoint = "Plugin_GetPassPosition")]
@@ -428,6 +428,9 @@ public class NativeMatchPlugin
 				FINISHED,
 				/**< BEFORE が安全に呼び出せるか調べているだけの状態 */
 				AFTER,
+				// names the debug view (MatchDebug) uses: NONE is the empty buffer; CANMOVENT follows the states above
+				NONE = EMPTY,
+				CANMOVENT = AFTER + 1,
 			}
 		}
 	}

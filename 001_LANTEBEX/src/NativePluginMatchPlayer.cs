@@ -170,6 +170,8 @@ public class NativePluginMatchPlayer
 		LWG,          /// 左ウィング
 		RWG,          /// 右ウィング
 		FW,           /// フォワード
+		// The names the substitution code uses, numbered in proud_area order (proud_area_2 = 1 ... proud_area_11 = 10).
+		LB = 1, CB, RB, LM, CM, RM, LF, CF, RF, ST,
 	};
 
 	/// <summary>
@@ -190,15 +192,15 @@ public class NativePluginMatchPlayer
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_SetPlayerParameter(TEAM_SIDE team_side, int regular_index, int index, Int32 value);
 	/// <summary>
-	/// With out, the engine fills all fifteen fields. The caller's struct is only written, never
+	/// With ref, the engine fills all fifteen fields. The caller's struct is only written, never
 	/// read, by this call.
 	/// </summary>
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_GetPlayerCorrectParameter(TEAM_SIDE team_side, int regular_index,
-						out PLAYER_DATA_PARAM param);   // プレイヤーのダイレクトを含めた補正能力値を取得
+						ref PLAYER_DATA_PARAM param);   // プレイヤーのダイレクトを含めた補正能力値を取得
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_GetPlayerBaseParameter(TEAM_SIDE team_side, int regular_index,
-						out PLAYER_DATA_PARAM param);   // プレイヤーの補正のみを含めた補正能力値を取得
+						ref PLAYER_DATA_PARAM param);   // プレイヤーの補正のみを含めた補正能力値を取得
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_SetPlayerParameterOffense(TEAM_SIDE team_side, int regular_index, int val); // オフェンス能力値修正
 	[DllImport(LIB)]
@@ -210,7 +212,7 @@ public class NativePluginMatchPlayer
 						PLAYER_DATA_POSILEV param);     // ポジション熟知度設定
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_GetPlayerPosilev(TEAM_SIDE team_side, int regular_index,
-						out PLAYER_DATA_POSILEV param); // ポジション熟知度取得
+						ref PLAYER_DATA_POSILEV param); // ポジション熟知度取得
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_SetBasePosition(TEAM_SIDE team_side, int regular_index, PLAYER_POSI_SIMPLE pos);    // 基準ポジション設定
 	[DllImport(LIB)]
@@ -224,7 +226,7 @@ public class NativePluginMatchPlayer
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_SetIsiki(TEAM_SIDE team_side, int regular_index);                                    // プレイヤーの癖値設定
 	[DllImport(LIB)]
-	public static extern void PluginPlayer_GetIsiki(TEAM_SIDE team_side, int regular_index, out ISIKI isiki);               // プレイヤーの癖値取得
+	public static extern void PluginPlayer_GetIsiki(TEAM_SIDE team_side, int regular_index, ref ISIKI isiki);               // プレイヤーの癖値取得
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_SetAttribute(TEAM_SIDE team_side, int regular_index, int attribute);                 // プレイヤーの好不調設定
 	[DllImport(LIB)]
@@ -278,9 +280,9 @@ public class NativePluginMatchPlayer
 	//	コンディション設定
 	//--------------------------------------
 	[DllImport(LIB)]
-	public static extern CONDITION PluginPlayer_GetCondition(TEAM_SIDE team_side, int regular_index);      // コンディション取得
+	public static extern MatchPlayerCondition.Condition PluginPlayer_GetCondition(TEAM_SIDE team_side, int regular_index);      // コンディション取得
 	[DllImport(LIB)]
-	public static extern void PluginPlayer_SetCondition(TEAM_SIDE team_side, int regular_index, CONDITION condition);       // コンディション設定
+	public static extern void PluginPlayer_SetCondition(TEAM_SIDE team_side, int regular_index, MatchPlayerCondition.Condition condition);       // コンディション設定
 	/// <summary>
 	/// excess defaults to false on the managed side only. The native call always receives it
 	/// explicitly.
@@ -312,7 +314,8 @@ public class NativePluginMatchPlayer
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_ClearStatusCorrect(TEAM_SIDE team_side, int regular_index, PPARAM_CORRECT_ID correct_id);
 	[DllImport(LIB)]
-	public static extern void PluginPlayer_SetPersonalParamCorrect(TEAM_SIDE team_side, int regular_index, PPARAM_CORRECT_ID correctid, int shoot, int pass, int dribble, int longshoot, int longpass);
+	public static extern void PluginPlayer_SetPersonalParamCorrect(TEAM_SIDE team_side, int regular_index, PPARAM_CORRECT_ID correctid, int shoot, int pass, int dribble, int longshoot, int longpass,
+						int kirikomi, int keep, int offence, int defence, int delay, int tobidasi, int goal_no_kyuukaku);
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_ClearPersonalParamCorrect(TEAM_SIDE team_side, int regular_index, PPARAM_CORRECT_ID correctid);
 	[DllImport(LIB)]
@@ -326,7 +329,7 @@ public class NativePluginMatchPlayer
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_ClearSkillTypeProbDynamicCorrect(TEAM_SIDE team_side, int regular_index, int skillType);
 	[DllImport(LIB)]
-	public static extern void PluginPlayer_SetAvoidSpecialState(TEAM_SIDE team_side, int regular_index, bool b); // 特殊状態の変更を回避する
+	public static extern void PluginPlayer_SetAvoidSpecialState(MATCH_PLAYER_STATE state, TEAM_SIDE team_side, int regular_index, bool b); // 特殊状態の変更を回避する
 	[DllImport(LIB)]
 	public static extern void PluginPlayer_SetAvoidConditionDown(TEAM_SIDE team_side, int regular_index, int b);// コンディション【絶不調】への変化を回避
 	[DllImport(LIB)]

@@ -3215,7 +3215,7 @@ public class GachaBase : GachaUiBase
             // && binds tighter than ||. Without a pass, any nonzero required rank blocks; with a
             // pass, a rank below the requirement blocks.
             if (null == user_premium_member_ship_info && gacha_data.necessary_premium_member_rank != 0 ||
-                (null != user_premium_member_ship_info && (int)user_premium_member_ship_info.rank < gacha_data.necessary_premium_member_rank)) {
+                (null != user_premium_member_ship_info && (int)user_premium_member_ship_info.rank < (int)gacha_data.necessary_premium_member_rank)) {
                 
                 GameObject message_pop = SequenceManager.Instance.OpenPopupFromSeqBase ("ui_popup_goto_premiumpack_shop", 
                                                                                         new Vector3 (0f, 0f, -15), 
@@ -3374,7 +3374,7 @@ public class GachaBase : GachaUiBase
         LdbUser ldb = LDBManager.Instance.GetTable<LdbUser>();
         LdbUser.PREMIUM_MEMBERSHIP_INFO user_premium_member_ship_info = ldb.GetUserPremiumMemberShipInfo (true);
         if (null == user_premium_member_ship_info && data.necessary_premium_member_rank != 0 ||
-            (null != user_premium_member_ship_info && (int)user_premium_member_ship_info.rank < data.necessary_premium_member_rank))
+            (null != user_premium_member_ship_info && (int)user_premium_member_ship_info.rank < (int)data.necessary_premium_member_rank))
         {
             // Nothing in this class sets this back to true, so one failing campaign grays out the
             // buttons of both.

@@ -409,7 +409,7 @@ public class GachaEffectDaily : MonoBehaviour
 		// プレイヤー
 		LdbDeck ld = LDBManager.Instance.GetTable<LdbDeck>();
 		LdbDeck.Deck deck = ld.GetCurDeck();
-		int kickerMngId = deck.keyman_player_mng_id;
+		int kickerMngId = (int)deck.keyman_player_mng_id;
 
 		LdbMyPlayer lmp = LDBManager.Instance.GetTable<LdbMyPlayer>();
 		// If the current deck's keyman is not found among the player's players, this dereference

@@ -16,8 +16,9 @@ public class LdbGacha : LDBTableBase
 	public delegate void OnGachaFinish(bool _is_error);
 
 	public enum GachaType { None = 0, GoldenBall, FriendshipPoint, Coin, Medal, RareMedal, SpecialTicket, EventRaid }
-	public enum GachaId { Free = 1, Payment_1, Payment_11, RARE_GACHA, RARE_TICKET_GACHA, TUTORIAL_GACHA, EventRaid }
-	public enum GachaDisplayInfo { _HIDE = 0, _DISPLAY = 1 }
+	// The gacha ids the screens name (1 free, 3 rare, 4 rare ticket, 5200 tutorial, as GachaBase and GachaTop show them).
+	public enum GachaId { Free = 1, RARE_GACHA = 3, RARE_TICKET_GACHA = 4, Payment_1 = 5, Payment_11 = 6, EventRaid = 7, TUTORIAL_GACHA = 5200 }
+	public enum GachaDisplayInfo { _DISPLAY = 1 }
 	public enum ResultStatus { Success = 0, Error, TimeOut, TicketTimeOut }
 	public enum FreeGachaType { Done = 0, Yet = 1 }
 	public enum BannerLayoutType { A = 0, B, C }
@@ -167,6 +168,18 @@ public class LdbGacha : LDBTableBase
 	}
 
 	/// <summary>
+	/// A bonus given with a draw (type -1: none); for a panel gacha, outlet_table_id is the panel that was hit.
+	/// </summary>
+	public class Omake
+	{
+		public int type = -1;
+		public int param;
+		public string name = string.Empty;
+		public int num;
+		public int outlet_table_id;
+	}
+
+	/// <summary>
 	/// A bonus item and its odds.
 	/// </summary>
 	public class OmakeProbability
@@ -193,7 +206,7 @@ public class LdbGacha : LDBTableBase
 		{
 			public class LINEUP_PLAYER
 			{
-				public enum EFFECTFLAG { OFF = 0, ON = 1 }
+				public enum EFFECTFLAG { ON = 1 }
 
 				public int lineup_index;
 				public int player_master_id;
@@ -405,6 +418,7 @@ public class LdbGacha : LDBTableBase
 	public DAILY_GET_PLAYERS_RESULT daily_get_players_result = new DAILY_GET_PLAYERS_RESULT();
 
 	public bool is_gacha_info_loading = false;
+	// True once the gacha list / the daily gacha state has been received.
 	public bool IsReadyGacha = false;
 	public bool IsReadyDailyGacha = false;
 
@@ -416,8 +430,8 @@ public class LdbGacha : LDBTableBase
 	public DAILY_GACHA_ERROR DailyGachaError = DAILY_GACHA_ERROR.NONE;
 	public long[] GachaResult = new long[0];
 	public LdbMyPlayer.MyPlayer[] GachaResultPlayers = new LdbMyPlayer.MyPlayer[0];
-	public seq_event_prize_detail_popup.PrizeOne Gacha_omake = NoPrize();
-	public seq_event_prize_detail_popup.PrizeOne Panel_omake = NoPrize();
+	public Omake Gacha_omake = new Omake();
+	public Omake Panel_omake = new Omake();
 	public bool stepup_popup_enable;
 	public string stepup_popup_title = string.Empty;
 	public string stepup_popup_text = string.Empty;
@@ -428,16 +442,6 @@ public class LdbGacha : LDBTableBase
 	public int RestoreGachaId = -1;
 	public int RestoreStepupGacha = -1;
 	public TabType GachaDoTab = TabType.None;
-
-	private static seq_event_prize_detail_popup.PrizeOne NoPrize()
-	{
-		seq_event_prize_detail_popup.PrizeOne prize;
-		prize.type = -1;
-		prize.param = 0;
-		prize.name = string.Empty;
-		prize.num = 0;
-		return prize;
-	}
 
 	private static string Key(int i)
 	{
@@ -458,14 +462,9 @@ public class LdbGacha : LDBTableBase
 		return double.Parse(j.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	private static seq_event_prize_detail_popup.PrizeOne ReadPrize(JsonData j)
+	private static Omake ReadOmake(JsonData j)
 	{
-		seq_event_prize_detail_popup.PrizeOne prize;
-		prize.type = (int)j["00"];
-		prize.param = (int)j["01"];
-		prize.name = j["02"].ToString();
-		prize.num = (int)j["03"];
-		return prize;
+		return new Omake { type = (int)j["00"], param = (int)j["01"], name = j["02"].ToString(), num = (int)j["03"], outlet_table_id = (int)j["04"] };
 	}
 
 	/// <summary>
@@ -497,6 +496,7 @@ public class LdbGacha : LDBTableBase
 		for (int i = 0; i < j["05"].Count; i++) {
 			ticket_names[(int)j["05"][Key(i)]["00"]] = j["05"][Key(i)]["01"].ToString();
 		}
+		IsReadyGacha = true;
 	}
 
 	/// <summary>
@@ -661,7 +661,6 @@ public class LdbGacha : LDBTableBase
 		while (!nc.IsFinished()) {
 			yield return null;
 		}
-		IsReadyGacha = !nc.IsError();
 		is_gacha_info_loading = false;
 	}
 
@@ -689,8 +688,8 @@ public class LdbGacha : LDBTableBase
 		GbDiscountError = GB_DISCOUNT_ERROR.NONE;
 		PremiumPassError = PREMIUM_PASS_ERROR.NONE;
 		DailyGachaError = DAILY_GACHA_ERROR.NONE;
-		Gacha_omake = NoPrize();
-		Panel_omake = NoPrize();
+		Gacha_omake = new Omake();
+		Panel_omake = new Omake();
 		Gacha gacha = GetGachaById(gacha_id);
 		int discount = (null != gacha) ? gacha.discount_gb_rate : 0;
 		if (null != gacha) {
@@ -727,7 +726,7 @@ public class LdbGacha : LDBTableBase
 	/// A draw's reply: "00" result (0 success, 1 time out, 2 ticket time out, 3 discount time out, 4 discount rate
 	/// changed, 5 discount error, 6 pass time out, 7 pass error, other: error), "01" the players got (as
 	/// LdbMyPlayer.MakeMyPlayerList reads them), "02" bonus and "03" panel bonus ("00" type (-1 none), "01" param,
-	/// "02" name, "03" num), "04" step-up popup (0/1), "05" its title, "06" its text.
+	/// "02" name, "03" num, "04" panel hit), "04" step-up popup (0/1), "05" its title, "06" its text.
 	/// </summary>
 	public void ResponseGachaPay(JsonData j)
 	{
@@ -750,8 +749,8 @@ public class LdbGacha : LDBTableBase
 		}
 		GachaResultPlayers = LDBManager.Instance.GetTable<LdbMyPlayer>().MakeMyPlayerList(j["01"]).ToArray();
 		GachaResult = Array.ConvertAll(GachaResultPlayers, (LdbMyPlayer.MyPlayer p) => p.player_mng_id);
-		Gacha_omake = ReadPrize(j["02"]);
-		Panel_omake = ReadPrize(j["03"]);
+		Gacha_omake = ReadOmake(j["02"]);
+		Panel_omake = ReadOmake(j["03"]);
 		stepup_popup_enable = 1 == (int)j["04"];
 		stepup_popup_title = j["05"].ToString();
 		stepup_popup_text = j["06"].ToString();
@@ -790,7 +789,6 @@ public class LdbGacha : LDBTableBase
 		while (!nc.IsFinished()) {
 			yield return null;
 		}
-		IsReadyDailyGacha = !nc.IsError();
 		if (null != on_finished) {
 			on_finished();
 		}
@@ -832,6 +830,7 @@ public class LdbGacha : LDBTableBase
 			info.support_footer_text = e["17"].ToString();
 			DailyGacha.infos[i] = info;
 		}
+		IsReadyDailyGacha = true;
 	}
 
 	private static DAILY_GACHA.INFO.LINEUP_PLAYER[] ReadLineup(JsonData j)

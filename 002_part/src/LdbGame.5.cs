@@ -357,7 +357,7 @@ public partial class LdbGame : LDBTableBase
 		kyoteki_flag = 0;
 		kyoteki_drop_correct = 0;
 		// イベント係数
-		event_condition_up_correct = 0.0f;
+		event_condition_up_correct = 0;
 		event_param_up_correct = 0;
 
 		LdbMyPage pageTable = LDBManager.Instance.GetTable<LdbMyPage> ();

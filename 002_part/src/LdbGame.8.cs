@@ -92,7 +92,7 @@ public partial class LdbGame : LDBTableBase {
 		
 		// If "02" is missing, the error stays at the 0 set by NetworkContinue and the continue
 		// counts as a success.
-		if(j.Contains("02")){
+		if(j.ContainsKey("02")){
 			game_continue_error = (int)j["02"];
 		}
 		
@@ -123,8 +123,8 @@ public partial class LdbGame : LDBTableBase {
 		// Key "142" holds six boost lists. "00" to "02" are world tour club exp, coin and tactical
 		// skill exp, and "03" to "05" are the same three for the cup. Any missing list becomes an
 		// empty array, so readers can loop without null checks.
-		if(j.Contains("142")){
-			if(j["142"].Contains("00")){
+		if(j.ContainsKey("142")){
+			if(j["142"].ContainsKey("00")){
 				int data_num = j["142"]["00"].Count;
 				wt_boost_rewards.club_exp_boost = new BoostInfo[data_num];
 				for(int i=0; i<data_num; i++){
@@ -140,7 +140,7 @@ public partial class LdbGame : LDBTableBase {
 				wt_boost_rewards.club_exp_boost = new BoostInfo[0];
 			}
 
-			if(j["142"].Contains("01")){
+			if(j["142"].ContainsKey("01")){
 				int data_num = j["142"]["01"].Count;
 				wt_boost_rewards.getcoin_boost = new BoostInfo[data_num];
 				for(int i=0; i<data_num; i++){
@@ -155,7 +155,7 @@ public partial class LdbGame : LDBTableBase {
 				wt_boost_rewards.getcoin_boost = new BoostInfo[0];
 			}
 			
-			if(j["142"].Contains("02")){
+			if(j["142"].ContainsKey("02")){
 				int data_num = j["142"]["02"].Count;
 				wt_boost_rewards.tacticalskill_exp_boost = new BoostInfo[data_num];
 				for(int i=0; i<data_num; i++){
@@ -170,7 +170,7 @@ public partial class LdbGame : LDBTableBase {
 				wt_boost_rewards.tacticalskill_exp_boost = new BoostInfo[0];
 			}
 
-			if(j["142"].Contains("03")){
+			if(j["142"].ContainsKey("03")){
 				int data_num = j["142"]["03"].Count;
 				cup_boost_rewards.club_exp_boost = new BoostInfo[data_num];
 				for(int i=0; i<data_num; i++){
@@ -185,7 +185,7 @@ public partial class LdbGame : LDBTableBase {
 				cup_boost_rewards.club_exp_boost = new BoostInfo[0];
 			}
 			
-			if(j["142"].Contains("04")){
+			if(j["142"].ContainsKey("04")){
 				int data_num = j["142"]["04"].Count;
 				cup_boost_rewards.getcoin_boost = new BoostInfo[data_num];
 				for(int i=0; i<data_num; i++){
@@ -200,7 +200,7 @@ public partial class LdbGame : LDBTableBase {
 				cup_boost_rewards.getcoin_boost = new BoostInfo[0];
 			}
 			
-			if(j["142"].Contains("05")){
+			if(j["142"].ContainsKey("05")){
 				int data_num = j["142"]["05"].Count;
 				cup_boost_rewards.tacticalskill_exp_boost = new BoostInfo[data_num];
 				for(int i=0; i<data_num; i++){
@@ -327,13 +327,13 @@ public partial class LdbGame : LDBTableBase {
 
 			// Skill 4 keys may be absent. Both the id and the level then default to -1, and each
 			// one is checked on its own.
-			if (j[json_index_reg][index].Contains("50")) {
+			if (j[json_index_reg][index].ContainsKey("50")) {
 				all_players[i].skill_id_4 = (int)j[json_index_reg][index]["50"];
 			} else {
 				all_players[i].skill_id_4 = -1;
 			}
 
-			if (j[json_index_reg][index].Contains("51")) {
+			if (j[json_index_reg][index].ContainsKey("51")) {
 				all_players[i].skill_level_4 = (int)j[json_index_reg][index]["51"];
 			} else {
 				all_players[i].skill_level_4 = -1;
@@ -546,7 +546,7 @@ public partial class LdbGame : LDBTableBase {
 			op_team_info.tactical_skills[i].skill_level = 1 <= (int)j[ex_key][index]["01"] ? (int)j[ex_key][index]["01"] : 1;	};
 
 		// 強化タクティカルスキル数
-		if(j.Contains("20"))
+		if(j.ContainsKey("20"))
 			{
 				ex_key= "20";
 				num = j[20].Count;
@@ -645,7 +645,7 @@ public partial class LdbGame : LDBTableBase {
 			op_team_info.tactical_skills[i].skill_level = 1 <= (int)j[ex_key][index]["01"] ? (int)j[ex_key][index]["01"] : 1;		};
 		
 		// 強化タクティカルスキル数
-		if(j.Contains("20"))
+		if(j.ContainsKey("20"))
 			{
 				
 				ex_key = "20";

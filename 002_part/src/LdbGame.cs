@@ -132,8 +132,8 @@ public partial class LdbGame : LDBTableBase
     public int cup_over_result = 0;
     public bool isNoPerfectWin = false;          // パーフェクト勝利凍結
 
-    public LdbGame.BoostGameRewards wt_boost_rewards = null;
-    public LdbGame.BoostGameRewards cup_boost_rewards = null;
+    public LdbGame.BoostGameRewards wt_boost_rewards;
+    public LdbGame.BoostGameRewards cup_boost_rewards;
 
     public OnNetworkContinueFinish onNetworkContinueFinish;
     private int game_continue_error;                    // 継続時 : 結構が内部にあると同期がずれるのでnon-public変数として分離

@@ -42,6 +42,15 @@ public class LdbMyPage : LDBTableBase
 		Show = 0,
 		Hide = 1
 	};
+	// エリア・ステージの状態 (status). 1=新規、2=クリア、3=未進行 (WorldtourStageSelectBanner.SetStatus)、4以降は演出用に画面で付ける値
+	public enum STATUS
+	{
+		NEW_AREA = 1,
+		NEW_AREA_STAGE = 1,
+		FREE = 2,
+		NEW_EFFECT = 4,
+		NEW_EFFECT_STAGE = 5,
+	};
 	public enum TOUR_RESET_STATUS {
 		NONE = -1,
 		RESETABLE = 0,
@@ -102,6 +111,7 @@ public class LdbMyPage : LDBTableBase
 		public int comp_bonus_param;					// コンプリートボーナスパラメータ
 		public int comp_bonus_num;						// コンプリートボーナス数量
 		public string comp_bonus_name;					// コンプリートボーナス名
+		public int complete_bonus_playerid { get { return comp_bonus_param; } }	// コンプリートボーナス選手マスターID
 		
 		public LdbRegulation regulation;				// リーグ戦重複コードルール
 	}
@@ -137,6 +147,7 @@ public class LdbMyPage : LDBTableBase
 		public int comp_bonus_num;						// カップコンプリートボーナス数量
 		public string comp_bonus_name;					// カップコンプリートボーナス名
 		public int banner_id;							// カップバナーId
+		public int complete_bonus_playerid { get { return comp_bonus_param; } }	// カップコンプリートボーナス選手マスターID
 		
 		// リーグ形式カップコードテーブル
 		public LdbRegulation regulation;
@@ -166,6 +177,15 @@ public class LdbMyPage : LDBTableBase
 		// 確率リスト
 		public LdbGame.Stock[] stocks;
 		public LdbWeather.WeatherProb[] w_prob;
+	}
+	
+	// ステージの試合情報 (ワールドツアー・カップ共通)
+	public struct WTMissionInfo
+	{
+		public LdbWeather.WeatherProb[] w_prob;
+
+		public static implicit operator WTMissionInfo(WTStage stage) { WTMissionInfo info; info.w_prob = stage.w_prob; return info; }
+		public static implicit operator WTMissionInfo(CUPStage stage) { WTMissionInfo info; info.w_prob = stage.w_prob; return info; }
 	}
 	
 	public int PresentFlag//プレゼントの有無　0：なし　1：あり

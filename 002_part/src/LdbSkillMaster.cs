@@ -6,6 +6,7 @@ public class LdbSkillMaster : LDBTableBase {
 	public enum Category{
 		NONE = -1,
 		SH=0,
+		GOAL=SH,
 		HE=1,
 		FK=2,
 		DR=3,

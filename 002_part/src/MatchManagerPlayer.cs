@@ -287,6 +287,8 @@ public class MatchManagerPlayer : MonoBehaviour
 
 	}
 
+	public void _Update( LdbGame.GamePlayer[] my_players, LdbGame.GamePlayer[] op_players ) { __Update( my_players, op_players ); }
+
 	void SetPlayerPosition(int team_side,int regular_index)
 	{
 		if( team_side<0 || team_side>1 ){ return; }

@@ -38,6 +38,12 @@ public class SwitchableButton : UIButton
 		children = GetComponentsInChildren<UIButton>(true);
 	}
 
+	/// <summary>
+	/// ボタンを出す / 消す
+	/// </summary>
+	public void Show()		{ gameObject.SetActive(true); }
+	public void Dissmiss()	{ gameObject.SetActive(false); }
+
 	private void SwitchSprite(bool _enable)
 	{
 		if (switchSprite == null) {

@@ -3,6 +3,8 @@ using UnityEngine;
 //! 編成画面フォーメーションデータ
 public class UI_formation_datas : MonoBehaviour {
 
+	public const int USER_PLAYER_MAX = 11;	//!< 出場選手数
+
 	//! フィールド省略表記
 	const int FLDPOS_Y_MAX = 14;
 	/// <summary>

@@ -13,7 +13,7 @@ public partial class UI_get_comm_datas : MonoBehaviour {
 	 * ◆注意◆
 	 * 返り値の型が混在する場合があるので、必ず [as int]か[as double]か[as bool]か[as string]で型を指定して受け取ること
 	 *****************/
-	public static System.Object get_player_data( long player_id , PLAYER_DATA_INDEX index , bool _is_master_id , bool _is_rival_index = false )
+	public static System.Object get_player_data( long player_id , PLAYER_DATA_INDEX index , bool _is_master_id = false , bool _is_rival_index = false )
 	{
 		// Only assigned from the friend event-rental helper and the final master lookup. Every
 		// other hit returns its value directly.

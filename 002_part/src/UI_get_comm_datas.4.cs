@@ -694,7 +694,7 @@ public partial class UI_get_comm_datas : MonoBehaviour {
 	/////////////////////////////////////////////////////////////////////////////
 	// パラメーター合計値を得る
 	/////////////////////////////////////////////////////////////////////////////
-	private static int get_param_total(long player_id, bool _is_master_id, bool _is_rival_index){
+	private static int get_param_total(long player_id, bool _is_master_id, bool _is_rival_index = false){
 		int param_total = 0;
 
 		for(int i = 0; i < parameters_for_total.Length; i++){

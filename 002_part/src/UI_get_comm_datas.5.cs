@@ -11,7 +11,7 @@ public partial class UI_get_comm_datas : MonoBehaviour
     /// マイプレイヤーの読み込まれているパラメータを使った
     /// パラメータトータルを返す
     /// </summary>
-    private static int get_my_param_total(long player_id, bool _is_master_id)
+    private static int get_my_param_total(long player_id, bool _is_master_id = false)
     {
         int parameter = 0;
         for (int i = 0; i < parameters_for_total.Length; i++)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BonusType = LdbUser.BonusType;
 
 public class WorldtourAreaSelectHigherBanner : MonoBehaviour
 {

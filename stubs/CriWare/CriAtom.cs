@@ -59,7 +59,7 @@ public class CriAtomExPlayback
 
 public class CriAtomSource : MonoBehaviour
 {
-	public enum Status { Stop, Prep, Playing, PlayEnd, Error }
+	public enum Status { Stop, Prep, Playing, PlayEnd }
 
 	public string cueSheet = string.Empty;
 	public float volume = 1f;

@@ -2,13 +2,16 @@
 using UnityEngine;
 
 // Delivers touches to objects as NGUI does, by the messages OnPress(bool) and OnClick; the host or a test calls Click / Press.
+// A disabled UICamera above the object takes no touches.
 public class UICamera : MonoBehaviour
 {
+	public static RaycastHit lastHit;
 	public static int currentTouchID = -1;
 	public static Camera currentCamera;
 	public static Vector2 lastTouchPosition = Vector2.zero;
 
-	// a touch down and up on go, then OnClick; nothing when go is inactive, its collider is off or its button is disabled
+	// a touch down and up on go, then OnClick; nothing when go is inactive, its collider is off, its button is disabled
+	// or its UICamera is off
 	public static bool Click(GameObject go)
 	{
 		if (!Press(go, true)) return false;
@@ -20,10 +23,13 @@ public class UICamera : MonoBehaviour
 	public static bool Press(GameObject go, bool isPressed)
 	{
 		if (go == null || !go.activeInHierarchy) return false;
+		var cam = go.FindInParents<UICamera>();
+		if (cam != null && !cam.enabled) return false;
 		var col = go.GetComponent<Collider>();
 		if (col != null && !col.enabled) return false;
 		var button = go.GetComponent<UIButton>();
 		if (button != null && !button.isEnabled) return false;
+		lastHit = new RaycastHit { collider = col, point = go.transform.position };
 		go.SendMessage("OnPress", isPressed, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
@@ -39,8 +45,8 @@ public class UIButton : MonoBehaviour
 	public float duration = 0.2f;
 
 	bool mEnabled = true;
-	bool mStarted;
-	Color mDefaultColor = Color.white;
+	[System.NonSerialized] bool mStarted;
+	[System.NonSerialized] Color mDefaultColor = Color.white;
 
 	public bool isEnabled
 	{
@@ -93,16 +99,11 @@ public class UIButton : MonoBehaviour
 // Sends functionName to target (its own object when unset) on the chosen touch event, with its own object as the argument.
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnPress, OnRelease }
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-
-	void OnHover(bool isOver)
-	{
-		if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
-	}
 
 	void OnPress(bool isPressed)
 	{
@@ -112,11 +113,6 @@ public class UIButtonMessage : MonoBehaviour
 	void OnClick()
 	{
 		if (enabled && trigger == Trigger.OnClick) Send();
-	}
-
-	void OnDoubleClick()
-	{
-		if (enabled && trigger == Trigger.OnDoubleClick) Send();
 	}
 
 	void Send()
@@ -203,4 +199,12 @@ public class UIPopupList : MonoBehaviour
 				eventReceiver.SendMessage(functionName, mSelection, SendMessageOptions.DontRequireReceiver);
 		}
 	}
+}
+
+// The object that dragged items are moved under while they are dragged.
+public class DragDropRoot : MonoBehaviour
+{
+	public static Transform root;
+
+	void Awake() { root = transform; }
 }

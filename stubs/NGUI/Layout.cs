@@ -260,7 +260,7 @@ public static class NGUITools
 		return box;
 	}
 
-	public static T FindInParents<T>(GameObject go) where T : Component
+	public static T FindInParents<T>(this GameObject go) where T : Component
 	{
 		if (go == null) return null;
 		for (var t = go.transform; t != null; t = t.parent)

@@ -22,7 +22,7 @@ public abstract class UITweener : IgnoreTimeScale
 	public string callWhenFinished;
 	public OnFinished onFinished;
 
-	float mElapsed;
+	[System.NonSerialized] float mElapsed;
 
 	void Update()
 	{

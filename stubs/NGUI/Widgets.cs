@@ -14,16 +14,15 @@ public class UIWidget : MonoBehaviour
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public virtual Pivot pivot { get { return mPivot; } set { mPivot = value; } }
+	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
 	public virtual Vector3 relativeSize { get { return Vector3.one; } }
-	public virtual Texture mainTexture { get { return null; } set { } }
 	public GameObject cachedGameObject { get { return gameObject; } }
 	public Transform cachedTransform { get { return transform; } }
 
 	public virtual void MakePixelPerfect() { }
 	// the redraw: nothing is drawn here
 	public void Update() { }
-	public virtual void MarkAsChanged() { }
+	public void MarkAsChanged() { }
 	public void MarkAsChangedLite() { }
 
 	// the widget's rectangle in its own local space (before localScale)
@@ -77,7 +76,7 @@ public class UISprite : UIWidget
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 	public Type type { get { return mType; } set { mType = value; } }
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
-	public override Texture mainTexture { get { return mAtlas != null ? mAtlas.texture : null; } set { } }
+	public Texture mainTexture { get { return mAtlas != null ? mAtlas.texture : null; } }
 
 	public UIAtlas.Sprite GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
 
@@ -98,8 +97,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
-	[SerializeField] Texture mTexture;
-	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	public Texture mainTexture;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -150,7 +148,7 @@ public class UIFont : MonoBehaviour
 	}
 }
 
-public class UIDrawCall : MonoBehaviour
+public static class UIDrawCall
 {
 	public enum Clipping { None, SoftClip }
 }
@@ -190,15 +188,11 @@ public class UIAnchor : MonoBehaviour
 }
 
 // NGUI's growable list
-public class BetterList<T> : IEnumerable<T>
+public class BetterList<T>
 {
 	readonly List<T> mList = new List<T>();
 
-	public T this[int i] { get { return mList[i]; } set { mList[i] = value; } }
-	public int size { get { return mList.Count; } }
 	public void Add(T item) { mList.Add(item); }
 	public void Clear() { mList.Clear(); }
 	public T[] ToArray() { return mList.ToArray(); }
-	public IEnumerator<T> GetEnumerator() { return mList.GetEnumerator(); }
-	System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return mList.GetEnumerator(); }
 }

@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+#pragma warning disable CS0067 // the events of success that an unpaid, signed-out stand-in never raises
+
 namespace Prime31
 {
 	public class P31Error { }

@@ -1,4 +1,4 @@
-// Stand-in for the iTween animation library: each tween is an iTween component on its target that moves, scales,
+// Stand-in for the iTween animation library (and its iT key-name helper): each tween is an iTween component on its target that moves, scales,
 // rotates, punches or turns it (or sends a value to "onupdate") over the engine's frames, then sends "oncomplete".
 using System;
 using System.Collections;
@@ -235,4 +235,15 @@ public class iTween : MonoBehaviour
 	{
 		return p < 0.5f ? Mathf.Pow(2f * p, power) / 2f : 1f - Mathf.Pow(2f * (1f - p), power) / 2f;
 	}
+}
+
+// the iTween family's key-name helper: the argument names of each call as constants
+public static class iT
+{
+	public static class MoveFrom { public const string time = "time", x = "x"; }
+	public static class RotateBy { public const string time = "time", z = "z", easetype = "easetype", looptype = "looptype"; }
+	public static class RotateTo { public const string time = "time", z = "z"; }
+	public static class ScaleFrom { public const string time = "time", x = "x", y = "y", z = "z", islocal = "islocal", easetype = "easetype"; }
+	public static class ScaleTo { public const string time = "time", x = "x", y = "y", easetype = "easetype", looptype = "looptype"; }
+	public static class ValueTo { public const string time = "time", from = "from", to = "to", onupdate = "onupdate", onupdatetarget = "onupdatetarget", looptype = "looptype"; }
 }

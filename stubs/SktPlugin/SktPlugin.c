@@ -179,8 +179,8 @@ TeamInfo Plugin_GetTeamInfo(int s) { TeamInfo t; memset(&t, 0, sizeof t); t.coac
 float Plugin_GetDefenseValue(int s) { return tm(s)->df_value; }
 float Plugin_GetDefenseValueMax(int s) { return tm(s)->df_max; }
 void Plugin_SetDefenseValue(int s, float v) { tm(s)->df_value = v; }
-int Plugin_GetDefenseChangeValue(int s, int *ridx, float *value, int *id, float *time, float *value_act, float *value_combo, int *skill)
-{ (void)s; *ridx = -1; *value = *time = *value_act = *value_combo = 0; *id = 0; *skill = 0; return 0; }
+int Plugin_GetDefenseChangeValue(int s, int *ridx, float *value, int *id, float *time, float *value_act, float *value_combo, int *skill, int *stock_guts)
+{ (void)s; (void)ridx; (void)value; (void)id; (void)time; (void)value_act; (void)value_combo; (void)skill; (void)stock_guts; return 0; }
 int Plugin_GetComboCount(int s) { return tm(s)->combo; }
 void Plugin_IncComboCount(int s) { tm(s)->combo++; }
 void Plugin_ClearComboCount(int s) { tm(s)->combo = 0; }
@@ -266,14 +266,16 @@ void PluginPlayer_SetSkillInvalidateFlag(int s, int i, int flags) { (void)s; (vo
 void PluginPlayer_SetSkillEffectInvalidateFlag(int s, int i, int flags) { (void)s; (void)i; (void)flags; }
 void PluginPlayer_SetStatusCorrect(int s, int i, int correct_id, int status, int value) { (void)s; (void)i; (void)correct_id; (void)status; (void)value; }
 void PluginPlayer_ClearStatusCorrect(int s, int i, int correct_id) { (void)s; (void)i; (void)correct_id; }
-void PluginPlayer_SetPersonalParamCorrect(int s, int i, int correct_id, int shoot, int pass, int dribble, int longshoot, int longpass)
-{ (void)s; (void)i; (void)correct_id; (void)shoot; (void)pass; (void)dribble; (void)longshoot; (void)longpass; }
+void PluginPlayer_SetPersonalParamCorrect(int s, int i, int correct_id, int shoot, int pass, int dribble, int longshoot, int longpass,
+	int kirikomi, int keep, int offence, int defence, int delay, int tobidasi, int goal_no_kyuukaku)
+{ (void)s; (void)i; (void)correct_id; (void)shoot; (void)pass; (void)dribble; (void)longshoot; (void)longpass;
+  (void)kirikomi; (void)keep; (void)offence; (void)defence; (void)delay; (void)tobidasi; (void)goal_no_kyuukaku; }
 void PluginPlayer_ClearPersonalParamCorrect(int s, int i, int correct_id) { (void)s; (void)i; (void)correct_id; }
 void PluginPlayer_SetSkillTypeProbCorrect(int s, int i, int type, int prob) { (void)s; (void)i; (void)type; (void)prob; }
 void PluginPlayer_ClearSkillTypeProbCorrect(int s, int i) { (void)s; (void)i; }
 void PluginPlayer_AddSkillTypeProbCorrect(int s, int i, int type, int prob) { (void)s; (void)i; (void)type; (void)prob; }
 void PluginPlayer_SetSkillTypeProbDynamicCorrect(int s, int i, int type, float prob) { (void)s; (void)i; (void)type; (void)prob; }
 void PluginPlayer_ClearSkillTypeProbDynamicCorrect(int s, int i, int type) { (void)s; (void)i; (void)type; }
-void PluginPlayer_SetAvoidSpecialState(int s, int i, int b) { (void)s; (void)i; (void)b; }
+void PluginPlayer_SetAvoidSpecialState(int state, int s, int i, int b) { (void)state; (void)s; (void)i; (void)b; }
 void PluginPlayer_SetAvoidHpDown(int s, int i, float rate) { (void)s; (void)i; (void)rate; } /* stamina drain rates: no drain here */
 void PluginPlayer_SetDecHpRate(int s, int i, float rate) { (void)s; (void)i; (void)rate; }

@@ -85,7 +85,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		public WrapMode wrapMode;
 		public bool enabled { get { return m_playing; } set { m_playing = value; } }
-		public AnimationClip clip { get { return m_clip; } }
 		public float length { get { return m_clip.length; } }
 		public float time
 		{
@@ -115,7 +114,6 @@ namespace UnityEngine
 		}
 		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.m_clip == clip); }
 		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
-		public AnimationClip GetClip(string name) { var s = this[name]; return s == null ? null : s.m_clip; }
 
 		public bool Play() { return clip != null ? Play(clip.name) : m_states.Count > 0 && Play(m_states[0].name); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }

@@ -124,7 +124,7 @@ namespace UnityEngine
 				if (go.m_destroyed || (!includeInactive && !go.m_activeInHierarchy)) continue;
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (var c in go.m_components)
-					if (!c.m_destroyed && type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.m_enabled)) list.Add(c);
+					if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
 			return list;
 		}
@@ -308,7 +308,7 @@ namespace UnityEngine
 					continue;
 				}
 				var y = top.Current;
-				if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { r.stack.Push(inner); continue; }
+				if (y is IEnumerator inner) { r.stack.Push(inner); continue; }
 				r.wait = y;
 				r.waitFrame = Time.frameCount;
 				if (y is WaitForSeconds w) r.waitUntil = Time.time + w.seconds;
@@ -391,7 +391,7 @@ namespace UnityEngine
 		static bool Deliver(GameObject go, string method, object value, bool hasValue)
 		{
 			bool any = false;
-			if (go == null || go.m_destroyed) return false;
+			if (go == null || go.m_destroyed || !go.m_activeInHierarchy) return false;
 			foreach (var c in go.m_components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || c.m_destroyed) continue;

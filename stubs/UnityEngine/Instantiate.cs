@@ -88,6 +88,7 @@ namespace UnityEngine
 			if (v is Array arr)
 			{
 				var et = arr.GetType().GetElementType();
+				if (et.IsValueType || et == typeof(string)) { result = arr.Clone(); return true; }
 				var na = Array.CreateInstance(et, arr.Length);
 				for (int i = 0; i < arr.Length; i++) { Copy(et, arr.GetValue(i), map, depth + 1, out object e); na.SetValue(e, i); }
 				result = na; return true;

@@ -13,7 +13,6 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction
 	{
-		readonly string m_url;
 		volatile bool m_done;
 		byte[] m_bytes = new byte[0];
 		string m_error;
@@ -24,44 +23,46 @@ namespace UnityEngine
 		// a POST of postData with the headers
 		public WWW(string url, byte[] postData, System.Collections.Generic.Dictionary<string, string> headers)
 		{
-			m_url = url;
-			var req = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData ?? new byte[0]) };
-			if (headers != null)
-				foreach (var h in headers)
-					if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-			lock (EngineLoop.s_pending) EngineLoop.s_pending.Add(() => m_done);
-			Task.Run(() => Fetch(req));
+			Start(() =>
+			{
+				var req = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData ?? new byte[0]) };
+				if (headers != null)
+					foreach (var h in headers)
+						if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+				return req;
+			});
 		}
 
 		WWW(string url, string cacheFile)
 		{
-			m_url = url;
 			m_cacheFile = cacheFile;
 			if (cacheFile != null && File.Exists(cacheFile)) { m_bytes = File.ReadAllBytes(cacheFile); m_done = true; return; }
-			lock (EngineLoop.s_pending) EngineLoop.s_pending.Add(() => m_done);
-			Task.Run(() => Fetch(new HttpRequestMessage(HttpMethod.Get, url)));
+			Start(() => new HttpRequestMessage(HttpMethod.Get, url));
 		}
 
-		async Task Fetch(HttpRequestMessage req)
+		void Start(Func<HttpRequestMessage> request)
 		{
-			try
+			lock (EngineLoop.s_pending) EngineLoop.s_pending.Add(() => m_done);
+			Task.Run(async () =>
 			{
-				using (var resp = await Http.Client.SendAsync(req))
+				try
 				{
-					m_bytes = await resp.Content.ReadAsByteArrayAsync();
-					if (!resp.IsSuccessStatusCode) m_error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
-					else if (m_cacheFile != null)
+					using (var resp = await Http.Client.SendAsync(request()))
 					{
-						Directory.CreateDirectory(Path.GetDirectoryName(m_cacheFile));
-						File.WriteAllBytes(m_cacheFile, m_bytes);
+						m_bytes = await resp.Content.ReadAsByteArrayAsync();
+						if (!resp.IsSuccessStatusCode) m_error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+						else if (m_cacheFile != null)
+						{
+							Directory.CreateDirectory(Path.GetDirectoryName(m_cacheFile));
+							File.WriteAllBytes(m_cacheFile, m_bytes);
+						}
 					}
 				}
-			}
-			catch (Exception e) { m_error = e.Message; }
-			m_done = true;
+				catch (Exception e) { m_error = e.Message; }
+				m_done = true;
+			});
 		}
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_done; } }
 		public float progress { get { return m_done ? 1f : 0f; } }
 		public override bool keepWaiting { get { return !m_done; } }
@@ -118,7 +119,7 @@ namespace UnityEngine.Networking
 		public DownloadHandlerScript(byte[] preallocatedBuffer) { m_buffer = preallocatedBuffer; }
 	}
 
-	public class UnityWebRequest : IDisposable
+	public class UnityWebRequest
 	{
 		volatile bool m_done;
 		HttpResponseMessage m_response;
@@ -129,9 +130,7 @@ namespace UnityEngine.Networking
 		public string url { get; set; }
 		public string method { get; set; } = "GET";
 		public DownloadHandler downloadHandler { get; set; }
-		public bool isDone { get { return m_done; } }
 		public bool isError { get { return m_done && m_error != null; } }
-		public string error { get { return m_error; } }
 
 		public AsyncOperation Send()
 		{
@@ -172,7 +171,5 @@ namespace UnityEngine.Networking
 			if (m_response.Headers.TryGetValues(name, out v) || m_response.Content.Headers.TryGetValues(name, out v)) return string.Join(",", v);
 			return null;
 		}
-
-		public void Dispose() { if (m_response != null) m_response.Dispose(); }
 	}
 }

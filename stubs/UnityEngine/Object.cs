@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		[NonSerialized] public HideFlags hideFlags;
 
-		public int GetInstanceID() { return m_id; }
-
 		static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }
 
 		public static bool operator ==(Object x, Object y)
@@ -66,10 +64,7 @@ namespace UnityEngine
 
 	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
-	public class UnityException : Exception
-	{
-		public UnityException(string message) : base(message) { }
-	}
+	public class UnityException : Exception { }
 
 	public class ScriptableObject : Object
 	{

@@ -84,7 +84,6 @@ namespace UnityEngine
 	{
 		public int depth;
 		public RenderTextureFormat format;
-		bool m_created;
 		public static RenderTexture active;
 
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
@@ -92,9 +91,8 @@ namespace UnityEngine
 		{
 			this.width = width; this.height = height; this.depth = depth; this.format = format;
 		}
-		public bool Create() { m_created = true; return true; }
-		public void Release() { m_created = false; }
-		public bool IsCreated() { return m_created; }
+		public bool Create() { return true; }
+		public void Release() { }
 	}
 
 	public sealed class Shader : Object
@@ -110,12 +108,6 @@ namespace UnityEngine
 		public Shader shader;
 
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source)
-		{
-			shader = source.shader;
-			foreach (var p in source.m_textures) m_textures[p.Key] = p.Value;
-			foreach (var p in source.m_colors) m_colors[p.Key] = p.Value;
-		}
 
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -177,7 +169,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material;
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials = new Material[0];
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public int sortingOrder;

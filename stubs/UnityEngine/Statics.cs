@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the static services (Debug, Time, Random, Application, PlayerPrefs, ...).
+// Stand-in for the Unity engine: the static services (Debug, Time, Random, Application, Screen, Input, SystemInfo, LayerMask).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +45,6 @@ namespace UnityEngine
 	{
 		static System.Random s_rng = new System.Random();
 		public static int seed { set { s_rng = new System.Random(value); } }
-		public static float value { get { return (float)s_rng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
 		public static Vector3 insideUnitSphere

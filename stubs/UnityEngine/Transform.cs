@@ -21,16 +21,20 @@ namespace UnityEngine
 			get { return m_parent; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p == m_parent) return;
 			for (var a = p; a != null; a = a.m_parent) if (a == this) return;
-			Vector3 pos = position; Quaternion rot = rotation;
+			Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
 			if (m_parent != null) m_parent.m_children.Remove(this);
 			m_parent = p;
 			if (p != null) p.m_children.Add(this);
-			if (worldPositionStays) { position = pos; rotation = rot; }
+			if (worldPositionStays)
+			{
+				position = pos; rotation = rot;
+				var ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+			}
 			if (gameObject != null) EngineLoop.UpdateActive(gameObject);
 		}
 
@@ -38,9 +42,7 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		public int GetChildCount() { return m_children.Count; }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (var a = this; a != null; a = a.m_parent) if (a == p) return true; return false; }
 
 		// child by name, or by path "a/b"; inactive children too
 		public Transform Find(string name)

@@ -22,6 +22,16 @@ namespace LANTEBEX
         RESPONSE,
         POWER,
         SPEED,
-        STAMINA
+        STAMINA,
+        OFFENSE_SHOOT = SHOOT,
+        OFFENSE_PASS = PASS,
+        OFFENSE_DRIBBLE = DRIBBLE,
+        DEFENSE_TACKLE = TACKLE,
+        DEFENSE_CUT = PASSCUT,
+        DEFENSE_SAVE = SAVING,
+        HIGH_CONTROL = HIGHBALL,
+        DEFENSE_PK = PKSAVE,
+        DEFENSE_ASSIST_F = FEED,
+        DEFENSE_ASSIST_D = RESPONSE
     }
 }

@@ -28,6 +28,9 @@ namespace LANTEBEX
         CROSS,
         SERIAI,
         SAVE,
-        TOBIDASI
+        TOBIDASI,
+        CONTROL,
+        TACKLE = TUCKLE,
+        PASSCUT = PASS_CUT
     }
 }

@@ -7,6 +7,13 @@ namespace LANTEBEX
         /// </summary>
         NONE = -1,
         HOME,
-        AWAY
+        AWAY,
+        USER = HOME,
+        ENEMY = AWAY,
+        FIRST = HOME,
+        SECOND = AWAY,
+        MY_TEAM = HOME,
+        RIVAL_TEAM = AWAY,
+        SIDE_HOME = HOME
     }
 }

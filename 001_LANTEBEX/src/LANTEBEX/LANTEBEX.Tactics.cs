@@ -9,6 +9,11 @@ namespace LANTEBEX
         Fast,
         Slow,
         Rside,
-        Lside
+        Lside,
+        ALL_OUT,
+        PRESSING,
+        INVALID = None,
+        LEFT = Lside,
+        RIGHT = Rside
     }
 }

@@ -7,6 +7,8 @@ namespace LANTEBEX
         /// </summary>
         NONE = -1,
         USER,
-        ENEMY
+        ENEMY,
+        USER_SIDE_MY = USER,
+        USER_SIDE_NPC = ENEMY
     }
 }

@@ -9,6 +9,10 @@ namespace LANTEBEX  {
 		CARD,		// カード
 		INJURY,		// 怪我
 		CHANGE,		// 交代
+		KICK_OFF,
+		SCORE = GOAL,
+		SHOOT = GOAL,
+		MATCH_GOAL = GOAL,
 	}
 
 	public struct MatchEvent {

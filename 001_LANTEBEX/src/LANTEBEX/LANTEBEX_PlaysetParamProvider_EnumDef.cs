@@ -14,6 +14,8 @@ namespace LANTEBEX {
 		GK_SAVE       = 4,  // セービング
 		TRAP          = 5,  // トラップ
 		DF            = 6,  // ディフェンス
+		LONG_SHOOT    = 7,
+		MOVING_SHOOT  = 8,
 	};
 
 	public enum SCENE_EVENT_TYPE {              // シーンに対するイベント種別
@@ -26,6 +28,13 @@ namespace LANTEBEX {
 		GK_CATCH      = 5,  // ハンドリング
 		GK_THROW      = 6,  // ロングスロー
 		THROWIN       = 7,  // スローイン
+		CLEARANCE     = 8,
+		FLICK         = 9,
+		PASS          = SHORT_PASS,
+		LONGPASS      = LONG_PASS,
+		SAVE          = GK_SAVE,
+		CUTBALL       = GK_CATCH,
+		THROW         = GK_THROW,
 	};
 
 }   // namespace LANTEBEX

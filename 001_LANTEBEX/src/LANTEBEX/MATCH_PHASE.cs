@@ -13,6 +13,7 @@ namespace LANTEBEX  {
 		EX_2ND_HALF, 
 		PKMATCH_HOME, 
 		PKMATCH_AWAY, 
+		SECOND = SECOND_HALF,
 	};
 
 }

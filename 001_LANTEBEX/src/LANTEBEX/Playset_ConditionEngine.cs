@@ -171,6 +171,8 @@ namespace LANTEBEX {
 		MANAGER_SKILL_HAPPEN,				// 自分のスキルが発動したとき
 		HCO_NATION,							// HCO発動の時に対象監督と対象国が一致するかどうか
 		HCO_CLUB,							// HCO発動の時に対象監督と対象クラブが一致するかどうか
+		HCO_OFFENSE,
+		KEYMAN_SKILL_CONDITION_WEATHER = WEATHER,
 	}
 
 	public enum KEYMAN_SKILL_EFFECT {
@@ -193,6 +195,8 @@ namespace LANTEBEX {
 		SKILLINVOCATION_TK,			// チームスキルの発動確率
 		SKILLINVOCATION_TR,			// チームスキルの発動確率
 		SKILLINVOCATION_ALL,		// チームスキルの発動確率(全ての事象)
+		CUT_HP,
+		HP_RECOVER,
 	}
 
 }

@@ -107,7 +107,7 @@ public class ArenaOpponentBanner : MonoBehaviour
             icon.GetComponent<PlayerIconBase>().Init(info.keyman_mst_id, false, false);
             PLayerIconColliderSimple iconCollider = icon.AddComponent<PLayerIconColliderSimple>();
             // The collider reports touches back to this object, which reach TouchPlayerIcon.
-            iconCollider.Init(info.keyman_mng_id, gameObject, true);
+            iconCollider.Init(info.keyman_mng_id, gameObject, true, "TouchPlayerIcon");
 
             // select state objects
             if(id != ldbArena.WinCount) {

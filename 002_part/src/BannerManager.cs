@@ -18,6 +18,8 @@ public class BannerManager : MonoBehaviour {
 
 	public	GameObject	prefab_banner_sprite;
 
+	public enum BANNER_SPRITE_RESULT { NONE, SUCCESS, FAIL }
+
 
 	void Awake () {
 		instance = this;
@@ -213,7 +215,7 @@ public class BannerManager : MonoBehaviour {
  	第四引数	: スケール	xが0の場合は画像のサイズになる
  	第五引数	: 生成完了時のコールバック(代替画像を使ったかどうか)
  */
- 	public GameObject CreateBannerSprite(int banner_id, GameObject parent, Vector3 pos, Vector3 scale, System.Action<bool> onFinished = null) {
+ 	public GameObject CreateBannerSprite(int banner_id, GameObject parent, Vector3 pos = default(Vector3), Vector3 scale = default(Vector3), System.Action<bool> onFinished = null) {
 		if(banner_id < 0)
 			return null;
 		GameObject sprite_object = NGUITools.AddChild ( parent, prefab_banner_sprite );

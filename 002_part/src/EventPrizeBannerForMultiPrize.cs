@@ -19,7 +19,7 @@ public class EventPrizeBannerForMultiPrize : MonoBehaviour{
 	SeqPopup	sequence_pp;
 	System.Action	on_tap_banner;
 
-	public void Init(seq_event_prize_detail_popup.Prize _prize, SeqBase _sequence_base, SeqPopup _sequence_pp, bool _disp_rank_range = true, System.Action _on_tap_banner = null, bool _show_get_stamp = false){
+	public void Init(seq_event_prize_detail_popup.Prize _prize, SeqBase _sequence_base, SeqPopup _sequence_pp = null, bool _disp_rank_range = true, System.Action _on_tap_banner = null, bool _show_get_stamp = false){
 		this.sequence_base = _sequence_base;
 		this.sequence_pp = _sequence_pp;
 		this.on_tap_banner = _on_tap_banner;

@@ -415,7 +415,7 @@ public class GachaRarePlayerCell : MonoBehaviour
 		
 		if(null != icon_collider)
 		{
-			icon_collider.Init(player_master_id, gameObject);
+			icon_collider.Init(player_master_id, gameObject, true, "OnClickPLayerIcon");
 		}
 	}
 

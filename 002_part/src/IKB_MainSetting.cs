@@ -21,6 +21,8 @@ public class IKB_MainSetting : SeqBase
         SAPlayerSelect,
         ArenaPlayerSelect,
 		Max,
+		NONE = None,
+		Top = None,		// 選択画面のトップ (モードなし)
 	};
 
 	private static IKB_MainSetting instance;

@@ -69,8 +69,8 @@ public class IkuseiEffect : MonoBehaviour
 	
 	private IkuseiKakuseiEffectContents3D contents3d = null;
 	
-	private LdbMyPlayer.MyPlayer before = null;
-	private LdbMyPlayer.MyPlayer after = null;
+	private LdbMyPlayer.MyPlayer before = default(LdbMyPlayer.MyPlayer);
+	private LdbMyPlayer.MyPlayer after = default(LdbMyPlayer.MyPlayer);
 	
 	private int basePlayerId = 0;
 	private int[] partnerPlayerIds = null;

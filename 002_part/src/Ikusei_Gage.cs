@@ -26,7 +26,8 @@ public class Ikusei_Gage : MonoBehaviour
 		None = 0,
 		Increase,
 		Decrease,
-		Max
+		Max,
+		Loop_Decrease = Decrease,	///< 減少 (ループごとに onLoopAnimationEnd)
 	};
 
 	public struct GageAnimationParam

@@ -267,9 +267,26 @@ public class LdbCompetition : LDBTableBase
 	public enum INFO_TYPE
 	{
 		ENTRY,
+		START = ENTRY,
 		DAILY,
 		FINAL,
 		GET_STAR,
+	}
+
+	// ステータスボーナス カテゴリ (STATUS_BONUS.categories の値)
+	public enum STATUS_BONUS_CATEGORY
+	{
+		NATIONALITY = 1,		// 国籍
+		ATTRIBUTE = 2,			// 属性
+		IDENTIFICATION = 3,		// 特定選手
+		FORMER_TEAM_NAME = 4,	// 特定系譜
+	}
+
+	// ステータスボーナス カテゴリ間の条件 (STATUS_BONUS.category_cond の値)
+	public enum STATUS_BONUS_CATEGORY_CONDITION
+	{
+		AND = 0,	// かつ
+		OR = 1,		// または
 	}
 
 	// クラスタ獲得ポイントの情報 =======================
@@ -1887,7 +1904,7 @@ public class LdbCompetition : LDBTableBase
 	}
 
 	// ==== バトルリーグ用　マッチング ====
-	public void GetCompetitionMatching ( int _target_team_id )
+	public void GetCompetitionMatching ( int _target_team_id = -1 )
 	{
 		StartCoroutine ( _get_competition_matching ( _target_team_id ) );
 	}

@@ -252,7 +252,7 @@ public class LdbEventGoalRush : LDBTableBase
 	
 	
 	/// 個人記録取得
-	public void GetGoalRushRecord( int _event_id)
+	public void GetGoalRushRecord( int _event_id = -1)
 	{
 		StartCoroutine( _get_goal_rush_record( _event_id ) );
 	}

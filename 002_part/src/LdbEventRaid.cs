@@ -1042,4 +1042,47 @@ public class LdbEventRaid : LDBTableBase
 	public const int BOSS_EFFECT_STATUS_START = 0;
 	public const int BOSS_EFFECT_STATUS_END = 1;
 
+	// RaidStatus.status の値
+	public const int BossStatusStart = 1;		// 出現中
+	public const int BossStatusEnd = 2;			// 撃破済み
+	public const int BossStatusTimeover = 3;	// 時間切れ (退散)
+	// RaidStatus.join_flag の値
+	public const int JoinFlagJoin = 1;			// 参加済み (2 は出撃不要、終了済み)
+
+	public enum RAID_BOSS_STATE
+	{
+		BATTLE = BossStatusStart,
+		WIN = BossStatusEnd,
+		LOSE = BossStatusTimeover,
+	}
+
+	// RaidBossBanner の判定に使う値 (status, join_flag, 端末に記録した告知状態 SceneBossEventAnnounce.BOSS_STATUS)
+	public enum Activity
+	{
+		raid_appearance = BossStatusStart,
+		raid_win = BossStatusEnd,
+		regist = JoinFlagJoin,
+		raid_not_join = SceneBossEventAnnounce.BOSS_STATUS.DEF_LOST,
+	}
+
+	// CheckRaidBossStatus に渡す端末の告知状態 (SceneBossEventAnnounce.BOSS_STATUS)
+	public static class RaidBossActionType
+	{
+		public const int ANNOUNCED = (int)SceneBossEventAnnounce.BOSS_STATUS.OPENED;
+	}
+	public static class RaidStatus_join_flag
+	{
+		public const int CLEAR = (int)SceneBossEventAnnounce.BOSS_STATUS.OPENED;
+	}
+
+	// UpdateRaidStatus / UpdateRaidFriend の target_type
+	public enum RaidDataType
+	{
+		UpdateBossStatus = 3,
+	}
+	public enum RaidFriendDataType
+	{
+		UpdateStatus = 2,
+	}
+
 }

@@ -173,7 +173,7 @@ public class LdbEventTimeAtack : LDBTableBase
 	}
 
 	public System.Action	actionGetTimeAtackRecordFinish;
-	public void GetTimeAtackRecord(int _event_id )
+	public void GetTimeAtackRecord(int _event_id = -1 )
 	{
 		StartCoroutine(_get_time_atack_record(_event_id));
 	}

@@ -14,6 +14,18 @@ public class LdbFriendEvent : LDBTableBase {
 	private int user_status;
 	private int entry_finished_flag;
 
+	// EventStatus の値 (0 は開催なし)
+	public static class Event_Status {
+		public const int WAIT_MATCHING = 1;		// エントリー受付中 (組み合わせ待ち)
+	}
+
+	// EntryFinishedFlag の値 (サーバーから 0 以外が来たときだけ更新)
+	public static class FINISH_FLAG {
+		public const int NONE = 0;
+		public const int ENTRY_FINISH = 1;		// エントリー期間終了
+		public const int NO_PARTICIPANTS = 2;	// 参加ユーザーが0人
+	}
+
 	/// <summary>
 	/// Event settings from GetInfo. It is replaced whole on each response, and set to null when the
 	/// mode is closed or parsing fails.

@@ -276,6 +276,15 @@ public partial class LdbGame : LDBTableBase
 		NORMAL,
 		TOUR_PENETRATE,
 		ALL,
+
+		// 追加報酬 (ex stock) の Stock.type. BonusType の値と重ならない
+		PART = 101,						// パーツ
+		TOZIYANE = 102,					// パーツ金券 (param を問わず一つにまとめる)
+		TACTICAL = 103,					// 戦術 (param を問わず一つにまとめる)
+		SE = 104,						// 再生アイテム
+		SYSTEM_SE = 105,				// システム再生アイテム
+		BADGE_COMPLETE_REWARD = 106,	// バッジ完成報酬
+		TAG = 107,						// タグ
 	}
 	public struct Stock
 	{

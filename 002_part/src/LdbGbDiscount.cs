@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 
@@ -20,6 +21,29 @@ public class LdbGbDiscount : LDBTableBase
 	}
 
 	public List< OWN_PASS >		OwnPasses					{ get { return own_passes; } }
+	public List< OWN_PASS >		own_pass_list				{ get { return own_passes; } }
+
+	/// <summary>
+	/// 所持しているGB割引パスの一覧を通信で取り直し, 終わったら on_finished を呼ぶ (エラーでも呼ぶ)
+	/// </summary>
+	public void					RequestGBPurchaseList( Action on_finished )
+	{
+		StartCoroutine( _request_gb_purchase_list( on_finished ) );
+	}
+
+	IEnumerator					_request_gb_purchase_list( Action on_finished )
+	{
+		NwCmdGbDiscountInfo nc = NetworkManager.Instance.GetCmd<NwCmdGbDiscountInfo>();
+		nc.ExecCmd();
+		while( !nc.IsFinished() )
+		{
+			if( nc.IsError() || nc.IsNetworkError() )
+				break;
+			yield return null;
+		}
+		if( on_finished != null )
+			on_finished();
+	}
 
 	public void					ResponseGbDiscountInfo( JsonData j )
 	{

@@ -35,6 +35,11 @@ public class LdbItemShop : LDBTableBase {
 		SetF		= 2006,
 	};
 
+	// ItemShopList.item_type のうち, icon_id のセットアイコンで表示する商品 (LdbUser.BonusType.SET_ITEM)
+	public enum ItemType {
+		IconId		= LdbUser.BonusType.SET_ITEM,
+	};
+
 	public struct ItemShopList {
 		public int							item_id;
 		public string						item_name;

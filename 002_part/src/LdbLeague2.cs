@@ -97,6 +97,14 @@ public class LdbLeague2 : LDBTableBase {
     public int get_win_points;
 
     public int up_down_status;
+    public const int UP_STATUS = 1;			// 昇格
+    public const int UP_FINAL_STATUS = 3;	// 最上位リーグへ昇格
+
+    // 対戦相手の試合状態 (game_status. 0 より大きいと試合済み)
+    public enum ADVERSARY_GAME_STATUS
+    {
+        NONE = 0,
+    }
     public int before_league_id;
     public int after_league_id;
     public int get_ranking_points;

@@ -36,6 +36,12 @@ public class LdbMission : LDBTableBase
 
     public Mission[] missions;
     public int error_code;
+
+    // error_code の値 (0 は成功, それ以外はサーバーのエラー)
+    public enum ERROR_CODE {
+        NO_ERROR = 0,
+        RE_SEND = -1,       // 受取期限を過ぎていたので送らなかった (端末で設定)
+    }
     public int open_tab = -1;
 
     private bool is_networking = false;

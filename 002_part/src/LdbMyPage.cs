@@ -1535,7 +1535,7 @@ public class LdbMyPage : LDBTableBase
     /// start a new coroutine even while one is still running, and IsNetworkChecking is only true
     /// during a run.
     /// </summary>
-    public void CheckNetworkTimer(bool is_force) {
+    public void CheckNetworkTimer(bool is_force = false) {
         nettimer += Time.deltaTime;
         if( NETTIMER_SEC < nettimer || is_force ) {
             this.StartCoroutine( this._check_network_timer() );

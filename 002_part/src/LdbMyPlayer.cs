@@ -374,6 +374,9 @@ public class LdbMyPlayer : LDBTableBase
                                                     , SELECT_01 = 1
                                                     , SELECT_02 = 2
                                                     , SELECT_03 = 3
+                                                    , SELECT = SELECT_01    // 指定のみ
+                                                    , UP = SELECT_02        // 指定以上
+                                                    , DOWN = SELECT_03      // 指定以下
                                                 };
     private string[] KIND_KEY = new string[7] { "TYPE"
                                                 , "POSITION"
@@ -3408,6 +3411,12 @@ public class LdbMyPlayer : LDBTableBase
         public int id;
         public int level;
         public int type;
+
+        // type の値 (TeamColorData.TEAM_COLOR_TYPE の外: 相手選手などで種類を持たない完成したカラー)
+        public static class ColorType
+        {
+            public const int COMPLETE = 0;
+        }
     }
 
     /// <summary>

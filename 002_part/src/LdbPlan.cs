@@ -54,6 +54,21 @@ public class LdbPlan
 		DEFENCE = 101,
 	}
 
+	// 枠の種類 (スタメン/ベンチ: SubdeckContentSlotPlan.eDECK_TYPE と同じ値) と AUTO 設定の攻守 (eINDEX_TYPE と同じ値)
+	public enum DeckType
+	{
+		STAMEN = 0,
+		OFFENSE = eINDEX_TYPE.OFFENCE,
+		DEFENSE = eINDEX_TYPE.DEFENCE,
+	}
+
+	// AUTO 設定の対象 (スタメン/ベンチ)
+	public enum SideType
+	{
+		STAMEN = 0,
+		BENCH = 1,
+	}
+
 	public class PlanData
 	{
 		public ChangePlayer[] player;

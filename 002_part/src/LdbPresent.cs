@@ -8,6 +8,8 @@ public class LdbPresent : LDBTableBase
 	public enum PresentType
 	{
 		Player,				//選手
+		Card = Player,		//選手カード (アイコン分類 1)
+		Item = Card,
 		RecoverBottle,		//回復びん
 		ContinueTicket,		//コンテニュー券
 		PlayerMaxTicket,	//選手最大保有数拡張券
@@ -39,6 +41,7 @@ public class LdbPresent : LDBTableBase
 		GbPass,				// GBパス
 
 		Max,
+		Type_Len = Max,
 	}
 
 	[Flags]
@@ -80,6 +83,7 @@ public class LdbPresent : LDBTableBase
 	{
 		public int present_id;		//プレゼントID
 		public UnReceivedReason	reason; //未受取り理由
+		public int is_receive;		//受取り済みなら 1 (端末で設定)
 	}
 
 

@@ -6,6 +6,21 @@ using LitJson;
 /// passes if any one set is fully met.
 /// </summary>
 public class LdbRegulation {
+	// Rule.type の値 (0 は制限なし)
+	public enum RuleType {
+		NATIONALITY = 1,		// 国籍指定
+		STAR = 2,				// 等級指定
+		ATTRIBUTE = 3,			// 属性指定
+		COST = 4,				// コスト値
+		CLUB_LIMIT = 5,			// 同一クラブ限定
+		RATING = 6,				// 選手のレベル
+		PARTICULAR_PLAYER = 7,	// 合言葉 (指定選手)
+		COUNTRY_LIMIT = 8,		// 同一国籍限定
+		CLUB_ONLY = 9,			// クラブ指定
+		CLUB_LEVEL = 10,		// クラブレベル
+		OFF_DEF = 11,			// オーダー制限 (OF/DF値)
+	};
+
 	public struct Rule{
 		public int type;
 		public int param;

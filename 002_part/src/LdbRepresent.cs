@@ -12,6 +12,18 @@ public class LdbRepresent : LDBTableBase
 	// <<構造体/列挙子/定数>>
 	//==========================================================================================
 	public static string[] GRADE_NAME = { "グレード①", "グレード②", "グレード③" };
+
+	// ボーナス種別 (comp_bonus_type などの値) のうち, アシスト加入選手を直接取得するボーナス. LdbUser.BonusType と重ならない
+	public enum EventType
+	{
+		AssistPlayerJoin = 12,
+	}
+
+	// ランキング履歴の user_status の値
+	public static class RankingStreaningStatus
+	{
+		public const int Waiting = 0;		// 集計中
+	}
 	
 	//ホームのメッセージ表示判定用keyの格納場所
 	public const string HOME_MESSAGE_FLAG_KEY = "represent_home_message_flag";

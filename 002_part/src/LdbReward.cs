@@ -16,6 +16,8 @@ public class LdbReward : LDBTableBase {
     public enum RewardRequireId {
         SnsRenkeiTwitter = 1,
         SnsRenkeiFacebook = 2,
+        SNS_RENKEI_TW = SnsRenkeiTwitter,
+        SNS_RENKEI_FB = SnsRenkeiFacebook,
         Review = 10,
         Review_close = 11,
         SnsPost_areaclear_offset = 10000,

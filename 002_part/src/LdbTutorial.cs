@@ -96,8 +96,14 @@ public class LdbTutorial : LDBTableBase
 
 		StaffRoomTutorial,
 
-		Max
+		Max,
+		Nochange = -1,	// 更新しない
 	};
+	//試合チュートリアルのモード（GetGameTutorialMode の値）
+	public static class GAME_TUTORIAL_MODE
+	{
+		public const int OFF = -1;
+	}
 	//最初のチュートリアルの現在の状態
 	public enum FirstTutorialMode
 	{

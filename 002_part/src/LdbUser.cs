@@ -64,6 +64,7 @@ public class LdbUser : LDBTableBase
 		AREA_CLEAR_BONUS = 7,           // エリアクリアボーナス
 		BP_RECOVER_BOTTLE = 8,            // BP回復ボトル
 		CP_RECOVER_BOTTLE = 9,            // CP回復ボトル
+		CP_REC_BOTTLE = CP_RECOVER_BOTTLE,
 		MEDAL = 10,           // メダル
 		PLATINUM_GACHA_TICKET = 11,           // プラチナチケット
 		SP_GACHA_TICKET = 12,           // スペシャルガチャチケット
@@ -106,6 +107,7 @@ public class LdbUser : LDBTableBase
 		PLAYER = 1,
 		ITEM = 2,
 		MONEY = 3,
+		COIN = MONEY,
 		FRIEND_POINT = 4,
 		TACTICAL_SKILL = 5,
 		TACTICAL_SKILL_SLOT = 6,
@@ -119,8 +121,53 @@ public class LdbUser : LDBTableBase
 	{
 		EXPIRED = -1,
 		NON = 0,
+		NONE = NON,
+		NORMAL = NON,
+		NOT = NON,
 		SILVER = 1,
 		GOLD = 2,
+	}
+
+	// ユーザーランクのプレミアムパス (PremiumMemberType の値)
+	public static class UserRankPremiumPass
+	{
+		public const PremiumMemberType NONE = PremiumMemberType.NON;
+	}
+
+	// ボーナス種別 (BonusType と同じ値)
+	public enum BonusDataType
+	{
+		PLAYER = BonusType.PLAYER,
+		ITEM = BonusType.ITEM,
+		COIN = BonusType.MONEY,
+		FRIENDPOINT = BonusType.FRIEND_POINT,
+		SKILL = BonusType.TACTICAL_SKILL,
+		SKILLSLOT = BonusType.TACTICAL_SKILL_SLOT,
+		EXP = BonusType.EXP,
+		UNIFORM = BonusType.UNIFORM,
+		EMBLEM = BonusType.EMBLEM,
+		GB_PASS = BonusType.GB_PASS,
+	}
+
+	// BonusData.type に入れるアイテム種別 (BonusType と同じ値)
+	public static class ITEM_TYPE
+	{
+		public const int TACTICAL_SKILL = (int)BonusType.TACTICAL_SKILL;
+		public const int TACTICAL_SLOT = (int)BonusType.TACTICAL_SKILL_SLOT;
+		public const int UNIFORM = (int)BonusType.UNIFORM;
+	}
+
+	// ログインボーナスの報酬種別. プレミアムメダルは BonusType の後の値で, 数量を持たない
+	public enum rewardType
+	{
+		PREMIUM_MEDAL = 11,
+	}
+
+	// GetTreasureProbability の結果 (0: 成功, -1: 通信エラー, それ以外はサーバーのエラーコード)
+	public enum GET_TREASURE_BOX_PROBABILITY_ERROR_CODE
+	{
+		OK = 0,
+		OUT_OF_TERM = 1,			// 宝箱期間外
 	}
 
 	public enum STAR_TYPE
@@ -4245,6 +4292,24 @@ public class LdbUser : LDBTableBase
 		public int param;
 		public string name;
 		public int num;
+
+		// type の値 (BonusType と同じ)
+		public const int TYPE_RANKING_POINT = (int)BonusType.RANKING_POINT;
+		public const int TYPE_CHARACTER = (int)BonusType.PLAYER;
+		public const int TYPE_EQUIPMENT = (int)BonusType.ITEM;
+		public const int TYPE_MONEY = (int)BonusType.MONEY;
+		public const int TYPE_FRIEND_POINT = (int)BonusType.FRIEND_POINT;
+		public const int TYPE_TACTICAL_SKILL = (int)BonusType.TACTICAL_SKILL;
+		public const int TYPE_TACTICAL_SKILL_SLOT = (int)BonusType.TACTICAL_SKILL_SLOT;
+		public const int TYPE_EXP = (int)BonusType.EXP;
+		public const int TYPE_UNIFORM = (int)BonusType.UNIFORM;
+		public const int TYPE_EMBLEM = (int)BonusType.EMBLEM;
+		public const int TYPE_GB_POINT = (int)BonusType.GB_PASS;
+
+		public static class TYPES
+		{
+			public const int EMBLEM = TYPE_EMBLEM;
+		}
 	}
 
 	public class PREMIUM_PASS_PAYMENT_REWARD

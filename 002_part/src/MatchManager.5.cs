@@ -236,7 +236,7 @@ public partial class MatchManager : MonoBehaviour
             {
                 basevalue_o = 1.0f;
             }
-            NativePluginMatchPlayer.PluginPlayer_SetPlayerParameterOffense(side, playerindex, Mathf.RoundToInt(basevalue_o));
+            NativePluginMatchPlayer.PluginPlayer_SetPlayerParameterOffense((TEAM_SIDE)side, playerindex, Mathf.RoundToInt(basevalue_o));
 
             // 守備力　ここから
             float basevalue = player[playerindex].base_defense;
@@ -246,7 +246,7 @@ public partial class MatchManager : MonoBehaviour
             float defense_basevalue = Mathf.Max((defence_up * defence_down + (bench_defense_up - 1.0f) + (bench_defense_down - 1.0f)) * friend_defence_up * friend_defence_down * player[playerindex].teamcolor_defense_scale, 0.01f);
 
             stamenDefense[playerindex] = basevalue * defense_basevalue;
-            NativePluginMatchPlayer.PluginPlayer_SetPlayerParameterDefense(side, playerindex, Mathf.RoundToInt(stamenDefense[playerindex]));
+            NativePluginMatchPlayer.PluginPlayer_SetPlayerParameterDefense((TEAM_SIDE)side, playerindex, Mathf.RoundToInt(stamenDefense[playerindex]));
 
             stamen_total = stamen_total + stamenDefense[playerindex];
         }

@@ -63,8 +63,8 @@ public partial class MatchManager : MonoBehaviour
 	private int[] _score = new int[2];
 	private int _retryCount = 0;
 
-	// 一時停止
-	private bool _pauseRestart = false;
+	// 一時停止（_initialize が終わるまでは試合を進めない）
+	private bool _pauseRestart = true;
 	private bool _pauseDefense = false;
 	private bool _pauseTutorial = false;
 	private bool _pauseRetire = false;

@@ -36,9 +36,10 @@ public partial class MatchManager : MonoBehaviour
 
 		_ldbGame = LDBManager.Instance.GetTable<LdbGame>();
 		_ldbCompetition = LDBManager.Instance.GetTable<LdbCompetition>();
-		// Copies, so the corrections of this match do not pile up in LdbGame on a retry.
-		my_players = (LdbGame.GamePlayer[])_ldbGame.my_players.Clone();
-		op_players = (LdbGame.GamePlayer[])_ldbGame.op_players.Clone();
+		// The same arrays as LdbGame's, so substitutions and the conditions written back during
+		// the match are seen on both sides.
+		my_players = _ldbGame.my_players;
+		op_players = _ldbGame.op_players;
 
 		for (int s = 0; s < 2; ++s)
 		{
@@ -65,13 +66,14 @@ public partial class MatchManager : MonoBehaviour
 		NativeMatchPlugin.Plugin_SetWeather(_ldbGame.WeatherInfomation.production_id);
 		NativePluginMatchTeam.PluginTeam_SetAttribute(TEAM_SIDE.HOME, (LANTEBEX.Attribute)_ldbGame.my_team_info.attribute);
 		NativePluginMatchTeam.PluginTeam_SetAttribute(TEAM_SIDE.AWAY, (LANTEBEX.Attribute)_ldbGame.op_team_info.attribute);
+		setBonusPlayerCorrect();		// 選手の能力値を変えるので MatchSetup の前
 		MatchSetup.Initialize();
 		MatchSetup.Setup(my_players, op_players);
+		NativeMatchPlugin.Plugin_InitializeMatch();
 
 		// 補正
 		initCorrect(true);
 		calcBenchCorrect();
-		setBonusPlayerCorrect();
 		calcCorrect(true);
 		setWeatherCorrect(true);
 		setCorrect();
@@ -80,7 +82,6 @@ public partial class MatchManager : MonoBehaviour
 			ResetDefenseValueMax(side);
 			NativeMatchPlugin.Plugin_SetDefenseValue(side, NativeMatchPlugin.Plugin_GetDefenseValueMax(side));
 		}
-		NativeMatchPlugin.Plugin_InitializeMatch();
 
 		// 画面
 		MatchSound.Initialize();
@@ -88,10 +89,11 @@ public partial class MatchManager : MonoBehaviour
 		_ui_manager.onChangeTacticsButton = OnPressTacticsButton;
 		_ui_manager.SetScore(0, 0);
 		_ui_manager.SetTime(0, 0);
+		_ui_manager.SetHalf(0);
 		_ui_panel.Initialize(_ldbGame.my_team_info.emblem_id, _ldbGame.op_team_info.emblem_id);
 		_ball.Initialize();
-		_camera.Initialize();
 		_camera.SetBallObject(_ball.gameObject);
+		_camera.Initialize();
 		_shootSprite.Initialize();
 		_pressSprite.Initialize();
 		_defenseValue.Initialize();
@@ -106,7 +108,7 @@ public partial class MatchManager : MonoBehaviour
 
 		offense_side = NativeMatchPlugin.Plugin_GetOffenseSide();
 		prev_offense_side = offense_side;
-		_ui_panel.StartKickOff(offense_side);
+		_ui_panel.StartKickOff(0);
 
 		_pauseRestart = false;
 		_state = State.Inplay;
@@ -161,7 +163,8 @@ public partial class MatchManager : MonoBehaviour
 			}
 			RecoverDefenseGauge(side, halftimeRecoveryDefenseGauge[side]);
 		}
-		_ui_manager.SetHalf(2);
+		_ui_manager.SetHalf(1);
+		_ui_panel.StartKickOff(1);
 		Restart();
 	}
 

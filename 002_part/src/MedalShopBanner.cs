@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MedalShopBanner : EventShopBanner
 {
-	private LdbMedalShop.MedalShopList	item						= null;					
+	private LdbMedalShop.MedalShopList	item						= default(LdbMedalShop.MedalShopList);					
 	public UILabel						EndDayLabel					= null;
 	public UILabel						EndTimeLabel				= null;
 	public UISprite						CoinSprite					= null;

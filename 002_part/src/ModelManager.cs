@@ -16,6 +16,10 @@ public class ModelManager : MonoBehaviour
 	public const int ARENA_SKILL_LEARNING_COACH_U1_MASTAR_ID	= 89004;
 	private const int TEXTURE_SIZE = 256;
 
+	// 選手の属性 (PlayerMasterAsset.attribute: パワー, スピード, テクニック)
+	public enum E_ATTRIBUTE { ATTACK, DIFENCE, NORMAL }
+	public enum E_AWARD_TYPE { LOUNGE_GACHA_TICKET6 = (int)LdbUser.ItemId.LOUNGE_MAX_TICKET }
+
 
 	public GameObject modelTexturePrefab;
 	public GameObject playerPrefab;

@@ -26,7 +26,7 @@ public class OwnedItemBanner : MonoBehaviour
 	public GameObject 		goButtonGotoGacha		= null;
 	public GameObject 		goButtonOpen			= null;
 
-	private LdbPresent.Present 						present	= null;
+	private LdbPresent.Present 						present	= default(LdbPresent.Present);
 	private ui_popup_waiting		pp_waiting = null;
 
 	//---------------------------------------------------

@@ -176,7 +176,7 @@ public class PLayerIconColliderSimple : MonoBehaviour
                      GameObject _message_receiver,
                      bool _is_clickable,
                      string _click_message_receiver_func_name,
-                     bool _make_collider)
+                     bool _make_collider = true)
     {
         this.player_mst_id = _player_mst_id;
         this.player_mng_id = -1;
@@ -234,7 +234,7 @@ public class PLayerIconColliderSimple : MonoBehaviour
                      GameObject _message_receiver,
                      bool _is_clickable,
                      string _click_message_receiver_func_name,
-                     bool _make_collider)
+                     bool _make_collider = true)
     {
         this.player_mng_id = _player_mng_id;
         this.player_mst_id = -1;

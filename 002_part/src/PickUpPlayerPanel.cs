@@ -54,7 +54,7 @@ public class PickUpPlayerPanel : MonoBehaviour {
 					// Example: 4 columns, head 2, spaceX 80 adds 80.
 					player.transform.localPosition += new Vector3((i % width_num)* spaceX + spaceX * (((float)width_num - (float)head) / 2f), -(i / width_num)* spaceY, 0f);
 				}
-				player.GetComponent<PlayerIconBase>().Init(players[i].player_master_id);
+				player.GetComponent<PlayerIconBase>().Init(players[i].player_master_id, false);
 				// Badge background and digit are parented to the icon, so they move with it. The
 				// digit's sprite name is built from the 1-based position, so the atlas must hold a
 				// common_badge_num_ sprite for every index up to the lineup length.

@@ -146,8 +146,10 @@ public class PlayerIconBase : MonoBehaviour
 	/// 誰と誰のボーナスカード.
 	public enum E_BONUS
 	{
+		NONE = -1,
 		COMP,		///コンプボーナス.
 		CLEAR,		///クリアボーナス.
+		ISSUE = CLEAR,
 		MAX,
 	}
 

@@ -23,7 +23,9 @@ public class PlayerListTabManager : MonoBehaviour
         OTHER,
         STAFFROOM,
 
-        MAX
+        MAX,
+        IWAKE = MAX,    // タブの終わり
+        __NUM__ = MAX,  // タブの数
     };
     
 

@@ -332,7 +332,7 @@ public class PlayerPlateManager : MonoBehaviour
 				// The new icon is added before the old one is destroyed at the end, so the slot is
 				// never empty while a face texture loads.
 				GameObject go = NGUITools.AddChild(icons[index], Resources.Load("Prefabs/UI_Parts/BonusIcon/BonusIcon") as GameObject);
-				go.GetComponent<BonusIcon>().Init(new LdbUser.BonusData(stock.type, stock.param, stock.name, stock.num));
+				go.GetComponent<BonusIcon>().Init(new LdbUser.BonusData(stock.type, stock.param, stock.name, stock.num), PlayerIconManager.E_ICON_TYPE.A_NP);
 				go.name = "Icon";
 				PlayerIconBase pib = go.GetComponentInChildren<PlayerIconBase>(); 
 				if( pib != null )

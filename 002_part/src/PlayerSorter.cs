@@ -1509,7 +1509,7 @@ public class PlayerSorter : MonoBehaviour {
         return ret;
     }
 
-    public static List<S_ID_NAME> GetConditionDetailNames(LdbMyPlayer.E_PLAYER_SELECTION_CONDITION_KIND _target_condition, bool _get_short_name)
+    public static List<S_ID_NAME> GetConditionDetailNames(LdbMyPlayer.E_PLAYER_SELECTION_CONDITION_KIND _target_condition, bool _get_short_name = false)
     {
         List<S_ID_NAME> result = new List<S_ID_NAME>();
 

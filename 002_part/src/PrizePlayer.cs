@@ -34,7 +34,8 @@ public class PrizePlayer : Prize {
 			player.position == 0,
 			player.skincolor_id,
 			player.org_team_uniform_color,
-			PlayerModelTextureConfigManager.E_HOME_OR_AWAY.HOME
+			PlayerModelTextureConfigManager.E_HOME_OR_AWAY.HOME,
+			playerMasterId
 		);
 		ModelManager.Instance.ChangeTextures(model, tex);
 		// Rarity 0 or less falls back to pedestal 1.

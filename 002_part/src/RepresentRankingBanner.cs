@@ -280,7 +280,7 @@ public class RepresentRankingBanner : MonoBehaviour {
                 // tapped player id; no match opens an uninitialized popup.
                 foreach (long pmn_id in curDeck.player_mng_id)
                 {
-                    LdbMyPlayer.PlayerMaster master = myplayer.GetPlayerMasterByMngId(pmn_id);
+                    PlayerMasterAsset master = myplayer.GetPlayerMasterByMngId(pmn_id);
 
                     if (master.player_id == playerMasterId)
                     {

@@ -156,7 +156,7 @@ public class SeqPopup : MonoBehaviour {
 	/**
 		親の SeqBase をセットして、オープン処理を開始
 	*/
-	public void OpenPopupFromSeqBase(SeqBase sb) {
+	public void OpenPopupFromSeqBase(SeqBase sb = null) {
 		seq_base = sb;
 		if (null != seq_base) {
 			seq_base.AddChild ();

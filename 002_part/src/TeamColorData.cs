@@ -9,6 +9,16 @@ public class TeamColorData : ScriptableObject
 {
 	public Data[] table;
 
+	/// <summary>
+	/// LdbMyPlayer.TeamColor.type の値: 1 枠目はシリーズ, 2 枠目は育成, 習得した 3, 4 枠目は限定 (継承として表示)
+	/// </summary>
+	public enum TEAM_COLOR_TYPE
+	{
+		SERIES      = 1,
+		TRAINING    = 2,
+		LIMITED     = 3,
+	}
+
 	public enum ConditionType
 	{
 		/// <summary>

@@ -28,6 +28,7 @@ public class UICommon
     {
         NORMAL,
         SPECIAL,
+        UR,
         MAX,
     }
     public enum E_EMBLEM

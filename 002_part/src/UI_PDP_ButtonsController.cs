@@ -86,6 +86,9 @@ public class UI_PDP_ButtonsController : MonoBehaviour {
         TOUROKU,
         HCO_SENTAKU,
         REGIST_CANCEL,
+        NONE = CLOSE,           // 何も選ばずに閉じた
+        BACK = CLOSE,
+        CHANGE_BASE = BASE_CHANGE,
     }
     
     /// <summary>

@@ -35,6 +35,13 @@ public class UI_PRP_HeaderManager : MonoBehaviour
         this.EnableOrderButton(false);
     }
 
+    // _message_receiver is not used; like UI_HPL_HeaderManager.Init it refreshes the selection
+    // view after the popup has sorted the list.
+    public void Init( GameObject _message_receiver )
+    {
+        this.SetSelectionView();
+    }
+
     // 編成ボタンの押下制御.
     public void EnableOrderButton( bool _b_enable )
     {

@@ -164,6 +164,7 @@ public class UI_formation_datas : MonoBehaviour {
 		CATEGORY,
 		NAME,
 		POSITION_01,
+		FORM_TABLE = POSITION_01,	//!< FORM_TABLE + n で n+1 番目のポジション
 		POSITION_02,
 		POSITION_03,
 		POSITION_04,

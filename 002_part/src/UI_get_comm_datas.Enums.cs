@@ -32,7 +32,7 @@ public partial class UI_get_comm_datas : MonoBehaviour
 	};
 
 	/// <summary>
-	/// 選手マスターの position の値 (MstDefine.E_POSITION と同じ並び: 4 コーチ, 5 スタッフ, 6 監督, 7 以降).
+	/// 選手マスターの position の値. 4..7 は選手でない枠 (MstDefine.E_POSITION: 4 コーチ, 5 スポンサー, 6 監督, 7 監督付きコーチ).
 	/// </summary>
 	public enum E_BALLPLAYER_POSITION
 	{

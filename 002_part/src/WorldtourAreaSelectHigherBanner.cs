@@ -21,13 +21,13 @@ public class WorldtourAreaSelectHigherBanner : MonoBehaviour
 		info = information;
 		
 		int compParam = -1;
-		if(CompBonusIsPlayer()) compParam = isWorldtour ? (info as LdbMyPage.WTArea).comp_bonus_param : (info as LdbMyPage.CUPArea).comp_bonus_param;
+		if(CompBonusIsPlayer()) compParam = isWorldtour ? ((LdbMyPage.WTArea)info).comp_bonus_param : ((LdbMyPage.CUPArea)info).comp_bonus_param;
 		if(compParam != -1)
 		{
 			compBonus.player_id = compParam;
 			
 			LdbMyPage table = LDBManager.Instance.GetTable<LdbMyPage>();
-			if(isWorldtour == false && table.IsCollectionArea((info as LdbMyPage.CUPArea).cup_id))
+			if(isWorldtour == false && table.IsCollectionArea(((LdbMyPage.CUPArea)info).cup_id))
 			{
 				// In cup collection areas the comp bonus icon uses type A.
 				compBonus.icon_type = PlayerIconManager.E_ICON_TYPE.A;
@@ -39,7 +39,7 @@ public class WorldtourAreaSelectHigherBanner : MonoBehaviour
 		}
 		
 		int clearParam = -1;
-		if(ClearBonusIsPlayer()) clearParam = isWorldtour ? (info as LdbMyPage.WTArea).clear_bonus_param : (info as LdbMyPage.CUPArea).clear_bonus_param;
+		if(ClearBonusIsPlayer()) clearParam = isWorldtour ? ((LdbMyPage.WTArea)info).clear_bonus_param : ((LdbMyPage.CUPArea)info).clear_bonus_param;
 		if(clearParam != -1)
 		{
 			clearBonus.player_id = clearParam;
@@ -52,11 +52,11 @@ public class WorldtourAreaSelectHigherBanner : MonoBehaviour
 	
 	private bool CompBonusIsPlayer()
 	{
-		return (isWorldtour ? (info as LdbMyPage.WTArea).comp_bonus_type : (info as LdbMyPage.CUPArea).comp_bonus_type) == (int)BonusType.PLAYER;
+		return (isWorldtour ? ((LdbMyPage.WTArea)info).comp_bonus_type : ((LdbMyPage.CUPArea)info).comp_bonus_type) == (int)BonusType.PLAYER;
 	}
 	
 	private bool ClearBonusIsPlayer()
 	{
-		return (isWorldtour ? (info as LdbMyPage.WTArea).clear_bonus_type : (info as LdbMyPage.CUPArea).clear_bonus_type) == (int)BonusType.PLAYER;
+		return (isWorldtour ? ((LdbMyPage.WTArea)info).clear_bonus_type : ((LdbMyPage.CUPArea)info).clear_bonus_type) == (int)BonusType.PLAYER;
 	}
 }

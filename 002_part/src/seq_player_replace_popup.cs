@@ -57,7 +57,7 @@ public class seq_player_replace_popup : SeqPopup
         PlayerSorter.MakeInfo( UI_get_comm_datas.GetReplacementPlayerIdList( UI_get_comm_datas.E_PLAYER_ORDER.GET ) );
         // The list must be built and sorted before InitBannerWindow reads
         // PlayerSorter.GetPlayerCount, so this call stays ahead of StartCoroutine.
-        PlayerSorter.SortInfo();
+        PlayerSorter.SortInfo2();
         original_player_mng_id = _original_ply_mng_id;
         this.go_player_hensei = _go_player_hensei;
         if ( null != this.go_player_hensei )
@@ -309,7 +309,7 @@ public class seq_player_replace_popup : SeqPopup
     {
         // The settings popup may have changed the sort or filter, so the list is sorted again
         // before the header and member window redraw.
-        PlayerSorter.SortInfo();
+        PlayerSorter.SortInfo2();
         PlayerIconBase.ResetGametime();
         if ( null != this.header_manager )
         {

@@ -49,7 +49,7 @@ public class ui_item_shop : SeqBase {
     private GameObject connectingPopup = null;
 
     // 交換する商品
-    private LdbItemShop.ItemShopList exchangingItem = null;
+    private LdbItemShop.ItemShopList exchangingItem = default(LdbItemShop.ItemShopList);
 
 	// 限定商品があるか
 	private bool is_limited_item = false;

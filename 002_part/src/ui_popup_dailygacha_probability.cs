@@ -16,7 +16,13 @@ public class ui_popup_dailygacha_probability : SeqPopup
 
         GachaProb = 1,
 
-        LineupProb = 2
+        LineupProb = 2,
+
+        /// <summary>
+        /// The lineup opened from the settings popup, which reads the clubs and nationalities
+        /// being picked there (temp_club, temp_national).
+        /// </summary>
+        Current = GachaProb_No_MoveButton
     }
     
     public ui_popup_dailygacha_probability.Mode mode;

@@ -15,7 +15,7 @@ public class ui_popup_emblem_unlock : OneButtonPopup
 		string name = ldb_master.GetEmblemName(emblem_id);
 
 		GameObject icon = NGUITools.AddChild(icon_root, Resources.Load("Prefabs/UI_Parts/BonusIcon/BonusIcon") as GameObject);
-		icon.GetComponent<BonusIcon>().Init(new LdbUser.BonusData(LdbUser.BonusData.TYPES.EMBLEM, emblem_id, name), PlayerIconManager.E_ICON_TYPE.NONE, null, null, true);
+		icon.GetComponent<BonusIcon>().Init(new LdbUser.BonusData(LdbUser.BonusData.TYPES.EMBLEM, emblem_id, name, 1), PlayerIconManager.E_ICON_TYPE.NONE, null, null, true);
 
 		lbl_emblem_name.text = name;
 		Vector3 scl = lbl_emblem_name.transform.localScale;

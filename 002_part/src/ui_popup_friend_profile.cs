@@ -76,7 +76,7 @@ public class ui_popup_friend_profile : OneButtonPopup
 					if (master.keyman_skill_id != 0)
 					{
 						LdbSkillMaster skillTable = LDBManager.Instance.GetTable<LdbSkillMaster>();
-						LdbSkillMaster.Skill skill = skillTable.GetSkill(master.keyman_skill_id);
+						SkillMaster.Data skill = skillTable.GetSkill(master.keyman_skill_id);
 						
 						skillNameLabel.text = skill.name;
 						skillDescription.text = skill.description;

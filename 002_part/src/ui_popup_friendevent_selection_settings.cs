@@ -56,6 +56,9 @@ public class ui_popup_friendevent_selection_settings : SeqPopup
     public static int IsSelectionOpen { get { return is_selection_open; } }
     static int is_selection_open = 0;
 
+    // Init の openPage (1: エントリー中のイベントのルール)
+    public static class LOCATION_ID { public const int MATCH_CONFIRM = 1; }
+
     private void Awake()
     {
         ++is_selection_open;

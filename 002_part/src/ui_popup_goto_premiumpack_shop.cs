@@ -26,8 +26,8 @@ public class ui_popup_goto_premiumpack_shop : OneButtonPopup
 	public void Init(
 		string _title,
 		string _description,
-		Action<int> _on_finish,
-		bool _show_shop_button,
+		Action<int> _on_finish = null,
+		bool _show_shop_button = true,
 		bool _reset_user_info = false)
 	{
 		on_finish = _on_finish;

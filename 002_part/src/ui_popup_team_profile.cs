@@ -38,6 +38,8 @@ public class ui_popup_team_profile : OneButtonPopup {
         Friend,
         Other,
         FriendEventMyDeck,
+        Defense = My,
+        MyDeck2 = My,
     }
 
     private Type type;
@@ -61,7 +63,7 @@ public class ui_popup_team_profile : OneButtonPopup {
     /// type. _keyman_mng_id is read only by Other and FriendEventMyDeck; the other branches pass -1
     /// down instead.
     /// </summary>
-    public void Init( Type _type, int _selectDeckId, long _keyman_mng_id,bool _disp_tokkou_effect, Action _on_touch_reregist_deck = null, Action _on_close = null) {
+    public void Init( Type _type, int _selectDeckId, long _keyman_mng_id = -1,bool _disp_tokkou_effect = true, Action _on_touch_reregist_deck = null, Action _on_close = null) {
 
         on_touch_reregist_deck = _on_touch_reregist_deck;
         on_close = _on_close;

@@ -9,6 +9,12 @@ public class ui_popup_waiting : MonoBehaviour
 
 	private static GameObject ui_camera;
 
+	// 位置の指定がなければ、ほとんどの呼び出し元と同じ手前 (z = -20) に出す
+	public static GameObject Open()
+	{
+		return Open(new Vector3(0f, 0f, -20f));
+	}
+
 	/// <summary>
 	/// Parents the popup to the UI camera and inverts the camera's scale, so a camera scale of 0.5
 	/// gives the popup a scale of 2 and it shows at its designed size.

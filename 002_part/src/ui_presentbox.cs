@@ -160,7 +160,7 @@ public class ui_presentbox : SeqBase
 		{
 			popup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_message_yesno", new Vector3(0f, 0f, -20f), this);
 			ui_popup_message_yesno component = popup.GetComponent<ui_popup_message_yesno>();
-			component.SetTitle("確認", 0, 0, is_noto_append: true);
+			component.SetTitle("確認", 0, 0, true);
 			component.SetMessage("最新10件のアイテムを受け取ります");
 			popup.GetComponent<ResizePopup>().SizeToFit();
 			component.target = base.gameObject;
@@ -181,7 +181,7 @@ public class ui_presentbox : SeqBase
 		{
 			popup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_message_yesno", new Vector3(0f, 0f, -20f), this);
 			ui_popup_message_yesno component = popup.GetComponent<ui_popup_message_yesno>();
-			component.SetTitle("確認", 0, 0, is_noto_append: true);
+			component.SetTitle("確認", 0, 0, true);
 			component.SetMessage("選手以外の最新10件のアイテムを受け取ります");
 			popup.GetComponent<ResizePopup>().SizeToFit();
 			component.target = base.gameObject;
@@ -357,7 +357,7 @@ public class ui_presentbox : SeqBase
 		}
 		if (connectingPopup == null)
 		{
-			connectingPopup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_connecting");
+			connectingPopup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_connecting", new Vector3(0f, 0f, -10f), this);
 		}
 		isNetworkingPresentList = true;
 		lp.GetNetworkPresentList();
@@ -550,7 +550,7 @@ public class ui_presentbox : SeqBase
 		case LdbPresent.PresentType.Player:
 			if (curNum == -1)
 			{
-				curNum = ((LdbMyPlayer)LDBManager.Instance.GetTable(typeof(LdbMyPlayer))).Players.Length;
+				curNum = LDBManager.Instance.GetTable<LdbMyPlayer>().Players.Length;
 			}
 			// The player check uses CheckPlayerMaxOver instead of curNum, so stacked player gifts
 			// are not added up here. A positive result after adding present.num means the stock
@@ -803,17 +803,17 @@ public class ui_presentbox : SeqBase
 
 	private void Tutorial_0()
 	{
-		TutorialManager.ShowTheSmallSecretarySayingThat(((LdbMessage)LDBManager.Instance.GetTable(typeof(LdbMessage))).GetMessage(250));
+		TutorialManager.ShowTheSmallSecretarySayingThat(LDBManager.Instance.GetTable<LdbMessage>().GetMessage(250));
 	}
 
 	private void Tutorial_1()
 	{
-		TutorialManager.ShowTheSmallSecretarySayingThat(((LdbMessage)LDBManager.Instance.GetTable(typeof(LdbMessage))).GetMessage(146));
+		TutorialManager.ShowTheSmallSecretarySayingThat(LDBManager.Instance.GetTable<LdbMessage>().GetMessage(146));
 	}
 
 	private void Tutorial_2()
 	{
-		TutorialManager.ShowTheSmallSecretarySayingThat(((LdbMessage)LDBManager.Instance.GetTable(typeof(LdbMessage))).GetMessage(251));
+		TutorialManager.ShowTheSmallSecretarySayingThat(LDBManager.Instance.GetTable<LdbMessage>().GetMessage(251));
 	}
 
 	private void Tutorial_3()

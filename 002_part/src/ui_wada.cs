@@ -74,7 +74,7 @@ public class ui_wada : SeqBase
         {
             yield return null;
         }
-        Texture2D obj_tex = FaceTextureManager.Instance.GetTexture2D(musterId: 3);
+        Texture2D obj_tex = FaceTextureManager.Instance.GetTexture2D(3);
         Debug.Log("FaceTexname:" + obj_tex.name);
         // Unloads the bundle after the texture name has been read.
         FaceTextureManager.Instance.UnloadAB();
@@ -232,11 +232,11 @@ public class ui_wada : SeqBase
     {
         Debug.Log("*** IconFace ***");
         LoadABIconFace le = LoadABIconFace.Instance;
-        le.GetIconFaceTexture(prefixId: 3, callback: delegate_icon_face);
-        le.GetIconFaceTexture(prefixId: 9, callback: delegate_icon_face);
-        le.GetIconFaceTexture(prefixId: 10, callback: delegate_icon_face);
-        le.GetIconFaceTexture(prefixId: 26, callback: delegate_icon_face);
-        le.GetIconFaceTexture(prefixId: 2, callback: delegate_icon_face);    //Error Test
+        le.GetIconFaceTexture(3, delegate_icon_face);
+        le.GetIconFaceTexture(9, delegate_icon_face);
+        le.GetIconFaceTexture(10, delegate_icon_face);
+        le.GetIconFaceTexture(26, delegate_icon_face);
+        le.GetIconFaceTexture(2, delegate_icon_face);    //Error Test
 
         le.UnloadAssetBundle();
     }
@@ -274,7 +274,7 @@ public class ui_wada : SeqBase
             Debug.Log("exp:"+ table[idx_first].exp[idx_second]);
         }
         // GetExp runs whether or not the table above was null.
-        int exp = ExpTableManager.Instance.GetExp(index_first:idx_first, index_second:idx_second);
+        int exp = ExpTableManager.Instance.GetExp(idx_first, idx_second);
         Debug.Log("exp(2):" + exp);
 
     }

@@ -22,23 +22,24 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		static readonly System.Diagnostics.Stopwatch s_clock = System.Diagnostics.Stopwatch.StartNew();
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
+		// the frame loop's clock without timeScale: each frame is a fixed step
+		public static float realtimeSinceStartup { get; private set; }
 
 		internal static void Advance(float step)
 		{
 			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
+			realtimeSinceStartup += step;
 			frameCount++;
 		}
-		internal static void ResetClock() { time = 0f; deltaTime = 0f; unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0; }
+		internal static void ResetClock() { time = 0f; realtimeSinceStartup = 0f; deltaTime = 0f; unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0; }
 	}
 
 	public static class Random
@@ -145,7 +146,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "PC"; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		// an id made once and kept in persistentDataPath
 		public static string deviceUniqueIdentifier
 		{

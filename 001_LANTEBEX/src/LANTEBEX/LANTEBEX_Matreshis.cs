@@ -30,6 +30,7 @@ namespace LANTEBEX {
 		Power,
 		Speed,
 		Technic,
+		Technique = Technic,
 	}
 
 }  // namespace LANTEBEX

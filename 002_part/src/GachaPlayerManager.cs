@@ -56,6 +56,13 @@ public class GachaPlayerManager : MonoBehaviour
 		}
 	}
 
+	// 位置・プレハブ・演出を指定しない呼び出し (GachaRare の賞品選手): 原点に、部品と同名のプレハブで、
+	// GachaPlayerController の既定の演出 (ALPHA) で出す
+	public void Init( int[] _player_mst_ids )
+	{
+		Init( _player_mst_ids, Vector3.zero, "GachaPlayerController", 0f, GachaPlayerController.E_APPEAR_EFFECT.ALPHA );
+	}
+
 	/// <summary>
 	/// Init
 	/// </summary>

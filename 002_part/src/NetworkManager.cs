@@ -114,6 +114,7 @@ public class NetworkManager : MonoBehaviour
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		headers["Content-Type"] = "application/x-www-form-urlencoded";
 		headers["User-Agent"] = user_agent;
+		UnityEngine.Debug.Log("NetworkManager: send " + cmd.Name);
 		WWW www = new WWW(NwConfig.scheme + "://" + NwConfig.host + cmd.Name, Encoding.UTF8.GetBytes(body.ToString()), headers);
 		while (!www.isDone) {
 			yield return null;

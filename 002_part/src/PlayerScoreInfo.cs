@@ -22,7 +22,7 @@ public class PlayerScoreInfo : MonoBehaviour
 
 	LdbGame.GamePlayer player_param;
 
-	public void Init(LdbGame.GamePlayer player, float score, bool _isMyTeam, bool	is_man_of_the_match, bool _isSubstitution, bool _isBench)
+	public void Init(LdbGame.GamePlayer player, float score, bool _isMyTeam, bool	is_man_of_the_match, bool _isSubstitution, bool _isBench = false)
 	{
 		isMyTeam = _isMyTeam;
 		player_param = player;

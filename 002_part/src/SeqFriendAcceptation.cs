@@ -20,17 +20,17 @@ public class SeqFriendAcceptation : SeqPopup
 		base.Start();
 		// Uses the icon's current z, so it keeps its depth in the scene.
 		playerIcon.GetComponent<PlayerIconBase>().Init(
-			iFiid          :	1,
-			isBurst        :	false,
-			isSupport      :	false,
-			posZ           :	playerIcon.transform.localPosition.z,
-			isLocal        :	false,
-			isTouchBurstCutin:	true,
-			isOverwriteMask:	false,
-			isNewCard      :	false,
-			rarity         : -1,
-			lv             : -1,
-			isCharacterIllustZ : true);
+			1,
+			false,
+			false,
+			playerIcon.transform.localPosition.z,
+			false,
+			true,
+			false,
+			false,
+			-1,
+			-1,
+			true);
 	}
 
 	// 更新

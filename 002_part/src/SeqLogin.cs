@@ -19,6 +19,7 @@ public class SeqLogin : MonoBehaviour
 		LOGIN,
 		FAIL,
 		TITLE_SERVICE_TERMINATION,
+		BEFORE = NO,	// Boot の結果待ち
 	}
 
 	/// <summary>
@@ -38,6 +39,7 @@ public class SeqLogin : MonoBehaviour
 		JIZEN,
 		JIZEN_ERR,
 		JIZEN_DUPLICATION,
+		NONE = NO,
 	}
 
     /// <summary>ログインステータス.</summary>

@@ -591,6 +591,13 @@ public class SequenceManager : MonoBehaviour {
 	}
 
 	/**
+		どの SeqBase にも属さない Pop-up を表示する
+	*/
+	public GameObject OpenSharedPopup(string popup_name) {
+		return OpenPopupFromSeqBase(popup_name, new Vector3(0f, 0f, -20f), null);
+	}
+
+	/**
 		SeqPopup から追加の UI を表示する
 	*/
 	public GameObject OpenPopupFromPopup(string popup_name, Vector3 local_pos, SeqPopup parent) {

@@ -427,7 +427,7 @@ public class StudyAbroadContent : SeqBase {
 		// away.
 		if( SequenceManager.Instance.IsChanging() ){ return; }
 		
-		if( seq_player_detail_popup.IsOpen == false )
+		if( seq_player_detail_popup.IsOpen == 0 )
 		{
 			GameObject popup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_player_detail", new Vector3(0,0,0), this);
 			if( null != popup ) {

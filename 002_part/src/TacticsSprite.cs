@@ -42,7 +42,7 @@ public class TacticsSprite : MonoBehaviour
 
 		// パネルの作成・情報の設定・表示アニメーション
 		GameObject go = NGUITools.AddChild( skillPanelParent, Resources.Load( "Prefabs/UI_Parts/ManagerProfile/SkillPanel" ) as GameObject );
-		go.GetComponent<ManagerSkillPanelController>().Init( 1, skill.Name, skill.Description, unlocked.level, skill.IconId );
+		go.GetComponent<ManagerSkillPanelController>().Init( 1, skill.Name, skill.Description, unlocked.level, skill.IconId, -1f, true );
 		iTween.MoveFrom( go, iTween.Hash( "time", 0.5f, "x", UiConfig.SCREEN_WIDTH, "islocal", true ) );
 
 		// 固定表示

@@ -90,7 +90,7 @@ public class UI_PDP_Utils
 	// 指定したゲームオブジェクトをコピーして、指定した親ゲームオブジェクトに割り当てる
 	// :3D用
 	//
-	public static GameObject CopyGameObject( GameObject _original, Vector3 _pos, Vector3 _size, GameObject _new_parent, bool _collider_activate, bool _set_parent_layer )
+	public static GameObject CopyGameObject( GameObject _original, Vector3 _pos, Vector3 _size, GameObject _new_parent, bool _collider_activate = false, bool _set_parent_layer = true )
 	{
 		GameObject new_go = DuplicateGameObject( _original );
 

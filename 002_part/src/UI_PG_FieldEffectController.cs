@@ -79,7 +79,7 @@ public class UI_PG_FieldEffectController : MonoBehaviour
 	/// </summary>
 	/// <param name="_attribute_index">_attribute_index.</param>
 	/// <param name="_use_alpha_anim">If set to <c>true</c> use alpha animation.</param>
-	public void Init(int _attribute_index, bool _use_alpha_anim){
+	public void Init(int _attribute_index, bool _use_alpha_anim = false){
 		
 		// シーンを開始時に、テクスチャを登録しないと false -> true にしたときに画像が真っ白になる
 		if(null != sp_effect) {

@@ -939,8 +939,8 @@ public class WorldtourStageSelect : SeqShowingBanners
 			effectCamera.SendMessage("ReleaseCupStageMiddleBanner");
 		}
 		
-		GameObject newWhiteOut = (GameObject)Instantiate(whiteOutPrefab, whiteOut.transform.position, Quaternion.identity);
-		newWhiteOut.transform.parent = whiteOut.transform;
+		GameObject newWhiteOut = (GameObject)Instantiate(whiteOutPrefab, this.whiteOut.transform.position, Quaternion.identity);
+		newWhiteOut.transform.parent = this.whiteOut.transform;
 		newWhiteOut.SendMessage("SetTarget", gameObject);
 		newWhiteOut.transform.localScale = Vector3.one;
 		

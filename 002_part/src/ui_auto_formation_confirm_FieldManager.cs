@@ -56,7 +56,7 @@ public class ui_auto_formation_confirm_FieldManager : MonoBehaviour
 	{
 		Vector2 v = Vector2.zero;
 		UI_formation_datas.s_position_data pos =
-			UI_formation_datas.get_formation_data(
+			(UI_formation_datas.s_position_data)UI_formation_datas.get_formation_data(
 				System.Convert.ToInt32(_formation),
 				( UI_formation_datas.FORMATION_DATA_INDEX )System.Enum.ToObject( typeof(UI_formation_datas.FORMATION_DATA_INDEX), 3 + index ) );
 		

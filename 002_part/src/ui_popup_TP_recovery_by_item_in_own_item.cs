@@ -77,7 +77,7 @@ public class ui_popup_TP_recovery_by_item_in_own_item : UserDataUpdatePopup
 			}
 		}, delegate
 		{
-		}, outside_close: true, scroll_close: true, dim_close: true);
+		}, true, true, true);
 		SetInfoText(label_info, tp_max, currentTp, recovery_bottle, use_item_count, num);
 		GetComponent<ResizePopup>().SizeToFit();
 	}
@@ -130,6 +130,6 @@ public class ui_popup_TP_recovery_by_item_in_own_item : UserDataUpdatePopup
 
 	private void TouchItemShopButton()
 	{
-		ChangeSequence("ui_item_shop", is_close_sequence: false);
+		ChangeSequence("ui_item_shop", false);
 	}
 }

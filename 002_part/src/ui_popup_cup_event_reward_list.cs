@@ -81,7 +81,7 @@ public class ui_popup_cup_event_reward_list : CupEventDetaiPopupBase
     {
         this.parent_seq = _parent_seq;
         this.mode = mode;
-        if (mode == Mode.TimeAtack)
+        if (mode == Mode.TimeAttack)
         {
             StartCoroutine("_initTimeAtack");
         }

@@ -156,6 +156,22 @@ public class ui_popup_discount_get : OneButtonPopup
 	}
 
 	/// <summary>
+	/// 獲得したパスで初期化
+	/// </summary>
+	public void Init(LdbGbDiscount.OWN_PASS _pass, bool _appluing)
+	{
+		Init(_pass.backpre, _pass.limit, _appluing);
+	}
+
+	/// <summary>
+	/// ボタンで閉じたときのコールバック
+	/// </summary>
+	public void setCallBackSeqChange(System.Action _on_close)
+	{
+		onClose = _on_close;
+	}
+
+	/// <summary>
 	/// ラベルを設定する
 	/// </summary>
 	/// <param name="title">ラベル文字列</param>

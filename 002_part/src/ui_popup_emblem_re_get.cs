@@ -17,7 +17,7 @@ public class ui_popup_emblem_re_get : OneButtonPopup
 	public void Init(int emblem_id)
 	{
 		GameObject icon = NGUITools.AddChild(icon_root, Resources.Load("Prefabs/UI_Parts/BonusIcon/BonusIcon") as GameObject);
-		icon.GetComponent<BonusIcon>().Init(new LdbUser.BonusData(LdbUser.BonusData.TYPES.EMBLEM, emblem_id, string.Empty, 1), PlayerIconManager.E_ICON_TYPE.NONE, null, null, is_emblem_on: true);
+		icon.GetComponent<BonusIcon>().Init(new LdbUser.BonusData(LdbUser.BonusData.TYPES.EMBLEM, emblem_id, string.Empty, 1), PlayerIconManager.E_ICON_TYPE.NONE, null, null, true);
 		LdbMasterDatas ldb_master = LDBManager.Instance.GetTable<LdbMasterDatas>();
 		lbl_emblem_name.text = ldb_master.GetEmblemName(emblem_id);
 		Vector3 localScale = lbl_emblem_name.transform.localScale;

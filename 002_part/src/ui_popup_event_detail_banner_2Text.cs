@@ -57,7 +57,7 @@ public class ui_popup_event_detail_banner_2text : SeqPopup
 		StartCoroutine("SetContents");
 	}
 
-	public void Init(int _banner_id, string _text_1, string _text_2)
+	public void Init(int _banner_id, string _text_1, string _text_2 = "")
 	{
 		banner_id = _banner_id;	
 		text_1 = _text_1;

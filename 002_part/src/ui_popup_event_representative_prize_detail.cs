@@ -365,7 +365,7 @@ public class ui_popup_event_representative_prize_detail : SeqPopup
 			return;	// クローズ中!
 		}
 
-		var obj = SequenceManager.Instance.OpenPopupFromPopup( "ui_popup_player_detail" , new Vector3(0,0,0) , sender:this );
+		var obj = SequenceManager.Instance.OpenPopupFromPopup( "ui_popup_player_detail" , new Vector3(0,0,0) , this );
 		if( null != obj )
 		{
 			var popup = obj.GetComponent<seq_player_detail_popup>();

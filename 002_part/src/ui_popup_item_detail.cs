@@ -17,7 +17,7 @@ public class ui_popup_item_detail : OneButtonPopup
 		int param,
 		string name,
 		int num,
-		bool is_new
+		bool is_new = false
 		)
 	{
 		GameObject iconObj = NGUITools.AddChild(iconParent, Resources.Load("Prefabs/UI_Parts/BonusIcon/BonusIcon") as GameObject);

@@ -253,7 +253,7 @@ public class ui_popup_item_sale : SeqPopup
         // Create item list banner
         GameObject banner = NGUITools.AddChild(itemListParent, bannerPrefab);
 
-        LdbPresent.Present _present;
+        LdbPresent.Present _present = default(LdbPresent.Present);
         _present.type = type;
         _present.present_id = item_id;
         _present.param = param;

@@ -750,6 +750,49 @@ public partial class ui_presentbox_2 : SeqBase
 		yield break;
 	}
 
+	/// <summary>
+	/// Sends the claim and reloads the page. Staff and player claims receive the newest ten by
+	/// type; every other claim sends the ids in getPresentList. Holding-limit messages gathered
+	/// while the list was built are shown afterwards.
+	/// </summary>
+	private IEnumerator _updatePresentInfo(GetPresentType present_type)
+	{
+		LdbPresent lp = LDBManager.Instance.GetTable<LdbPresent>();
+		if (this.connectingPopup == null)
+		{
+			this.connectingPopup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_connecting", new Vector3(0f, 0f, -10f), this);
+		}
+		if (present_type == GetPresentType.StaffAll || present_type == GetPresentType.PlayerAll)
+		{
+			lp.ReceivePresent((present_type == GetPresentType.StaffAll) ? NwCmdPresentPlayerReceive.RECEIVE_TYPE.COACH_TO_STAFFROOM : NwCmdPresentPlayerReceive.RECEIVE_TYPE.PLAYER_TO_TEAM);
+		}
+		else
+		{
+			int[] present_ids = new int[this.getPresentList.Count];
+			for (int i = 0; i < this.getPresentList.Count; i++)
+			{
+				present_ids[i] = this.getPresentList[i].present_id;
+			}
+			lp.UpdatePresentInfo(present_ids);
+		}
+		while (!lp.Is_finish_present_update)
+		{
+			yield return null;
+		}
+		this.getPresentList.Clear();
+		// _refresh closes connectingPopup and clears the field.
+		this.Refresh();
+		while (this.connectingPopup != null)
+		{
+			yield return null;
+		}
+		if (this.stockOverList.Count > 0)
+		{
+			this.ShowStockOverPopup();
+		}
+		yield break;
+	}
+
 	private void OnGetNwFinish()
 	{
 		this.isNetworkingPresentList = false;

@@ -53,7 +53,7 @@ public class ui_represent_ranking_history : ui_represent_ranking_base {
                 // taken to run from newest to oldest.
                 string previousPhaseName = !isLast ? lr.rank_history.rank_infos[i + 1].phase_name : string.Empty;
 
-                tgtContents.init(lr.rank_history.rank_infos[i], lr.rank_history.user_id, isLast,previousPhaseName);
+                tgtContents.init(lr.rank_history.rank_infos[i], lr.rank_history.user_id, isLast,previousPhaseName, "集計中");
             }
 
             titleList.Add(tgtTable);

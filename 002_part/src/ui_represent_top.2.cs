@@ -539,7 +539,7 @@ public class ui_represent_top : SeqBase
 		}
 		LdbRepresent lr = LDBManager.Instance.GetTable<LdbRepresent>();
 
-		if (!lr.represent_datas[_event_id].regulation.CheckRegulations())
+		if (!lr.represent_datas[_event_id].regulation.CheckRegulations(true))
 		{
 			GameObject popup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_out_of_regulation", new Vector3(0, 0, -10), this);
 			popup.GetComponent<YesNoButtonPopup>().target = base.gameObject;

@@ -241,7 +241,7 @@ public class ui_wada : SeqBase
         le.UnloadAssetBundle();
     }
 
-    void delegate_icon_face(int icon_id, Texture2D tex2d)
+    void delegate_icon_face(int icon_id, Texture2D tex2d, int key)
     {
         Debug.Log("*** delegate IconFace :" + icon_id + "," + tex2d.name + " ***");
     }

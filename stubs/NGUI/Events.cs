@@ -14,13 +14,21 @@ public class UICamera : MonoBehaviour
 	// or its UICamera is off
 	public static bool Click(GameObject go)
 	{
-		if (!Press(go, true)) return false;
-		Press(go, false);
+		if (!Touchable(go)) return false;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 
 	public static bool Press(GameObject go, bool isPressed)
+	{
+		if (!Touchable(go)) return false;
+		go.SendMessage("OnPress", isPressed, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	static bool Touchable(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy) return false;
 		var cam = go.FindInParents<UICamera>();
@@ -30,7 +38,6 @@ public class UICamera : MonoBehaviour
 		var button = go.GetComponent<UIButton>();
 		if (button != null && !button.isEnabled) return false;
 		lastHit = new RaycastHit { collider = col, point = go.transform.position };
-		go.SendMessage("OnPress", isPressed, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 }

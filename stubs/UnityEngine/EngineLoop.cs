@@ -116,12 +116,13 @@ namespace UnityEngine
 		internal static void Unregister(GameObject go) { s_objects.Remove(go); }
 		internal static IEnumerable<GameObject> AllGameObjects() { return s_objects.ToArray(); }
 
-		internal static List<Object> FindAll(Type type, bool includeInactive)
+		// the active scene's objects of the type
+		internal static List<Object> FindAll(Type type)
 		{
 			var list = new List<Object>();
 			foreach (var go in s_objects.ToArray())
 			{
-				if (go.m_destroyed || (!includeInactive && !go.m_activeInHierarchy)) continue;
+				if (go.m_destroyed || !go.m_activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (var c in go.m_components)
 					if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);

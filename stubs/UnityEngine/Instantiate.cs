@@ -69,7 +69,7 @@ namespace UnityEngine
 			for (var t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false) || t.Assembly == s_engine;
 					if (!serialized) continue;
 					object v = f.GetValue(src);

@@ -19,7 +19,7 @@ namespace UnityEngine
 			return e == null ? null : EngineLoop.StartRoutine(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { EngineLoop.StopRoutines(this, r => r.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopRoutines(this, r => r.stack.Count > 0 && r.root == routine); }
+		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopRoutines(this, r => r.root == routine); }
 		public void StopCoroutine(Coroutine routine) { EngineLoop.StopRoutines(this, r => r == routine); }
 		public void StopAllCoroutines() { EngineLoop.StopRoutines(this, r => true); }
 

@@ -53,18 +53,18 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (var o in EngineLoop.FindAll(type, false)) return o;
+			foreach (var o in EngineLoop.FindAll(type)) return o;
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return Lookup.Typed<Object>(EngineLoop.FindAll(type, false), type); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return EngineLoop.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type) { return Lookup.Typed<Object>(EngineLoop.FindAll(type), type); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return EngineLoop.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
 
 		// what Destroy does to this object (GameObject and Component add their part)
 		internal virtual void OnEngineDestroy() { m_destroyed = true; }
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	[Flags] public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class UnityException : Exception { }
 

@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+// Scene set-up shared by LdbTests, ShopTests and UiTests.
+static class Scene
+{
+	// A fresh scene and a fresh persistentDataPath: the engine stand-in keeps the first path it read, so the kept one is cleared.
+	public static string Fresh()
+	{
+		EngineLoop.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "dbtests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+		foreach (string f in new[] { "s_dataPath", "s_cachePath" })
+			typeof(Application).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		return dir;
+	}
+
+	// The boot scene's database object: LDBManager's Awake adds every table.
+	public static LDBManager Ldb()
+	{
+		return new GameObject("LDBManager").AddComponent<LDBManager>();
+	}
+
+	// A prefab (a loaded asset, outside the scene) holding one component.
+	public static T Prefab<T>(string name) where T : Component
+	{
+		return ((GameObject)Resources.Load("Prefabs/test/" + name)).AddComponent<T>();
+	}
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+}
+
+public class LdbTests
+{
+	[Fact]
+	public void TablesAreCreatedInTheFileAndTheOptionRowSurvivesARestart()
+	{
+		string dir = Scene.Fresh();
+		LDBManager ldb = Scene.Ldb();
+		ldb.createDatabase();
+		Assert.True(File.Exists(Path.Combine(dir, "ldb.db")));
+		LdbOption option = ldb.GetTable<LdbOption>();
+		Assert.True(option.isExistTable(ldb.openDB()));
+		ldb.closeDB();
+
+		// the options screen writes its switches and volumes
+		option.hand_mode = 1;
+		option.bgm_level = 51;
+		option.SetDisablePush(true);
+		option.UpdateOption();
+
+		// next start of the app: a new scene with the sound manager, then SeqLogin's AppBoot
+		EngineLoop.Reset();
+		GameObject sound = new GameObject("SoundManager");
+		sound.SetActive(false);
+		SoundManager sm = sound.AddComponent<SoundManager>();
+		sm.criAtom = Scene.Child(sound, "CriAtom");
+		sm.criware = Scene.Child(sound, "CriWare");
+		sound.SetActive(true);
+		LdbOption booted = Scene.Ldb().GetTable<LdbOption>();
+		Assert.Equal(0, booted.hand_mode);
+		booted.AppBoot();
+
+		Assert.Equal(1, booted.hand_mode);
+		Assert.Equal(51, booted.bgm_level);
+		Assert.True(booted.IsDisablePush());
+		Assert.Equal(0.2f, SoundManager.Instance.VolumeBGM, 3);
+		Assert.Equal(1f, SoundManager.Instance.VolumeSE, 3);
+	}
+
+	// server time 2026-05-10 12:00; a Competition event listed with this period
+	[Theory]
+	[InlineData("2026-05-11 00:00:00", "2026-05-20 00:00:00", false, false, false)] // not started
+	[InlineData("2026-05-09 00:00:00", "2026-05-20 00:00:00", true, true, false)]   // running
+	[InlineData("2026-05-01 00:00:00", "2026-05-10 12:00:00", true, false, true)]   // ends now
+	[InlineData("2026-05-01 00:00:00", "2026-05-05 00:00:00", true, false, true)]   // ended
+	[InlineData(null, null, false, false, true)]                                       // not listed
+	public void EventPeriodIsCheckedAgainstServerTime(string start, string end, bool active, bool inPeriod, bool finished)
+	{
+		Scene.Fresh();
+		LDBManager ldb = Scene.Ldb();
+		ldb.GetTable<LdbUser>().SetNow("2026-05-10 12:00:00");
+		LdbEvent events = ldb.GetTable<LdbEvent>();
+		string competition = start == null ? "" : ",\"01\":" + EventJson((int)LdbEvent.Event_Type.Competition, 7, start, end);
+		events.UpdateEventList(JsonMapper.ToObject("{\"00\":" + EventJson((int)LdbEvent.Event_Type.Raid, 3, "2026-01-01 00:00:00", "2027-01-01 00:00:00") + competition + "}"));
+
+		Assert.Equal(active, events.IsActiveEvent(LdbEvent.Event_Type.Competition));
+		Assert.Equal(inPeriod, events.IsActiveEvent(LdbEvent.Event_Type.Competition, true));
+		Assert.Equal(finished, events.IsEventFinished(LdbEvent.Event_Type.Competition));
+		Assert.Equal(start == null ? -1 : 7, events.SearchEvent(LdbEvent.Event_Type.Competition).event_id);
+	}
+
+	internal static string EventJson(int type, int id, string start, string end)
+	{
+		return "{\"00\":" + type + ",\"01\":" + id + ",\"02\":\"e\",\"03\":\"" + start + "\",\"04\":\"" + end + "\",\"05\":0,\"06\":0}";
+	}
+
+	// deck 1 (current): starters 11,12, bench 21 and an empty slot, head coach 50; deck 2: starter 31
+	[Theory]
+	[InlineData(11L, true, false, true)]
+	[InlineData(21L, false, true, true)]
+	[InlineData(50L, false, false, true)]
+	[InlineData(31L, true, false, false)]
+	[InlineData(99L, false, false, false)]
+	public void DeckMembershipAsTheMemberListsAsk(long player, bool starter, bool bench, bool inCurrent)
+	{
+		Scene.Fresh();
+		LDBManager ldb = Scene.Ldb();
+		LdbDeck decks = ldb.GetTable<LdbDeck>();
+		decks.GetAllDeck(JsonMapper.ToObject("{\"00\":" + DeckJson(1, "\"11\",\"01\":\"12\"", "\"21\",\"01\":\"-1\"", 50)
+			+ ",\"01\":" + DeckJson(2, "\"31\"", "\"-1\"", 51) + "}"));
+		ldb.GetTable<LdbUser>().Deck_id = 0;
+
+		Assert.Equal(2, decks.deck_num);
+		Assert.Equal(0, decks.GetCurDeck().deck_id);
+		Assert.Equal(starter, decks.CheckDeckMember(player));
+		Assert.Equal(bench, decks.CheckDeckBench(player));
+		Assert.Equal(inCurrent, decks.CheckCurDeckMember(player));
+	}
+
+	static string DeckJson(int id, string members, string bench, int coach)
+	{
+		return "{\"00\":" + id + ",\"01\":\"d\",\"02\":0,\"03\":\"-1\",\"04\":\"-1\",\"05\":\"-1\",\"06\":\"-1\",\"07\":\"" + coach
+			+ "\",\"08\":{\"00\":" + members + "},\"09\":{},\"10\":{\"00\":" + bench + "},\"11\":\"-1\",\"12\":{},\"13\":{},\"14\":{}}";
+	}
+
+	// daily gacha 5001: one draw +2, eleven draws +20, fever from 10:00 to 14:00 raising the gain by 50 %
+	[Theory]
+	[InlineData("2026-05-10 09:59:59", 5001, false, 2.0, false)]
+	[InlineData("2026-05-10 10:00:00", 5001, false, 3.0, true)]
+	[InlineData("2026-05-10 12:00:00", 5001, true, 30.0, true)]
+	[InlineData("2026-05-10 14:00:00", 5001, true, 20.0, false)]
+	[InlineData("2026-05-10 12:00:00", 5002, true, 0.0, false)]
+	public void DailyGachaGaugeGainFollowsFeverTime(string now, int gacha, bool multi, double gain, bool fever)
+	{
+		Scene.Fresh();
+		LDBManager ldb = Scene.Ldb();
+		ldb.GetTable<LdbUser>().SetNow(now);
+		LdbGacha.DAILY_GACHA daily = ldb.GetTable<LdbGacha>().DailyGacha;
+		daily.fever_gauge_up_rate = 50;
+		daily.infos = new[] { new LdbGacha.DAILY_GACHA.INFO { gacha_id = 5001, gauge_up_rate_1 = 2, gauge_up_rate_multi = 20,
+			fever_start_date = new DateTime(2026, 5, 10, 10, 0, 0), fever_end_date = new DateTime(2026, 5, 10, 14, 0, 0) } };
+
+		Assert.Equal(fever, daily.IsFeverTime(gacha));
+		Assert.Equal(gain, daily.GetGaugeUpRateWithFever(gacha, multi), 6);
+	}
+}

@@ -24,8 +24,7 @@ public static class BootScene
 		Make("AtlasTextureABManager").AddComponent<AtlasTextureABManager>();
 		Make("NoahHandler").AddComponent<NoahHandler>();
 
-		GameObject sound = Make("SoundManager");
-		SoundManager sm_sound = sound.AddComponent<SoundManager>();
+		SoundManager sm_sound = Make("SoundManager").AddComponent<SoundManager>();
 		sm_sound.criAtom = Make("CriAtom");
 		sm_sound.criware = Make("CriWare");
 		// cue sheet names after the sound files' names (SoundManager.fname_*)
@@ -40,7 +39,7 @@ public static class BootScene
 		sm.header_action = Make("HeaderAction").AddComponent<HeaderAction>();
 		sm.prefab_header = (GameObject)Resources.Load("Prefabs/ui_header");
 		sm.prefab_footer = (GameObject)Resources.Load("Prefabs/ui_footer");
-		// no title download: the download screen is a blank placeholder that never confirms (see README)
+		// skips the title download screen: ui_now_downloading waits for its own confirm, which a blank placeholder never gives
 		sm.debug_no_title = true;
 
 		foreach (GameObject go in made) go.SetActive(true);

@@ -45,12 +45,17 @@ public class LdbTests
 	[Fact]
 	public void TablesAreCreatedInTheFileAndTheOptionRowSurvivesARestart()
 	{
+		// first start (SeqLogin): the options boot before the login creates the database
 		string dir = Scene.Fresh();
+		Sound();
 		LDBManager ldb = Scene.Ldb();
+		LdbOption option = ldb.GetTable<LdbOption>();
+		option.AppBoot();
+		Assert.Equal(1f, SoundManager.Instance.VolumeBGM, 3);
 		ldb.createDatabase();
 		Assert.True(File.Exists(Path.Combine(dir, "ldb.db")));
-		LdbOption option = ldb.GetTable<LdbOption>();
-		Assert.True(option.isExistTable(ldb.openDB()));
+		// createDatabase stops silently at the first table that fails: LdbCompetition, the last table of tablelist kept in the file, is there
+		Assert.True(ldb.GetTable<LdbCompetition>().isExistTable(ldb.openDB()));
 		ldb.closeDB();
 
 		// the options screen writes its switches and volumes
@@ -59,14 +64,9 @@ public class LdbTests
 		option.SetDisablePush(true);
 		option.UpdateOption();
 
-		// next start of the app: a new scene with the sound manager, then SeqLogin's AppBoot
+		// next start of the app
 		EngineLoop.Reset();
-		GameObject sound = new GameObject("SoundManager");
-		sound.SetActive(false);
-		SoundManager sm = sound.AddComponent<SoundManager>();
-		sm.criAtom = Scene.Child(sound, "CriAtom");
-		sm.criware = Scene.Child(sound, "CriWare");
-		sound.SetActive(true);
+		Sound();
 		LdbOption booted = Scene.Ldb().GetTable<LdbOption>();
 		Assert.Equal(0, booted.hand_mode);
 		booted.AppBoot();
@@ -76,6 +76,17 @@ public class LdbTests
 		Assert.True(booted.IsDisablePush());
 		Assert.Equal(0.2f, SoundManager.Instance.VolumeBGM, 3);
 		Assert.Equal(1f, SoundManager.Instance.VolumeSE, 3);
+	}
+
+	// the boot scene's sound manager with its two CRI objects
+	static void Sound()
+	{
+		GameObject sound = new GameObject("SoundManager");
+		sound.SetActive(false);
+		SoundManager sm = sound.AddComponent<SoundManager>();
+		sm.criAtom = Scene.Child(sound, "CriAtom");
+		sm.criware = Scene.Child(sound, "CriWare");
+		sound.SetActive(true);
 	}
 
 	// server time 2026-05-10 12:00; a Competition event listed with this period

@@ -199,7 +199,7 @@ namespace UnityEngine
 						if (c is MonoBehaviour mb) EndBehaviour(mb);
 				var p = go.transform.m_parent;
 				if (p != null) p.m_children.Remove(go.transform);
-				foreach (var g in all) { g.m_activeInHierarchy = false; g.OnEngineDestroy(); s_objects.Remove(g); }
+				foreach (var g in all) { s_objects.Remove(g); g.m_activeInHierarchy = false; g.OnEngineDestroy(); }
 			}
 			else if (obj is Component c)
 			{
@@ -212,7 +212,7 @@ namespace UnityEngine
 
 		static void EndBehaviour(MonoBehaviour mb)
 		{
-			s_invokes.RemoveAll(i => i.mb == mb);
+			s_invokes.RemoveAll(i => i.mb == (object)mb);
 			if (mb.m_awoken && !mb.m_destroyed) CallLifecycle(mb, "OnDestroy");
 		}
 

@@ -15,12 +15,12 @@ namespace UnityEngine
 			if (srcRoot == null)
 			{
 				var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				var map1 = new Dictionary<Object, Object> { { original, copy } };
+				var map1 = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance) { { original, copy } };
 				CopyFields(original, copy, map1, 0);
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			var map = new Dictionary<Object, Object>();
+			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			var root = CopyTree(srcRoot, map, true);
 			foreach (var pair in map)
 				if (pair.Key is Component)
@@ -69,7 +69,7 @@ namespace UnityEngine
 			for (var t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false) || t.Assembly == s_engine;
 					if (!serialized) continue;
 					object v = f.GetValue(src);
@@ -87,6 +87,7 @@ namespace UnityEngine
 			if (depth > 7) return false;
 			if (v is Array arr)
 			{
+				if (arr.Rank != 1) return false;	// the engine serializes no multi-dimensional array
 				var et = arr.GetType().GetElementType();
 				if (et.IsValueType || et == typeof(string)) { result = arr.Clone(); return true; }
 				var na = Array.CreateInstance(et, arr.Length);

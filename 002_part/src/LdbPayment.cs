@@ -39,6 +39,10 @@ public class LdbPayment : LDBTableBase
 			SetStrParam("product_id", product_id);
 			SetStrParam("receipt", receipt);
 			SetStrParam("sign", sign);
+			// PurchaseManager keeps the shop addition of the purchase for this step
+			LdbKeyValue kv = LDBManager.Instance.GetTable<LdbKeyValue>();
+			string addition_id = kv.SelectValue("payment_addition_id_key");
+			if (addition_id != kv.NO_VALUE) SetStrParam("addition_id", addition_id);
 			Exec();
 		}
 

@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+	// The match prefab's part, done in code: the MainGame object with its managers, and under it an object for each
+	// object field that the prefab wires (an animated object for a GameObject field, two for an array), two levels deep.
+	static GameObject MainGamePrefab()
+	{
+		root = Asset("MainGame");
+		MatchManager mm = root.AddComponent<MatchManager>();
+		root.AddComponent<MainGame>()._manager = mm;
+		Wire(root.AddComponent<MatchSpeedButton>(), 0);
+		MatchManagerPlayer players = root.AddComponent<MatchManagerPlayer>();
+		players.prefab_Player = ((Component)Part(root.transform, "Player", typeof(MatchPlayer), 0)).gameObject;
+		Wire(players, 0);
+		Wire(mm, 0);
+		return root;
+	}
+
+	static GameObject root;
+
+	// a loaded object that the engine stand-in keeps out of the scene (a blank placeholder, filled here)
+	static GameObject Asset(string name)
+	{
+		return (GameObject)Resources.Load("asset/" + name);
+	}
+
+	static GameObject Effect(Type type)
+	{
+		GameObject go = Asset(type.Name);
+		Wire(go.AddComponent(type), 1);
+		return go;
+	}
+
+	static void Wire(Component c, int depth)
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null) {
+					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					if (et != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(et) || et.IsAbstract)) continue;
+					Component own = typeof(Component).IsAssignableFrom(et) ? root.GetComponent(et) : null;
+					if (own != null) { if (!f.FieldType.IsArray) f.SetValue(c, own); continue; }
+					Array a = Array.CreateInstance(et, 2);
+					for (int i = 0; i < a.Length; i++) a.SetValue(Part(c.transform, f.Name, et, depth), i);
+					f.SetValue(c, f.FieldType.IsArray ? a : a.GetValue(0));
+				}
+			}
+	}
+
+	static object Part(Transform parent, string name, Type type, int depth)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.AddComponent<Animation>();
+		go.AddComponent<TrailRenderer>();
+		// the parts that the match code reaches with GetComponent on a wired object
+		if (name == "prefab_Panel") Wire(go.AddComponent<MatchPlayerPanel>(), depth + 1);
+		if (name == "_chance") Wire(go.AddComponent<DefenseBreakPanel>(), depth + 1);
+		if (type == typeof(MatchCamera)) go.AddComponent<Camera>();
+		if (type == typeof(GameObject)) return go;
+		Component c = go.GetComponent(type) ?? go.AddComponent(type);
+		if (depth < 2 || type == typeof(PlayerPlateManager) || type == typeof(SetNumSprites)) Wire(c, depth + 1);
+		return c;
+	}
+
+	static LdbGame.GamePlayer[] Team()
+	{
+		LdbGame.GamePlayer[] players = new LdbGame.GamePlayer[18];
+		for (int i = 0; i < players.Length; i++) {
+			players[i].player_id = 1 + i;
+			players[i].player_mng_id = 1 + i;
+			// as the game sets up a team it reads from the server (LdbGame.SetDummyOpponentPlayers)
+			players[i].condition = MatchPlayerCondition.Condition.Normal;
+			players[i].offense_up = new float[5];
+			players[i].friend_offense_up = new float[5];
+			players[i].bench_offense_up = new float[5];
+			players[i].active_headcoach_skill.Setup();
+			players[i].active_headcoach_skill_friend.Setup();
+			players[i].active_headcoach_skill_bench.Setup();
+			players[i].ResetOfDfCorrection();
+			players[i].stamina = 1.0f;
+		}
+		return players;
+	}
+
+	// each error once: its first line and where it was thrown
+	static string Errors(StringWriter log)
+	{
+		return string.Join("\n", System.Linq.Enumerable.Take(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(
+			System.Text.RegularExpressions.Regex.Split(log.ToString(), "(?m)^(?=Exception: |Error: )"),
+			e => string.Join(" ", System.Linq.Enumerable.Take(e.Split('\n'), 2)))), 15));
+	}
+
+	static LdbGame.TeamInfo Info(int user_id)
+	{
+		LdbGame.TeamInfo info = new LdbGame.TeamInfo();
+		info.user_id = user_id;
+		info.team_name = "team" + user_id;
+		info.tactical_skills = new LdbGame.TacticalSkillInfo[0];
+		info.ex_tactical_skills = new LdbGame.TacticalSkillInfo[0];
+		info.tactical_cmd = new LdbGame.TacticalCommand[0];
+		info.head_coach_cmd = new LdbGame.HeadCoachCommand[0];
+		return info;
+	}
+
+	// Not yet passing (15:20): MainGame.Initialize runs MatchManager._initialize on the plugin stand-in up to
+	// _ui_manager.SetScore (InGameUIManager -> ScorePlate -> SetNumSprites.SetNum: its sprites are a level deeper than
+	// this prefab was wired in the last run; SetNumSprites is now wired too, not yet run). Wiring every part three
+	// levels deep makes each frame too slow with the per-frame errors of MatchPlayer.Update and MatchCamera.Update_Play.
+	[Fact(Skip = "the match prefab is not wired deep enough yet: stops in InGameUIManager.SetScore")]
+	public void MatchStartedBySequenceManagerRunsToTheGameOverCommand()
+	{
+		EngineLoop.Reset();
+		StringWriter log = new StringWriter();
+		TextWriter err = Console.Error;
+		Console.SetError(log);
+		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/MainGame" ? MainGamePrefab()
+			: path == "Prefabs/Game/DrawEffect" ? Effect(typeof(DrawEffect)) : null;
+		try {
+			new GameObject("UICamera").AddComponent<Camera>();
+			new GameObject("LDBManager").AddComponent<LDBManager>();
+			new GameObject("NetworkManager").AddComponent<NetworkManager>();
+			GameObject sound = new GameObject("SoundManager");
+			sound.SetActive(false);
+			SoundManager sound_manager = sound.AddComponent<SoundManager>();
+			sound_manager.criAtom = new GameObject("CriAtom");
+			sound_manager.criware = new GameObject("CriWare");
+			sound.SetActive(true);
+			GameObject seq = new GameObject("SequenceManager");
+			seq.SetActive(false);
+			SequenceManager sm = seq.AddComponent<SequenceManager>();
+			sm.header_action = seq.AddComponent<HeaderAction>();
+			seq.SetActive(true);
+			sm.enabled = false;	// no boot sequence: the test stands where the boot has ended
+			typeof(SequenceManager).GetMethod("LoadGamePrefab", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sm, null);
+
+			// the player master data that the boot downloads: a keeper and ten field players
+			PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
+			System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager)
+				.GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+			for (int i = 0; i < 18; i++) {
+				PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
+				m.player_id = 1 + i;
+				m.position = i == 0 ? 0 : 1 + i % 3;
+				table[m.player_id] = m;
+			}
+
+			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+			game.game_mode = LdbGame.GameMode.LEAGUE;
+			game.my_team_info = Info(1);
+			game.op_team_info = Info(2);
+			game.my_players = Team();
+			game.op_players = Team();
+			LdbWeather weather = LDBManager.Instance.GetTable<LdbWeather>();
+			weather.SetupDummyWeatherInfo();
+			game.SetGameWeatherInfo(weather.GetWeatherInfo(1));	// fine weather
+			game.my_bench_players = new LdbGame.GamePlayer[0];
+			game.op_bench_players = new LdbGame.GamePlayer[0];
+
+			GameObject screen = new GameObject("ui_game");
+			screen.SetActive(false);
+			SeqGame seq_game = screen.AddComponent<SeqGame>();
+			seq_game.debug_panel = new GameObject("debug_panel");
+			seq_game.spr_fade_mask = new GameObject("fade").AddComponent<UISprite>();
+			screen.SetActive(true);
+
+			NwCmdLeague2Over over = NetworkManager.Instance.GetCmd<NwCmdLeague2Over>();
+			bool done = EngineLoop.RunUntil(() => {
+				// the user taps the result screen once its guide shows
+				GameObject result = GameObject.Find("DrawEffect(Clone)");
+				if (result != null) result.SendMessage("TouchScreen");
+				return over.Params.Contains("score_1") && sm.CurPrefabName != null;
+			}, 5000);
+			MatchManager mm = GameObject.Find("MainGame(Clone)").GetComponent<MatchManager>();
+			Assert.True(done, "state " + typeof(MatchManager).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mm) + ", frame " + Time.frameCount + ", phase " + NativeMatchPlugin.GetPhase() + ", clock " + NativeMatchPlugin.GetMatchClock().time + ", screen " + sm.CurPrefabName + "\n" + Errors(log));
+			Assert.Equal("0", over.Params["score_1"].ToString());
+			Assert.Equal("0", over.Params["score_2"].ToString());
+		} finally {
+			Console.SetError(err);
+			EngineLoop.ResourceProvider = null;
+		}
+	}
+
+	static object Call(MatchManager mm, string method, params object[] args)
+	{
+		return typeof(MatchManager).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mm, args);
+	}
+
+	// Weather resistance Lv (the rate of the trait skill): 0 none, 1 halves the weather's deviation and moves the
+	// condition 1 toward 0, 2 cancels the deviation and moves the condition 2; an unknown Lv leaves both as they are.
+	[Theory]
+	[InlineData(0, 0.8f, -3, 0.8f, -3)]
+	[InlineData(1, 0.8f, -3, 0.9f, -2)]
+	[InlineData(1, 1.2f, 1, 1.1f, 0)]
+	[InlineData(2, 0.8f, -3, 1.0f, -1)]
+	[InlineData(2, 1.2f, -1, 1.0f, 0)]
+	[InlineData(-1, 0.8f, -3, 0.8f, -3)]
+	[InlineData(3, 0.8f, 2, 0.8f, 2)]
+	public void WeatherResistanceScalesTheWeatherCorrection(int lv, float param, int condition, float resisted, int resisted_condition)
+	{
+		EngineLoop.Reset();
+		MatchManager mm = new GameObject("MainGame").AddComponent<MatchManager>();
+		Assert.Equal(resisted, (float)Call(mm, "calcResistParam", param, lv), 4);
+		Assert.Equal(resisted_condition, (int)Call(mm, "calcResistCondition", condition, lv));
+	}
+}

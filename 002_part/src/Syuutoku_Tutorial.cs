@@ -8,9 +8,11 @@ public class Syuutoku_Tutorial : MonoBehaviour
 	public	int[]	messageIds;				// 出すメッセージ (LdbMessage のID)
 	private	int		step				= 0;
 
+	protected virtual LdbTutorial.GuideMode guide_mode { get { return LdbTutorial.GuideMode.SkillSyuutoku; } }
+
 	public void StartTutorial()
 	{
-		if (TutorialManager.HasPlayedTutorialEverAt(LdbTutorial.GuideMode.SkillSyuutoku) || messageIds == null)
+		if (TutorialManager.HasPlayedTutorialEverAt(guide_mode) || messageIds == null)
 		{
 			return;
 		}

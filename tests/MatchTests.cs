@@ -14,6 +14,7 @@ public class MatchTests
 		MatchManager mm = root.AddComponent<MatchManager>();
 		root.AddComponent<MainGame>()._manager = mm;
 		Wire(root.AddComponent<MatchSpeedButton>(), 0);
+		root.AddComponent<PlayerModelTextureManager>();
 		MatchManagerPlayer players = root.AddComponent<MatchManagerPlayer>();
 		players.prefab_Player = ((Component)Part(root.transform, "Player", typeof(MatchPlayer), 0)).gameObject;
 		Wire(players, 0);
@@ -61,10 +62,12 @@ public class MatchTests
 		// the parts that the match code reaches with GetComponent on a wired object
 		if (name == "prefab_Panel") Wire(go.AddComponent<MatchPlayerPanel>(), depth + 1);
 		if (name == "_chance") Wire(go.AddComponent<DefenseBreakPanel>(), depth + 1);
-		if (type == typeof(MatchCamera)) go.AddComponent<Camera>();
+		if (type == typeof(MatchCamera)) { go.AddComponent<Camera>(); go.AddComponent<GlobalFog>(); }
+		if (name == "_panel") new GameObject("WhiteLine").transform.parent = go.transform;
 		if (type == typeof(GameObject)) return go;
 		Component c = go.GetComponent(type) ?? go.AddComponent(type);
-		if (depth < 2 || type == typeof(PlayerPlateManager) || type == typeof(SetNumSprites)) Wire(c, depth + 1);
+		if (c is SetNumSprites num) num.sprite_names = Array.ConvertAll("0123456789".ToCharArray(), d => "num_" + d);
+		if (depth < 2 || type == typeof(PlayerPlateManager) || type == typeof(SetNumSprites) || type == typeof(NameBoard)) Wire(c, depth + 1);
 		return c;
 	}
 
@@ -93,7 +96,7 @@ public class MatchTests
 	{
 		return string.Join("\n", System.Linq.Enumerable.Take(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(
 			System.Text.RegularExpressions.Regex.Split(log.ToString(), "(?m)^(?=Exception: |Error: )"),
-			e => string.Join(" ", System.Linq.Enumerable.Take(e.Split('\n'), 2)))), 15));
+			e => string.Join(" ", System.Linq.Enumerable.Take(e.Split('\n'), 2)))), 30));
 	}
 
 	static LdbGame.TeamInfo Info(int user_id)
@@ -101,6 +104,7 @@ public class MatchTests
 		LdbGame.TeamInfo info = new LdbGame.TeamInfo();
 		info.user_id = user_id;
 		info.team_name = "team" + user_id;
+		info.uniform_id = 501;	// a kit of whole textures (Resources), not a palette one
 		info.tactical_skills = new LdbGame.TacticalSkillInfo[0];
 		info.ex_tactical_skills = new LdbGame.TacticalSkillInfo[0];
 		info.tactical_cmd = new LdbGame.TacticalCommand[0];
@@ -108,11 +112,11 @@ public class MatchTests
 		return info;
 	}
 
-	// Not yet passing (15:20): MainGame.Initialize runs MatchManager._initialize on the plugin stand-in up to
-	// _ui_manager.SetScore (InGameUIManager -> ScorePlate -> SetNumSprites.SetNum: its sprites are a level deeper than
-	// this prefab was wired in the last run; SetNumSprites is now wired too, not yet run). Wiring every part three
-	// levels deep makes each frame too slow with the per-frame errors of MatchPlayer.Update and MatchCamera.Update_Play.
-	[Fact(Skip = "the match prefab is not wired deep enough yet: stops in InGameUIManager.SetScore")]
+	// Not yet passing (15:32): MainGame.Initialize runs MatchManager._initialize to its end (state Inplay, no tutorial),
+	// but the match does not advance (5000 frames: phase 0, clock 0, no MatchManager error logged): find which pause or
+	// step keeps NativeMatchPlugin.Execute from moving the clock. Per-frame errors left: MatchPlayer.Update:70,
+	// MatchCamera.Update_Play:193, InGameUIManager.Update:91, DirectionPanel.Update:73 (parts not wired deep enough).
+	[Fact(Skip = "the match reaches Inplay but its clock does not advance (phase 0, clock 0 after 5000 frames)")]
 	public void MatchStartedBySequenceManagerRunsToTheGameOverCommand()
 	{
 		EngineLoop.Reset();
@@ -122,7 +126,9 @@ public class MatchTests
 		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/MainGame" ? MainGamePrefab()
 			: path == "Prefabs/Game/DrawEffect" ? Effect(typeof(DrawEffect)) : null;
 		try {
-			new GameObject("UICamera").AddComponent<Camera>();
+			GameObject ui_camera = new GameObject("UICamera");
+			ui_camera.AddComponent<Camera>();
+			ui_camera.AddComponent<UICamera>();
 			new GameObject("LDBManager").AddComponent<LDBManager>();
 			new GameObject("NetworkManager").AddComponent<NetworkManager>();
 			GameObject sound = new GameObject("SoundManager");
@@ -140,16 +146,26 @@ public class MatchTests
 			typeof(SequenceManager).GetMethod("LoadGamePrefab", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sm, null);
 
 			// the player master data that the boot downloads: a keeper and ten field players
+			// the head managers, with the head models' bundle that the boot downloads (its textures still loading)
+			new GameObject("PlayerModelHeadManager").AddComponent<PlayerModelHeadManager>();
+			new GameObject("HairNameMasterManager").AddComponent<HairNameMasterManager>();
+			new GameObject("HairTextureManager").AddComponent<HairTextureManager>();
+			new GameObject("FaceTextureManager").AddComponent<FaceTextureManager>();
+			typeof(LoadABHeadModels).GetField("ab", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(new GameObject("LoadABHeadModels").AddComponent<LoadABHeadModels>(), new AssetBundle());
 			PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
 			System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager)
 				.GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
 			for (int i = 0; i < 18; i++) {
 				PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
 				m.player_id = 1 + i;
+				m.name_s = "player" + m.player_id;
 				m.position = i == 0 ? 0 : 1 + i % 3;
 				table[m.player_id] = m;
 			}
 
+			// a user past the first tutorial: no tutorial match
+			LDBManager.Instance.GetTable<LdbTutorial>().SetFirstTutorialMode(LdbTutorial.FirstTutorialMode.Finish);
 			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
 			game.game_mode = LdbGame.GameMode.LEAGUE;
 			game.my_team_info = Info(1);

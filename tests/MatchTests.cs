@@ -44,9 +44,10 @@ public class MatchTests
 				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null) {
 					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 					if (et != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(et) || et.IsAbstract)) continue;
-					Component own = typeof(Component).IsAssignableFrom(et) ? root.GetComponent(et) : null;
-					if (own != null) { if (!f.FieldType.IsArray) f.SetValue(c, own); continue; }
-					Array a = Array.CreateInstance(et, 2);
+					// one of the game's parts that the prefab already holds is the one it links
+					Component[] own = et.Assembly == typeof(MatchManager).Assembly ? root.GetComponentsInChildren(et, true) : new Component[0];
+					if (own.Length > 0) { if (!f.FieldType.IsArray) f.SetValue(c, own[0]); continue; }
+					Array a = Array.CreateInstance(et, f.Name.StartsWith("mBelt") ? 3 : 2);	// the belts: three, one a kind
 					for (int i = 0; i < a.Length; i++) a.SetValue(Part(c.transform, f.Name, et, depth), i);
 					f.SetValue(c, f.FieldType.IsArray ? a : a.GetValue(0));
 				}
@@ -62,12 +63,25 @@ public class MatchTests
 		// the parts that the match code reaches with GetComponent on a wired object
 		if (name == "prefab_Panel") Wire(go.AddComponent<MatchPlayerPanel>(), depth + 1);
 		if (name == "_chance") Wire(go.AddComponent<DefenseBreakPanel>(), depth + 1);
-		if (type == typeof(MatchCamera)) { go.AddComponent<Camera>(); go.AddComponent<GlobalFog>(); }
+		if (type == typeof(InGameUIManager)) go.AddComponent<UIRoot>();
+		if (type == typeof(MatchCamera)) { go.tag = "MainCamera"; go.AddComponent<Camera>(); go.AddComponent<GlobalFog>(); }
 		if (name == "_panel") new GameObject("WhiteLine").transform.parent = go.transform;
 		if (type == typeof(GameObject)) return go;
 		Component c = go.GetComponent(type) ?? go.AddComponent(type);
 		if (c is SetNumSprites num) num.sprite_names = Array.ConvertAll("0123456789".ToCharArray(), d => "num_" + d);
-		if (depth < 2 || type == typeof(PlayerPlateManager) || type == typeof(SetNumSprites) || type == typeof(NameBoard)) Wire(c, depth + 1);
+		if (depth < 2 || depth < 4 && type.Assembly == typeof(MatchManager).Assembly) Wire(c, depth + 1);	// the game's own parts, deeper
+		return c;
+	}
+
+	// a manager of the boot scene, its lists empty
+	static T Manager<T>() where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+			if (f.FieldType.IsArray && f.IsDefined(typeof(SerializeField))) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+		go.SetActive(true);
 		return c;
 	}
 
@@ -104,6 +118,7 @@ public class MatchTests
 		LdbGame.TeamInfo info = new LdbGame.TeamInfo();
 		info.user_id = user_id;
 		info.team_name = "team" + user_id;
+		info.total_df = -1;	// a user's team, whose defence the match sums itself
 		info.uniform_id = 501;	// a kit of whole textures (Resources), not a palette one
 		info.tactical_skills = new LdbGame.TacticalSkillInfo[0];
 		info.ex_tactical_skills = new LdbGame.TacticalSkillInfo[0];
@@ -112,11 +127,9 @@ public class MatchTests
 		return info;
 	}
 
-	// Not yet passing (15:32): MainGame.Initialize runs MatchManager._initialize to its end (state Inplay, no tutorial),
-	// but the match does not advance (5000 frames: phase 0, clock 0, no MatchManager error logged): find which pause or
-	// step keeps NativeMatchPlugin.Execute from moving the clock. Per-frame errors left: MatchPlayer.Update:70,
-	// MatchCamera.Update_Play:193, InGameUIManager.Update:91, DirectionPanel.Update:73 (parts not wired deep enough).
-	[Fact(Skip = "the match reaches Inplay but its clock does not advance (phase 0, clock 0 after 5000 frames)")]
+	// A league match from SequenceManager's game screen: kick-off, half time, full time (the plugin stand-in scores
+	// no goal), the league's game-over command with the 0-0 result, and the result screen.
+	[Fact]
 	public void MatchStartedBySequenceManagerRunsToTheGameOverCommand()
 	{
 		EngineLoop.Reset();
@@ -147,6 +160,9 @@ public class MatchTests
 
 			// the player master data that the boot downloads: a keeper and ten field players
 			// the head managers, with the head models' bundle that the boot downloads (its textures still loading)
+			new GameObject("SwitchEffectManager").AddComponent<SwitchEffectManager>();
+			new GameObject("MotionABManager").AddComponent<MotionABManager>();
+			Manager<MotionDataManager>();
 			new GameObject("PlayerModelHeadManager").AddComponent<PlayerModelHeadManager>();
 			new GameObject("HairNameMasterManager").AddComponent<HairNameMasterManager>();
 			new GameObject("HairTextureManager").AddComponent<HairTextureManager>();
@@ -166,6 +182,8 @@ public class MatchTests
 
 			// a user past the first tutorial: no tutorial match
 			LDBManager.Instance.GetTable<LdbTutorial>().SetFirstTutorialMode(LdbTutorial.FirstTutorialMode.Finish);
+			LDBManager.Instance.GetTable<LdbLeague2>().adversary = new LdbLeague2.Adversary[1];	// the league's one opponent, not yet played
+			LDBManager.Instance.GetTable<LdbDeck>().decks = new LdbDeck.Deck[] { new LdbDeck.Deck() };	// the user's deck
 			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
 			game.game_mode = LdbGame.GameMode.LEAGUE;
 			game.my_team_info = Info(1);
@@ -190,10 +208,9 @@ public class MatchTests
 				// the user taps the result screen once its guide shows
 				GameObject result = GameObject.Find("DrawEffect(Clone)");
 				if (result != null) result.SendMessage("TouchScreen");
-				return over.Params.Contains("score_1") && sm.CurPrefabName != null;
+				return sm.CurPrefabName == "ui_result_win1";
 			}, 5000);
-			MatchManager mm = GameObject.Find("MainGame(Clone)").GetComponent<MatchManager>();
-			Assert.True(done, "state " + typeof(MatchManager).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mm) + ", frame " + Time.frameCount + ", phase " + NativeMatchPlugin.GetPhase() + ", clock " + NativeMatchPlugin.GetMatchClock().time + ", screen " + sm.CurPrefabName + "\n" + Errors(log));
+			Assert.True(done, "frame " + Time.frameCount + ", phase " + NativeMatchPlugin.GetPhase() + ", clock " + NativeMatchPlugin.GetMatchClock().time + ", screen " + sm.CurPrefabName + "\n" + Errors(log));
 			Assert.Equal("0", over.Params["score_1"].ToString());
 			Assert.Equal("0", over.Params["score_2"].ToString());
 		} finally {

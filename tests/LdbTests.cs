@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -8,15 +7,13 @@ using Xunit;
 // Scene set-up shared by LdbTests, ShopTests and UiTests.
 static class Scene
 {
-	// A fresh scene and a fresh persistentDataPath: the engine stand-in keeps the first path it read, so the kept one is cleared.
+	// A fresh scene and a fresh persistentDataPath (the engine stand-in reads the path again after a reset).
 	public static string Fresh()
 	{
 		EngineLoop.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "dbtests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-		foreach (string f in new[] { "s_dataPath", "s_cachePath" })
-			typeof(Application).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		return dir;
 	}
 

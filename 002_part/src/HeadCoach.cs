@@ -91,12 +91,12 @@ public class HeadCoach
 	}
 
 	/// <summary>
-	/// An enemy command fires once its time has come (checked by the caller); a repeat of 0 fires
-	/// only once.
+	/// An enemy command fires once its time has come and no enemy skill is active (both checked by
+	/// the caller); a repeat of 0 fires only once.
 	/// </summary>
 	public bool CheckEnemySkill(LdbGame.HeadCoachCommand cmd, int index, LdbGame.GamePlayer[] my_players, LdbGame.GamePlayer[] op_players)
 	{
-		if (_active[1] || (cmd.repeat == 0 && _firedEnemyCmd.Contains(index))) {
+		if (cmd.repeat == 0 && _firedEnemyCmd.Contains(index)) {
 			return false;
 		}
 		_firedEnemyCmd.Add(index);

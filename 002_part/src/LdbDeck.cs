@@ -180,8 +180,7 @@ public class LdbDeck : LDBTableBase
 	/// </summary>
 	public bool CheckCurDeckMember(long player_mng_id)
 	{
-		int deck_id = LDBManager.Instance.GetTable<LdbUser>().Deck_id;
-		return CheckDeckMember(deck_id, player_mng_id) || CheckDeckBench(deck_id, player_mng_id) || GetCurDeck().headcoach_mng_id == player_mng_id;
+		return InDeck(LDBManager.Instance.GetTable<LdbUser>().Deck_id, player_mng_id);
 	}
 
 	/// <summary>
@@ -190,11 +189,16 @@ public class LdbDeck : LDBTableBase
 	public bool CheckAnyDeckMember(long player_mng_id)
 	{
 		for (int i = 0; i < decks.Length; i++) {
-			if (CheckDeckMember(i, player_mng_id) || CheckDeckBench(i, player_mng_id) || decks[i].headcoach_mng_id == player_mng_id) {
+			if (InDeck(i, player_mng_id)) {
 				return true;
 			}
 		}
 		return false;
+	}
+
+	private bool InDeck(int deck_id, long player_mng_id)
+	{
+		return CheckDeckMember(deck_id, player_mng_id) || CheckDeckBench(deck_id, player_mng_id) || decks[deck_id].headcoach_mng_id == player_mng_id;
 	}
 
 	/// <summary>
@@ -248,12 +252,23 @@ public class LdbDeck : LDBTableBase
 	}
 
 	/// <summary>
+	/// Hands the keyman, CK, FK and PK roles of the old player to the new one.
+	/// </summary>
+	public static void ReplaceRoll(Deck deck, long _old_id, long _new_id)
+	{
+		if (deck.keyman_player_mng_id == _old_id) deck.keyman_player_mng_id = _new_id;
+		if (deck.ck_player_mng_id == _old_id) deck.ck_player_mng_id = _new_id;
+		if (deck.fk_player_mng_id == _old_id) deck.fk_player_mng_id = _new_id;
+		if (deck.pk_player_mng_id == _old_id) deck.pk_player_mng_id = _new_id;
+	}
+
+	/// <summary>
 	/// Puts the own player back in place of the rental player in the current deck.
 	/// </summary>
 	public void RevertRentalPlayerCurDeck()
 	{
 		Deck deck = GetCurDeck();
-		if (0 < deck.deck_out_my_player_mng_id && 0 < deck.deck_in_rental_player_mng_id && deck.player_mng_id != null) {
+		if (UI_get_comm_datas.IsRentalPlayerInCurrentDeck() && deck.player_mng_id != null) {
 			for (int i = 0; i < deck.player_mng_id.Length; i++) {
 				if (deck.player_mng_id[i] == deck.deck_in_rental_player_mng_id) {
 					deck.player_mng_id[i] = deck.deck_out_my_player_mng_id;

@@ -428,7 +428,7 @@ public class LdbGacha : LDBTableBase
 	public GB_DISCOUNT_ERROR GbDiscountError = GB_DISCOUNT_ERROR.NONE;
 	public PREMIUM_PASS_ERROR PremiumPassError = PREMIUM_PASS_ERROR.NONE;
 	public DAILY_GACHA_ERROR DailyGachaError = DAILY_GACHA_ERROR.NONE;
-	public long[] GachaResult = new long[0];
+	public long[] GachaResult { get { return Array.ConvertAll(GachaResultPlayers, (LdbMyPlayer.MyPlayer p) => p.player_mng_id); } }
 	public LdbMyPlayer.MyPlayer[] GachaResultPlayers = new LdbMyPlayer.MyPlayer[0];
 	public Omake Gacha_omake = new Omake();
 	public Omake Panel_omake = new Omake();
@@ -743,12 +743,10 @@ public class LdbGacha : LDBTableBase
 		default: Result_status = ResultStatus.Error; break;
 		}
 		if (0 != result) {
-			GachaResult = new long[0];
 			GachaResultPlayers = new LdbMyPlayer.MyPlayer[0];
 			return;
 		}
 		GachaResultPlayers = LDBManager.Instance.GetTable<LdbMyPlayer>().MakeMyPlayerList(j["01"]).ToArray();
-		GachaResult = Array.ConvertAll(GachaResultPlayers, (LdbMyPlayer.MyPlayer p) => p.player_mng_id);
 		Gacha_omake = ReadOmake(j["02"]);
 		Panel_omake = ReadOmake(j["03"]);
 		stepup_popup_enable = 1 == (int)j["04"];
@@ -765,7 +763,6 @@ public class LdbGacha : LDBTableBase
 		int result = (int)j["00"];
 		if (0 != result) {
 			DailyGachaError = (1 == result) ? DAILY_GACHA_ERROR.TIME_OUT : (2 == result) ? DAILY_GACHA_ERROR.FEVER_TIME : DAILY_GACHA_ERROR.UNKNOWN_ERROR;
-			GachaResult = new long[0];
 			GachaResultPlayers = new LdbMyPlayer.MyPlayer[0];
 			return;
 		}

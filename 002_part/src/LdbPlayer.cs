@@ -5,7 +5,7 @@ public class LdbPlayer : LDBTableBase
 {
 	public enum Position
 	{
-		HCO = 6,
-		SCO = 7,
+		HCO = MstDefine.E_POSITION.MANAGER,
+		SCO = MstDefine.E_POSITION.COACH_FOR_MANAGER,
 	}
 }

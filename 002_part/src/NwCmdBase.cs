@@ -75,18 +75,7 @@ public class NwCmdBase
 	/// with_index: one parameter per element, "key[0]", "key[1]", ...; otherwise a single
 	/// parameter holding the elements joined by ",".
 	/// </summary>
-	protected void SetArrayParam(string key, int[] values, bool with_index = true)
-	{
-		if (with_index) {
-			for (int i = 0; i < values.Length; i++) {
-				wwwParam[key + "[" + i + "]"] = values[i].ToString();
-			}
-		} else {
-			wwwParam[key] = string.Join(",", values);
-		}
-	}
-
-	protected void SetArrayParam(string key, long[] values, bool with_index = true)
+	protected void SetArrayParam<T>(string key, T[] values, bool with_index = true)
 	{
 		if (with_index) {
 			for (int i = 0; i < values.Length; i++) {

@@ -115,7 +115,7 @@ public class PlayerIconDDManager : MonoBehaviour
 			}
 			if (out_id != deck.deck_out_my_player_mng_id || in_id != deck.deck_in_rental_player_mng_id) {
 				SetId(field, in_id);
-				ReplaceRoll(out_id, in_id);
+				LdbDeck.ReplaceRoll(deck, out_id, in_id);
 				deck.deck_out_my_player_mng_id = out_id;
 				deck.deck_in_rental_player_mng_id = in_id;
 			}
@@ -124,7 +124,7 @@ public class PlayerIconDDManager : MonoBehaviour
 			SetId(place1, id0);
 			// 役割は位置についてくる
 			if (IsField(place0) != IsField(place1)) {
-				ReplaceRoll(IsField(place0) ? id0 : id1, IsField(place0) ? id1 : id0);
+				LdbDeck.ReplaceRoll(deck, IsField(place0) ? id0 : id1, IsField(place0) ? id1 : id0);
 			}
 		}
 		return E_CHANGE_PLAYER_RESULT.OK;
@@ -179,14 +179,6 @@ public class PlayerIconDDManager : MonoBehaviour
 				deck.bench_info.player_mng_ids[index] = _id;
 			}
 		}
-	}
-
-	private void ReplaceRoll(long _old_id, long _new_id)
-	{
-		if (deck.keyman_player_mng_id == _old_id) deck.keyman_player_mng_id = _new_id;
-		if (deck.ck_player_mng_id == _old_id) deck.ck_player_mng_id = _new_id;
-		if (deck.fk_player_mng_id == _old_id) deck.fk_player_mng_id = _new_id;
-		if (deck.pk_player_mng_id == _old_id) deck.pk_player_mng_id = _new_id;
 	}
 
 	/// <summary>

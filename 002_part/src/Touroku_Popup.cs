@@ -190,7 +190,7 @@ public class Touroku_Popup : SeqBase
 	/// </summary>
 	public bool IsSwapableAddBench(long _player)
 	{
-		LdbDeck.Deck deck = CurDeck();
+		LdbDeck.Deck deck = LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck();
 		return deck.bench_info.player_mng_ids.Length < BENCH_MAX && IsFree(_player) && !HasSamePlayer(DeckMembers(), _player);
 	}
 
@@ -201,7 +201,7 @@ public class Touroku_Popup : SeqBase
 	{
 		long a = GetTeamPlayerManageId();
 		long b = GetStamenPlayerManageId();
-		LdbDeck.Deck deck = CurDeck();
+		LdbDeck.Deck deck = LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck();
 		if (0 <= a && 0 <= b) {
 			Replace(deck, a, b);
 		} else if (0 <= a || 0 <= b) {
@@ -218,7 +218,7 @@ public class Touroku_Popup : SeqBase
 	/// </summary>
 	public void OnClickBenchPlayerOutButton()
 	{
-		LdbDeck.Deck deck = CurDeck();
+		LdbDeck.Deck deck = LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck();
 		List<long> bench = new List<long>(deck.bench_info.player_mng_ids);
 		if (bench.Remove(GetTeamPlayerManageId())) {
 			deck.bench_info.player_mng_ids = bench.ToArray();
@@ -247,23 +247,12 @@ public class Touroku_Popup : SeqBase
 				else if (ids[i] == _b) ids[i] = _a;
 			}
 		}
-		if (_deck.keyman_player_mng_id == _a) _deck.keyman_player_mng_id = _b;
-		if (_deck.ck_player_mng_id == _a) _deck.ck_player_mng_id = _b;
-		if (_deck.fk_player_mng_id == _a) _deck.fk_player_mng_id = _b;
-		if (_deck.pk_player_mng_id == _a) _deck.pk_player_mng_id = _b;
-	}
-
-	private static LdbDeck.Deck CurDeck()
-	{
-		return LDBManager.Instance.GetTable<LdbDeck>().GetDeck(LDBManager.Instance.GetTable<LdbUser>().Deck_id);
+		LdbDeck.ReplaceRoll(_deck, _a, _b);
 	}
 
 	private static List<long> DeckMembers()
 	{
-		LdbDeck.Deck deck = CurDeck();
-		List<long> members = new List<long>(deck.player_mng_id);
-		members.AddRange(deck.bench_info.player_mng_ids);
-		return members;
+		return LDBManager.Instance.GetTable<LdbDeck>().GetDeckMemberIds(LDBManager.Instance.GetTable<LdbUser>().Deck_id);
 	}
 
 	private static bool IsFree(long _player)

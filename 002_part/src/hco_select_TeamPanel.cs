@@ -97,8 +97,8 @@ public static class hco_select_TeamPanel
 	public static bool CheckDeckCost(long _new_hco_mng_id, bool _show_popup, SeqBase _sb)
 	{
 		LdbDeck ld = LDBManager.Instance.GetTable<LdbDeck>();
-		int deck_id = LDBManager.Instance.GetTable<LdbUser>().Deck_id;
-		int cost = ld.CalcDeckTotalCost(deck_id) - UI_get_comm_datas.GetHeadCoachCostMyDeck(ld.decks[deck_id]);
+		LdbDeck.Deck deck = ld.decks[LDBManager.Instance.GetTable<LdbUser>().Deck_id];
+		int cost = UI_get_comm_datas.GetTotalCostMyDeck(deck) + UI_get_comm_datas.GetBenchTotalCostMyDeck(deck);
 		if (0 < _new_hco_mng_id) {
 			cost += System.Convert.ToInt32(UI_get_comm_datas.get_my_player_data(_new_hco_mng_id, UI_get_comm_datas.PLAYER_DATA_INDEX.COST));
 		}

@@ -81,8 +81,9 @@ public class UIButton : MonoBehaviour
 
 	void Tint(Color c, bool immediate)
 	{
-		if (Target() == null) return;
-		if (immediate) tweenTarget.GetComponent<UIWidget>().color = c;
+		var w = Target();
+		if (w == null) return;
+		if (immediate) w.color = c;
 		else TweenColor.Begin(tweenTarget, duration, c);
 	}
 

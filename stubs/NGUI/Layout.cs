@@ -23,9 +23,7 @@ public class UIGrid : MonoBehaviour
 
 	public void Reposition()
 	{
-		var list = new List<Transform>();
-		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		var list = NGUITools.ActiveChildren(transform, sorted);
 		int x = 0, y = 0;
 		foreach (var t in list)
 		{
@@ -58,9 +56,7 @@ public class UITable : MonoBehaviour
 
 	public void Reposition()
 	{
-		var list = new List<Transform>();
-		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		var list = NGUITools.ActiveChildren(transform, sorted);
 		int cols = columns > 0 ? columns : 1;
 		var bounds = new Bounds[list.Count];
 		var colWidth = new float[cols];
@@ -216,6 +212,15 @@ public static class NGUIMath
 
 public static class NGUITools
 {
+	// the active children, by name when sorted (the grid's and the table's order)
+	internal static List<Transform> ActiveChildren(Transform parent, bool sorted)
+	{
+		var list = new List<Transform>();
+		foreach (Transform t in parent) if (t.gameObject.activeSelf) list.Add(t);
+		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		return list;
+	}
+
 	public static GameObject AddChild(GameObject parent)
 	{
 		var go = new GameObject();

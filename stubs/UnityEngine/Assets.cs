@@ -56,13 +56,7 @@ namespace UnityEngine
 			m_assets.Add(o);
 			return o;
 		}
-		public Object[] LoadAllAssets(Type type)
-		{
-			var list = m_assets.FindAll(a => type.IsInstanceOfType(a));
-			var arr = (Object[])Array.CreateInstance(type, list.Count);
-			list.CopyTo(arr);
-			return arr;
-		}
+		public Object[] LoadAllAssets(Type type) { return Lookup.Typed<Object>(m_assets.FindAll(a => type.IsInstanceOfType(a)), type); }
 		public T[] LoadAllAssets<T>() where T : Object { return (T[])LoadAllAssets(typeof(T)); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{

@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_routines = new List<Coroutine>();
 		static readonly List<InvokeItem> s_invokes = new List<InvokeItem>();
 		static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int, Type), MethodInfo> s_methods = new Dictionary<(Type, string, int, Type), MethodInfo>();
 		internal static readonly List<Func<bool>> s_pending = new List<Func<bool>>();
 
 		sealed class InvokeItem { public MonoBehaviour mb; public string method; public float at, repeat; }
@@ -66,6 +66,7 @@ namespace UnityEngine
 			lock (s_pending) s_pending.Clear();
 			Time.ResetClock();
 			Resources.Clear();
+			Application.ResetPaths();
 		}
 
 		// let web requests that are in flight finish, up to ms milliseconds
@@ -227,7 +228,7 @@ namespace UnityEngine
 		// a method by name on the type or its bases, public or not, with argc parameters (taking arg when argc is 1)
 		internal static MethodInfo FindMethod(Type type, string name, int argc, object arg)
 		{
-			string key = type.FullName + "|" + name + "|" + argc + "|" + (arg == null ? "" : arg.GetType().FullName);
+			var key = (type, name, argc, arg == null ? null : arg.GetType());
 			MethodInfo found;
 			lock (s_methods)
 			{
@@ -333,7 +334,7 @@ namespace UnityEngine
 		{
 			foreach (var r in s_routines.ToArray())
 			{
-				if (r.done || !s_routines.Contains(r)) continue;
+				if (r.done) continue;
 				if (r.owner.m_destroyed || !r.owner.m_gameObject.m_activeInHierarchy) { r.done = true; s_routines.Remove(r); continue; }
 				if (Ready(r, endOfFrame)) Advance(r);
 			}

@@ -40,7 +40,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name);
 			go.m_activeSelf = !isRoot && src.m_activeSelf;
-			if (isRoot) go.m_activeInHierarchy = false;
+			go.m_activeInHierarchy = false;
 			go.layer = src.layer; go.tag = src.tag;
 			map[src] = go;
 			map[src.transform] = go.transform;
@@ -57,7 +57,6 @@ namespace UnityEngine
 				var cc = CopyTree(child.m_gameObject, map, false);
 				cc.transform.m_parent = go.transform;
 				go.transform.m_children.Add(cc.transform);
-				cc.m_activeInHierarchy = false;
 			}
 			return go;
 		}

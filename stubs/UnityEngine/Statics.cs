@@ -67,6 +67,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string s_dataPath, s_cachePath;
+		internal static void ResetPaths() { s_dataPath = s_cachePath = null; }
 
 		// a folder from the environment variable UNITY_PERSISTENT_DATA_PATH, else a temp folder
 		public static string persistentDataPath

@@ -33,7 +33,7 @@ namespace UnityEngine
 			{
 				position = pos; rotation = rot;
 				var ps = p == null ? Vector3.one : p.lossyScale;
-				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				localScale = Div(scale, ps);
 			}
 			if (gameObject != null) EngineLoop.UpdateActive(gameObject);
 		}
@@ -97,15 +97,16 @@ namespace UnityEngine
 		{
 			if (m_parent != null) p = m_parent.InverseTransformPoint(p);
 			var v = Quaternion.Inverse(localRotation) * (p - localPosition);
-			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+			return Div(v, localScale);
 		}
 		public Vector3 InverseTransformVector(Vector3 d)
 		{
 			if (m_parent != null) d = m_parent.InverseTransformVector(d);
 			var v = Quaternion.Inverse(localRotation) * d;
-			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+			return Div(v, localScale);
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z)); }
 
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 		public void LookAt(Transform target) { LookAt(target.position); }

@@ -182,7 +182,7 @@ public class LdbGacha : LDBTableBase
 	/// <summary>
 	/// A bonus item and its odds.
 	/// </summary>
-	public class OmakeProbability
+	public struct OmakeProbability
 	{
 		public int id;
 		public int type;

@@ -29,6 +29,21 @@ static class Scene
 		return ((GameObject)Resources.Load("Prefabs/test/" + name)).AddComponent<T>();
 	}
 
+	// The scene's network object after its first frame, as the boot scene has it.
+	public static NetworkManager Net()
+	{
+		new GameObject("NetworkManager").AddComponent<NetworkManager>();
+		EngineLoop.RunFrame();
+		return NetworkManager.Instance;
+	}
+
+	// Runs frames until the command has its answer; true when it finished without an error.
+	public static bool Done(NwCmdBase cmd)
+	{
+		EngineLoop.RunUntil(() => cmd.IsFinished() || cmd.IsError(), 300);
+		return cmd.IsFinished() && !cmd.IsError();
+	}
+
 	public static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);

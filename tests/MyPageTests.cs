@@ -10,12 +10,9 @@ public class MyPageTests
 		TestServer.Answers("mypage");
 		Scene.Fresh();
 		Scene.Ldb();
-		new GameObject("NetworkManager").AddComponent<NetworkManager>();
-		EngineLoop.RunFrame();
-		NwCmdMyPage cmd = NetworkManager.Instance.GetCmd<NwCmdMyPage>();
+		NwCmdMyPage cmd = Scene.Net().GetCmd<NwCmdMyPage>();
 		cmd.ExecCmd(true);
-		EngineLoop.RunUntil(() => cmd.IsFinished(), 300);
-		Assert.False(cmd.IsError());
+		Assert.True(Scene.Done(cmd));
 		LdbMyPage mypage = LDBManager.Instance.GetTable<LdbMyPage>();
 		LdbUser user = LDBManager.Instance.GetTable<LdbUser>();
 		Assert.Equal(1, mypage.PresentFlag);

@@ -55,7 +55,7 @@ public class seq_player_detail_popup : SeqBase
 	public UI_PDP_RealityController			rarity_ctrl;
 	public UI_PDP_SkillManager				skills;
 	public UI_PDP_StatusManager				status;
-	public GameObject						go_favorite;
+	public GameObject						go_favorite;		// ロックボタン (UI_PDP_FavoriteController)
 
 	private static int is_open = 0;
 	/// <summary>
@@ -118,7 +118,20 @@ public class seq_player_detail_popup : SeqBase
 	{
 		player_id = _player_id;
 		Show(MakeParam(_player_id, _category), _mode, _z, _result_receiver, _result_func, _is_hide_info, false);
-		ShowFavoriteLock(E_PLAYER_CATEGORY.MY == _category || E_PLAYER_CATEGORY.MYSTAFF == _category);
+		bool is_own = (E_PLAYER_CATEGORY.MY == _category || E_PLAYER_CATEGORY.MYSTAFF == _category);
+		ShowFavoriteLock(is_own);
+		if (is_own && null != go_favorite) {
+			bool is_locked = true.Equals(UI_get_comm_datas.get_my_player_data(_player_id, IDX.FAVORITE_LOCKED));
+			go_favorite.GetComponent<UI_PDP_FavoriteController>().Init(gameObject, "OnChangeFavoriteLock", is_locked ? UI_PDP_FavoriteController.MODE.LOCKED : UI_PDP_FavoriteController.MODE.UNLOCKED);
+		}
+	}
+
+	/// <summary>
+	/// ロックボタンで切り替えた (表示は UI_PDP_FavoriteController が変える)
+	/// </summary>
+	void OnChangeFavoriteLock(UI_PDP_FavoriteController.MODE _mode)
+	{
+		LDBManager.Instance.GetTable<LdbMyPlayer>().SetLockFlag(player_id, UI_PDP_FavoriteController.MODE.LOCKED == _mode);
 	}
 
 	/// <summary>

@@ -252,14 +252,19 @@ public class LdbDeck : LDBTableBase
 	}
 
 	/// <summary>
-	/// Hands the keyman, CK, FK and PK roles of the old player to the new one.
+	/// Swaps the keyman, CK, FK and PK roles of two players: the old player's go to the new one and the new one's to the old.
 	/// </summary>
 	public static void ReplaceRoll(Deck deck, long _old_id, long _new_id)
 	{
-		if (deck.keyman_player_mng_id == _old_id) deck.keyman_player_mng_id = _new_id;
-		if (deck.ck_player_mng_id == _old_id) deck.ck_player_mng_id = _new_id;
-		if (deck.fk_player_mng_id == _old_id) deck.fk_player_mng_id = _new_id;
-		if (deck.pk_player_mng_id == _old_id) deck.pk_player_mng_id = _new_id;
+		deck.keyman_player_mng_id = SwapId(deck.keyman_player_mng_id, _old_id, _new_id);
+		deck.ck_player_mng_id = SwapId(deck.ck_player_mng_id, _old_id, _new_id);
+		deck.fk_player_mng_id = SwapId(deck.fk_player_mng_id, _old_id, _new_id);
+		deck.pk_player_mng_id = SwapId(deck.pk_player_mng_id, _old_id, _new_id);
+	}
+
+	private static long SwapId(long id, long _a, long _b)
+	{
+		return (id == _a) ? _b : (id == _b) ? _a : id;
 	}
 
 	/// <summary>

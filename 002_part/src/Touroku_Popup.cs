@@ -186,12 +186,12 @@ public class Touroku_Popup : SeqBase
 	}
 
 	/// <summary>
-	/// _player をベンチに足せるか
+	/// _player をベンチに足せるか (ベンチは BENCH_MAX 枠、空き枠は -1)
 	/// </summary>
 	public bool IsSwapableAddBench(long _player)
 	{
 		LdbDeck.Deck deck = LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck();
-		return deck.bench_info.player_mng_ids.Length < BENCH_MAX && IsFree(_player) && !HasSamePlayer(DeckMembers(), _player);
+		return System.Array.FindAll(deck.bench_info.player_mng_ids, id => 0 < id).Length < BENCH_MAX && IsFree(_player) && !HasSamePlayer(DeckMembers(), _player);
 	}
 
 	/// <summary>
@@ -205,10 +205,9 @@ public class Touroku_Popup : SeqBase
 		if (0 <= a && 0 <= b) {
 			Replace(deck, a, b);
 		} else if (0 <= a || 0 <= b) {
-			// ベンチ追加アイコンとの組
-			List<long> bench = new List<long>(deck.bench_info.player_mng_ids);
-			bench.Add(0 <= a ? a : b);
-			deck.bench_info.player_mng_ids = bench.ToArray();
+			// ベンチ追加アイコンとの組: 最初の空き枠に入れる
+			long[] bench = deck.bench_info.player_mng_ids;
+			bench[System.Array.IndexOf(bench, -1L)] = (0 <= a ? a : b);
 		}
 		Commit();
 	}
@@ -218,10 +217,10 @@ public class Touroku_Popup : SeqBase
 	/// </summary>
 	public void OnClickBenchPlayerOutButton()
 	{
-		LdbDeck.Deck deck = LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck();
-		List<long> bench = new List<long>(deck.bench_info.player_mng_ids);
-		if (bench.Remove(GetTeamPlayerManageId())) {
-			deck.bench_info.player_mng_ids = bench.ToArray();
+		long[] bench = LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck().bench_info.player_mng_ids;
+		int index = System.Array.IndexOf(bench, GetTeamPlayerManageId());
+		if (0 <= index) {
+			bench[index] = -1;
 			Commit();
 		}
 	}

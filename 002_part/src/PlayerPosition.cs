@@ -3,5 +3,6 @@
 /// </summary>
 public static class PlayerPosition
 {
-	public const int COACH = 4;
+	// the head coach (MstDefine.E_POSITION.MANAGER), as IkuseiEffect and LdbMyPlayer.KakuseiUpdate take it
+	public const int COACH = (int)MstDefine.E_POSITION.MANAGER;
 }

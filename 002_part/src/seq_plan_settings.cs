@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 作戦(交代プラン)の1枠の設定. 選択肢のボタン (名前が選ぶ値: -1 なし, 100 攻撃重視, 101 守備重視, 0.. デッキの枠) を押すと
-/// 受け取り先に値を送って閉じる
+/// 作戦(交代プラン)の1枠の設定. 選択肢のボタン (名前が選ぶ値: -1 なし, 100 攻撃重視, 101 守備重視) と、PlanPlayerList が作る
+/// 選手 (スタメンはポジション順、ベンチはデッキ順. 名前がデッキの枠) を押すと受け取り先に値を送って閉じる
 /// </summary>
 public class seq_plan_settings : SeqPopup
 {
@@ -10,6 +10,7 @@ public class seq_plan_settings : SeqPopup
 
 	private GameObject	receiver;
 	private string		receiver_func;
+	private PlanPlayerList	player_list = new PlanPlayerList();
 
 	/// <summary>
 	/// _deck_type (スタメン/ベンチ) の枠の今の値 _select_id を選択中にして開く
@@ -24,6 +25,22 @@ public class seq_plan_settings : SeqPopup
 		if (null == go_items_root) {
 			return;
 		}
+		// 選手: ほかの行で設定済みの選手はマスクして押せなくする
+		player_list.CreateList(_deck_type, _select_id, LDBManager.Instance.GetTable<LdbDeck>().GetCurDeck(), _plan);
+		for (int i = 0; i < player_list.GetLength(); i++) {
+			if (0 >= player_list.GetMngId(i)) {
+				continue;
+			}
+			GameObject item = GetComponent<PlanIconManager>().CreateIcon(go_items_root);
+			item.name = player_list.GetDeckIndex(i).ToString();
+			PlanPlayerIcon icon = item.GetComponent<PlanPlayerIcon>();
+			icon.SetPlayerIcon(gameObject, item, player_list.GetMngId(i));
+			if ((int)LdbPlan.DeckType.STAMEN == _deck_type) {
+				icon.SetPosition(player_list.GetArea(i));
+			}
+			icon.SetMask(player_list.GetIsPlanSet(i));
+			icon.SetCollider(!player_list.GetIsPlanSet(i));
+		}
 		foreach (Transform item in go_items_root.transform) {
 			Transform mark = item.Find("Selected");
 			if (null != mark) {
@@ -35,7 +52,25 @@ public class seq_plan_settings : SeqPopup
 	void OnClickItem(GameObject _item)
 	{
 		int id;
-		if (IsClosing || !int.TryParse(_item.name, out id)) {
+		if (int.TryParse(_item.name, out id)) {
+			Decide(id);
+		}
+	}
+
+	// 選手アイコン (PlanPlayerIcon が管理IDで呼ぶ): その選手のデッキの枠
+	void OnClickPlayerIcon(long _player_mng_id)
+	{
+		for (int i = 0; i < player_list.GetLength(); i++) {
+			if (_player_mng_id == player_list.GetMngId(i)) {
+				Decide(player_list.GetDeckIndex(i));
+				return;
+			}
+		}
+	}
+
+	private void Decide(int id)
+	{
+		if (IsClosing) {
 			return;
 		}
 		Close();

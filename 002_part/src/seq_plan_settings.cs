@@ -31,9 +31,9 @@ public class seq_plan_settings : SeqPopup
 			if (0 >= player_list.GetMngId(i)) {
 				continue;
 			}
-			GameObject item = GetComponent<PlanIconManager>().CreateIcon(go_items_root);
+			GameObject item = NGUITools.AddChild(go_items_root);
 			item.name = player_list.GetDeckIndex(i).ToString();
-			PlanPlayerIcon icon = item.GetComponent<PlanPlayerIcon>();
+			PlanPlayerIcon icon = GetComponent<PlanIconManager>().CreateIcon(item).GetComponent<PlanPlayerIcon>();
 			icon.SetPlayerIcon(gameObject, item, player_list.GetMngId(i));
 			if ((int)LdbPlan.DeckType.STAMEN == _deck_type) {
 				icon.SetPosition(player_list.GetArea(i));

@@ -10,7 +10,7 @@ using Xunit;
 // head coach 301 with team colour 5 at level 1, and 302.
 public class TeamTests
 {
-	// The scene after login: database (with the start-up answer's filters), network, the player master (nationality and position by master id) and the
+	// The scene after login: database, network, the player master (nationality and position by master id) and the
 	// user's players and decks as the my-team and deck commands fill them.
 	static LdbMyPlayer Team(int coach_position = (int)MstDefine.E_POSITION.MANAGER)
 	{
@@ -233,7 +233,8 @@ public class TeamTests
 	}
 
 	// The registration screen's team panel, only as far as the popup uses it: it makes the slots' player icons and
-	// re-sorts the user's players it has listed (PlayerSorter) after a change.
+	// re-sorts the user's players it has listed (PlayerSorter) after a change. It stays inactive, since its own tabbed
+	// list is not part of these tests (its redraw coroutine is refused).
 	static IKB_TeamPanel TeamPanel()
 	{
 		PlayerSorter.MakeInfo(new List<LdbMyPlayer.MyPlayer>(LDBManager.Instance.GetTable<LdbMyPlayer>().Players));

@@ -636,7 +636,7 @@ public class LdbEventRaid : LDBTableBase
 		{
 			// After SelectRaidBossRecord returns true the cache holds this id, so the cast has a
 			// value. Statuses are compared as ordered levels, so a recorded DEF_LOST also counts
-			// as OPENED if its value is higher.
+			// as OPENED.
 			int status = (int)bosses[_boss_id];
 			if (status >= _status)
 			{
@@ -1072,7 +1072,7 @@ public class LdbEventRaid : LDBTableBase
 	}
 	public static class RaidStatus_join_flag
 	{
-		public const int CLEAR = (int)SceneBossEventAnnounce.BOSS_STATUS.OPENED;
+		public const int CLEAR = (int)SceneBossEventAnnounce.BOSS_STATUS.DEF_LOST;
 	}
 
 	// UpdateRaidStatus / UpdateRaidFriend の target_type

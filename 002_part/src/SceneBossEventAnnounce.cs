@@ -5,7 +5,7 @@ public static class SceneBossEventAnnounce
 {
 	public enum BOSS_STATUS
 	{
-		OPENED		= 1,	// 出現を告知した
-		DEF_LOST	= 2,	// 撃破を告知した
+		OPENED		= 0,	// 出現を告知した
+		DEF_LOST	= 1,	// 撃破を告知した
 	}
 }

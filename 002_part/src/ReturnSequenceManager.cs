@@ -1,5 +1,5 @@
 /// <summary>
-/// 試合の結果画面から、その試合を始めた画面へ戻る
+/// 試合の結果画面から、モード専用の結果画面へ進み、最後にその試合を始めた画面へ戻る
 /// </summary>
 public static class ReturnSequenceManager
 {
@@ -11,14 +11,38 @@ public static class ReturnSequenceManager
 	public static void ReturnFromMatch(SeqBase _seq, string _next = null)
 	{
 		if (string.IsNullOrEmpty(_next)) {
-			_next = GetReturnSequence();
+			_next = GetReturnSequence(SequenceManager.Instance.CurPrefabName);
 		}
 		_seq.ChangeSequence(_next, false, true);
 	}
 
-	private static string GetReturnSequence()
+	/// <summary>
+	/// 共通の結果画面の後に出す、モード専用の結果画面 (順に)
+	/// </summary>
+	private static string[] GetResultSequences(LdbGame _game)
+	{
+		switch (_game.game_mode) {
+		case LdbGame.GameMode.COMPETITION:
+			return new string[] { "ui_represent_stats", "ui_competition_point_accounting" };
+		case LdbGame.GameMode.CUP:
+			return from_event_top ? new string[] { "ui_item_collect_result" } : new string[0];
+		case LdbGame.GameMode.RAID:
+			return new string[] { "ui_raid_boss_result" };
+		case LdbGame.GameMode.REPRESENT:
+			return new string[] { "ui_represent_stats" };
+		}
+		return new string[0];
+	}
+
+	private static string GetReturnSequence(string _cur)
 	{
 		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		// 共通の結果画面 (一覧にない画面) からは最初の専用画面へ、専用画面からはその次へ
+		string[] results = GetResultSequences(game);
+		int next = System.Array.IndexOf(results, _cur) + 1;
+		if (next < results.Length) {
+			return results[next];
+		}
 		switch (game.game_mode) {
 		case LdbGame.GameMode.LEAGUE:
 			ui_league_top2.currentTab = ui_league_top2.TabType.League;

@@ -111,15 +111,19 @@ public class EventTests
 	}
 
 	// After a game-over the common result screen hands on to the mode's own result screens, and the last of them
-	// goes back to the mode's top, each calling ReturnFromMatch as the result screens do.
+	// goes back to the mode's top, each calling ReturnFromMatch as the result screens do; a cup match has its
+	// collection result only when started from the event top.
 	[Theory]
-	[InlineData(LdbGame.GameMode.RAID, "ui_raid_boss_result,ui_event_raid_boss_top_pre")]
-	[InlineData(LdbGame.GameMode.REPRESENT, "ui_represent_stats,ui_represent_top")]
-	[InlineData(LdbGame.GameMode.COMPETITION, "ui_represent_stats,ui_competition_point_accounting,ui_league_top2")]
-	public void EventMatchResultsShowTheModesResultScreenThenItsTop(LdbGame.GameMode mode, string screens)
+	[InlineData(LdbGame.GameMode.RAID, false, "ui_raid_boss_result,ui_event_raid_boss_top_pre")]
+	[InlineData(LdbGame.GameMode.REPRESENT, false, "ui_represent_stats,ui_represent_top")]
+	[InlineData(LdbGame.GameMode.COMPETITION, false, "ui_represent_stats,ui_competition_point_accounting,ui_league_top2")]
+	[InlineData(LdbGame.GameMode.CUP, true, "ui_item_collect_result,ui_item_collect_event_top")]
+	[InlineData(LdbGame.GameMode.CUP, false, "ui_cup_stage_select")]
+	public void EventMatchResultsShowTheModesResultScreenThenItsTop(LdbGame.GameMode mode, bool from_event_top, string screens)
 	{
 		SequenceManager sm = Booted();
 		LDBManager.Instance.GetTable<LdbGame>().game_mode = mode;
+		ReturnSequenceManager.from_event_top = from_event_top;
 		sm.ChangeSequence("ui_result_win1");
 		foreach (string next in screens.Split(',')) {
 			EngineLoop.RunUntil(() => !sm.IsChanging(), 60);

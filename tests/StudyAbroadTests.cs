@@ -1,0 +1,173 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The boot scene of host/ booted against data/boot to its first screen, with the header and footer prefabs holding blank
+// widgets where their code finds them, popups holding their classes, and the screens a test builds (by prefab name).
+// Used by StudyAbroadTests, TreasureBoxTests and OptionTests; each test class drops the resource provider on Dispose.
+static class BootedScene
+{
+	public static SequenceManager Boot(Func<string, GameObject> screens)
+	{
+		Scene.Fresh();
+		TestServer.Answers("boot");
+		TestServer.Write("Boot", "{\"result\":0,\"data\":{\"00\":\"" + NwConfig.host + "\"}}");
+		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/ui_header" ? Header()
+			: path == "Prefabs/ui_footer" ? Footer()
+			: path.StartsWith("Prefabs/UI_Popup/ui_popup_") ? Popup(path.Substring(17))
+			: path.StartsWith("Prefabs/UI_Sequence/") ? screens(path.Substring(20)) : null;
+		SequenceManager sm = BootScene.Create();
+		// scene objects that the screens' code reaches and the host leaves out
+		new GameObject("LoadABEmblem").AddComponent<LoadABEmblem>();
+		new GameObject("PnoteManager").AddComponent<PnoteManager>();
+		Assert.True(EngineLoop.RunUntil(() => Host.Finished(sm), 600));
+		return sm;
+	}
+
+	// a loaded prefab (outside the scene), blank until filled
+	public static GameObject Asset(string name)
+	{
+		return (GameObject)Resources.Load("asset/" + name);
+	}
+
+	// the object at the path under root, made where missing
+	public static GameObject Node(GameObject root, string path)
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
+			t = t.Find(name) ?? Scene.Child(t.gameObject, name).transform;
+		return t.gameObject;
+	}
+
+	static GameObject Header()
+	{
+		GameObject h = Asset("ui_header");
+		foreach (string label in new[] { "Top)/Panel/Gauges/TourPoint/Information", "Top)/Panel/Gauges/CP/Information",
+			"Top)/Panel/TeamName/PlayerTeamName", "TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumInformation" })
+			Node(h, "Anchor(" + label).AddComponent<UILabel>();
+		foreach (string gauge in new[] { "TourPoint", "CP", "ExperiencePoint" }) {
+			GameObject bar = Node(h, "Anchor(Top)/Panel/Gauges/" + gauge + "/Progress Bar");
+			bar.AddComponent<UISlider>();
+			bar.AddComponent<Gauge>();
+		}
+		Node(h, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/GoldenBallUI/DisplayGoldenBallNumber");
+		Node(h, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/MoneyUI/DisplayMoneyNumber");
+		Node(h, "Anchor(TopLeft)/Panel/EmblemUIUnit");
+		h.AddComponent<Header>();
+		return h;
+	}
+
+	static GameObject Footer()
+	{
+		GameObject f = Asset("ui_footer");
+		Node(f, "Anchor/Panel/Footer/DropShadow").AddComponent<UISprite>();
+		foreach (string button in new[] { "Home", "Player", "Gacha", "Shop", "Etc" })
+			Node(f, "Anchor/Panel/Footer/Buttons/" + button + "Button");
+		f.AddComponent<Footer>();
+		return f;
+	}
+
+	static GameObject Popup(string name)
+	{
+		GameObject p = Asset(name);
+		if (name == "ui_popup_connecting") {
+			p.AddComponent<SeqPopup>();
+			p.AddComponent<ConnectingMessage>().label_comment = Scene.Child(p, "Comment").AddComponent<UILabel>();
+		} else if (name == "ui_popup_message") {
+			ui_popup_message message = p.AddComponent<ui_popup_message>();
+			message.message = Scene.Child(p, "Message").AddComponent<UILabel>();
+			message.titleLabel = Scene.Child(p, "Title").AddComponent<UILabel>();
+			message.titleArrowL = Scene.Child(p, "ArrowL").transform;
+			message.titleArrowR = Scene.Child(p, "ArrowR").transform;
+			p.AddComponent<ResizePopup>().contents = new System.Collections.Generic.List<Transform>();
+		} else if (name == "ui_popup_waiting") {
+			p.AddComponent<ui_popup_waiting>();
+		} else {
+			p.AddComponent<SeqPopup>();
+		}
+		return p;
+	}
+}
+
+// Study abroad against the answers of data/study: slot 0 free, slot 1 holding player 501 with its stay over; one country
+// (id 3) with one club (id 7) that costs one study ticket (item 2/16) and takes three more players.
+public class StudyAbroadTests : IDisposable
+{
+	public void Dispose()
+	{
+		EngineLoop.ResourceProvider = null;
+	}
+
+	static LdbStudyAbroad Info(Func<string, GameObject> screens)
+	{
+		BootedScene.Boot(screens);
+		TestServer.Answers("study");
+		LDBManager.Instance.GetTable<LdbMyPlayer>().AddGachaPlayers(new[] { Player(501), Player(502) });
+		NwCmdStudyAbroadInfo info = NetworkManager.Instance.GetCmd<NwCmdStudyAbroadInfo>();
+		info.ExecCmd();
+		Assert.True(Scene.Done(info));
+		return LDBManager.Instance.GetTable<LdbStudyAbroad>();
+	}
+
+	static LdbMyPlayer.MyPlayer Player(long mng_id)
+	{
+		return new LdbMyPlayer.MyPlayer { player_mng_id = mng_id, studied_param = new LdbStudyAbroad.StudiedParam[0] };
+	}
+
+	// The stay as the slot screen sends it (StudyAbroadContent.ResistCmd) once the club screen chose the club
+	// (SetCurrentClub): the answer's 0 puts player 502 into slot 0 until the answer's end time, and its ticket count
+	// and the club's places left replace the user's and the club's; a refusal (1) changes the counts but not the slot.
+	[Theory]
+	[InlineData(0, 2)]
+	[InlineData(1, 1)]
+	public void RegisteringAPlayerPutsHimIntoTheSlot(int refused, int slot_state)
+	{
+		LdbStudyAbroad lsa = Info(name => null);
+		LDBManager.Instance.GetTable<LdbUser>().SetStudyAbroadTicket(2);
+		TestServer.Write("StudyAbroadRegist", "{\"result\":0,\"data\":{\"00\":" + refused + ",\"01\":\"2026-12-14 12:00:00\",\"02\":2,\"03\":16,\"04\":1,\"06\":2}}");
+		lsa.currentNo = 0;
+		lsa.SetCurrentClub(0, 0);
+		LdbStudyAbroad.ClubData club = lsa.countryData[0].club[0];
+
+		NwCmdStudyAbroadRegist cmd = NetworkManager.Instance.GetCmd<NwCmdStudyAbroadRegist>();
+		cmd.ExecCmd(lsa.currentNo, 502, lsa.countryData[0].id, club.id, club.conditionBonusType, club.conditionItemId, club.conditionNum);
+		Assert.True(Scene.Done(cmd));
+
+		Assert.Equal("0,502,3,7,2,16,1", string.Join(",", cmd.Params["slot_id"], cmd.Params["player_mng_id"], cmd.Params["country_id"],
+			cmd.Params["club_id"], cmd.Params["club_condition_type"], cmd.Params["club_condition_id"], cmd.Params["club_condition_num"]));
+		Assert.Equal(1, LDBManager.Instance.GetTable<LdbUser>().Study_aborad_ticket);
+		Assert.Equal(2, lsa.countryData[0].club[0].limit_num);
+		Assert.Equal(slot_state, lsa.slotData[0].state);
+		Assert.Equal(refused == 0, lsa.IsStudyingPlayer(502));
+		Assert.Equal(refused == 0 ? "2026-12-14 12:00:00" : "", lsa.slotData[0].endTime ?? "");
+	}
+
+	// The result screen of slot 1 (chosen on the top screen) sends the slot and a fresh random code; the answer's
+	// bonuses and sub skill (the list ends at -1) go to player 501 as one more stay, and the slot is free again.
+	[Fact]
+	public void TheResultScreenAppliesTheStudyToThePlayer()
+	{
+		LdbStudyAbroad lsa = Info(name => {
+			GameObject screen = BootedScene.Asset(name);
+			if (name == "ui_study_abroad_result") screen.AddComponent<ui_study_abroad_result>();
+			return screen;
+		});
+		lsa.resultSlotNo = 1;
+		Assert.True(SequenceManager.Instance.ChangeSequence("ui_study_abroad_result"));
+
+		NwCmdStudyAbroadOver cmd = NetworkManager.Instance.GetCmd<NwCmdStudyAbroadOver>();
+		Assert.True(EngineLoop.RunUntil(() => !lsa.IsNetworking && cmd.IsFinished(), 300));
+		Assert.Equal("1", cmd.Params["slot_id"].ToString());
+		Assert.Equal(LDBManager.Instance.GetTable<LdbGame>().nw_random_code, cmd.Params["rand"].ToString());
+		Assert.Equal(16, cmd.Params["rand"].ToString().Length);
+
+		LdbMyPlayer.MyPlayer player = LDBManager.Instance.GetTable<LdbMyPlayer>().GetPlayerByMngId(501);
+		Assert.Equal(1, player.studied_count);
+		LdbStudyAbroad.StudiedParam study = Assert.Single(player.studied_param);
+		Assert.Equal(new[] { 3, 7, 4, 2, 1 }, new[] { study.country_id, study.club_id, study.bonus.shoot_bonus, study.bonus.pass_bonus, study.bonus.defence_bonus });
+		Assert.Equal(new[] { 12, -1 }, study.get_ability_id);
+		Assert.Equal(-1, lsa.slotData[1].playerId);
+		Assert.Equal((int)LdbStudyAbroad.eSLOT_STATE.UNLOCK, lsa.slotData[1].state);
+		Assert.Equal(501, lsa.currentlSlot.playerId);
+	}
+}

@@ -1,17 +1,20 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 // The boot scene of host/ booted against data/boot to its first screen, with the header and footer prefabs holding blank
-// widgets where their code finds them, popups holding their classes, and the screens a test builds (by prefab name).
-// Used by StudyAbroadTests, TreasureBoxTests and OptionTests; each test class drops the resource provider on Dispose.
+// widgets where their code finds them, popups holding their classes, and the screens a test builds (by prefab name); the
+// server answers data/boot and the test's own set of answers. Used by StudyAbroadTests, TreasureBoxTests and OptionTests; each test class drops the resource provider on Dispose.
 static class BootedScene
 {
-	public static SequenceManager Boot(Func<string, GameObject> screens)
+	public static SequenceManager Boot(string answers, Func<string, GameObject> screens)
 	{
 		Scene.Fresh();
 		TestServer.Answers("boot");
 		TestServer.Write("Boot", "{\"result\":0,\"data\":{\"00\":\"" + NwConfig.host + "\"}}");
+		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data", answers)))
+			TestServer.Write(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f));
 		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/ui_header" ? Header()
 			: path == "Prefabs/ui_footer" ? Footer()
 			: path.StartsWith("Prefabs/UI_Popup/ui_popup_") ? Popup(path.Substring(17))
@@ -20,6 +23,11 @@ static class BootedScene
 		// scene objects that the screens' code reaches and the host leaves out
 		new GameObject("LoadABEmblem").AddComponent<LoadABEmblem>();
 		new GameObject("PnoteManager").AddComponent<PnoteManager>();
+		GameObject tutorial = new GameObject("TutorialManager");
+		tutorial.SetActive(false);
+		Scene.Child(tutorial, "TutorialCamera");
+		tutorial.AddComponent<TutorialManager>();
+		tutorial.SetActive(true);
 		Assert.True(EngineLoop.RunUntil(() => Host.Finished(sm), 600));
 		return sm;
 	}
@@ -79,7 +87,10 @@ static class BootedScene
 			message.titleLabel = Scene.Child(p, "Title").AddComponent<UILabel>();
 			message.titleArrowL = Scene.Child(p, "ArrowL").transform;
 			message.titleArrowR = Scene.Child(p, "ArrowR").transform;
-			p.AddComponent<ResizePopup>().contents = new System.Collections.Generic.List<Transform>();
+			ResizePopup resize = p.AddComponent<ResizePopup>();
+			resize.contents = new System.Collections.Generic.List<Transform>();
+			resize.parent = p.transform;
+			resize.window = Scene.Child(p, "Window").transform;
 		} else if (name == "ui_popup_waiting") {
 			p.AddComponent<ui_popup_waiting>();
 		} else {
@@ -100,8 +111,7 @@ public class StudyAbroadTests : IDisposable
 
 	static LdbStudyAbroad Info(Func<string, GameObject> screens)
 	{
-		BootedScene.Boot(screens);
-		TestServer.Answers("study");
+		BootedScene.Boot("study", screens);
 		LDBManager.Instance.GetTable<LdbMyPlayer>().AddGachaPlayers(new[] { Player(501), Player(502) });
 		NwCmdStudyAbroadInfo info = NetworkManager.Instance.GetCmd<NwCmdStudyAbroadInfo>();
 		info.ExecCmd();

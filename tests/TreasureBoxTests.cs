@@ -15,7 +15,7 @@ public class TreasureBoxTests : IDisposable
 	// The owned-item screen with the widgets its list reads (nothing listed: the no-item label shows).
 	static ui_owned_item OwnedItems(string event_end)
 	{
-		BootedScene.Boot(name => {
+		BootedScene.Boot("treasure", name => {
 			GameObject screen = BootedScene.Asset(name);
 			if (name != "ui_owned_item") return screen;
 			ui_owned_item items = screen.AddComponent<ui_owned_item>();
@@ -27,7 +27,6 @@ public class TreasureBoxTests : IDisposable
 			items.POSSESSION_ITEM_DATA = new ui_owned_item.PossetionItemData[0];
 			return screen;
 		});
-		TestServer.Answers("treasure");
 		LDBManager.Instance.GetTable<LdbMyPage>().treasure_box_event = new LdbMyPage.TreasureBoxEvent(9, "2026-12-01 00:00:00", event_end);
 		LdbUser user = LDBManager.Instance.GetTable<LdbUser>();
 		user.SetTreasureBoxGold(5);

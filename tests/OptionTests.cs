@@ -80,9 +80,10 @@ public class OptionTests : IDisposable
 	public void TakeOverWithoutAnIdAndCodeSendsNothing(string user_id, string code)
 	{
 		TakeOver(user_id, code, false);
-		EngineLoop.RunFrames(5);
 		Assert.Equal(0, NetworkManager.Instance.GetCmd<NwCmdTransfer>().Params.Count);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ConnectingMessage>());
+		EngineLoop.RunFrames(5);
+		Assert.Equal("ui_take_over_id_input", SequenceManager.Instance.CurPrefabName);
 		Assert.Equal(100, NetworkManager.Instance.user_id);
 	}
 

@@ -5,7 +5,8 @@ using Xunit;
 
 // The boot scene of host/ booted against data/boot to its first screen, with the header and footer prefabs holding blank
 // widgets where their code finds them, popups holding their classes, and the screens a test builds (by prefab name); the
-// server answers data/boot and the test's own set of answers. Used by StudyAbroadTests, TreasureBoxTests and OptionTests; each test class drops the resource provider on Dispose.
+// server answers with data/boot and the test's own set. Used by StudyAbroadTests, TreasureBoxTests and OptionTests;
+// each of them drops the resource provider on Dispose.
 static class BootedScene
 {
 	public static SequenceManager Boot(string answers, Func<string, GameObject> screens)

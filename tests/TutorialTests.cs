@@ -60,6 +60,29 @@ static class SeqScene
 		return Asset("Prefabs/UI_Popup/" + name).AddComponent<T>();
 	}
 
+	// a message popup's prefab: its message, the title row with its arrows, and the resizer
+	public static T MessagePopup<T>(string name) where T : ui_popup_message
+	{
+		T popup = Popup<T>(name);
+		popup.message = Path(popup.gameObject, "Message").AddComponent<UILabel>();
+		popup.titleLabel = Path(popup.gameObject, "Title/Label").AddComponent<UILabel>();
+		popup.titleArrowL = Path(popup.gameObject, "Title/ArrowL").transform;
+		popup.titleArrowR = Path(popup.gameObject, "Title/ArrowR").transform;
+		ResizePopup resize = popup.gameObject.AddComponent<ResizePopup>();
+		resize.window = Path(popup.gameObject, "Window").transform;
+		resize.parent = popup.transform;
+		resize.contents = new System.Collections.Generic.List<Transform>();
+		return popup;
+	}
+
+	// the title of the message popup shown, once one is
+	public static string Shown()
+	{
+		EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ui_popup_message>() != null, 120);
+		ui_popup_message popup = UnityEngine.Object.FindObjectOfType<ui_popup_message>();
+		return popup == null ? null : popup.titleLabel.text;
+	}
+
 	// the object at the path under root, made with its parents
 	public static GameObject Path(GameObject root, string path)
 	{

@@ -35,6 +35,8 @@ static class SeqScene
 		grayout.AddComponent<UIButtonMessage>();
 		Asset("Prefabs/UI_Parts/Tutorial/Secretary").AddComponent<TweenScale>();
 		tutorial.SetActive(true);
+		// the tap queue is static: a test that failed midway leaves its steps in it
+		((System.Collections.IList)typeof(TutorialManager).GetField("methodOnNextClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 
 		GameObject seq = new GameObject("SequenceManager");
 		seq.SetActive(false);

@@ -211,8 +211,8 @@ public class TutorialTests
 		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_pre_game", 60));
 	}
 
-	// Yes on the chosen starter: four taps through the talk send the tutorial update with the team (one-based) and
-	// move on to the download screen at the tutorial's end.
+	// Yes on the chosen starter starts the talk; its third tap ends it, sends the tutorial update with the team
+	// (one-based) and moves on to the download screen at the tutorial's end.
 	[Fact]
 	public void TeamSelectSendsTheChosenTeamAndMovesOnToTheDownload()
 	{

@@ -80,7 +80,7 @@ public class NwCmdTourOver : NwCmdBase
 		LdbUser user = LDBManager.Instance.GetTable<LdbUser>();
 		user.GameOver(data["data"]);
 		LdbMission mission = LDBManager.Instance.GetTable<LdbMission>();
-		mission.SetMissionClearFlag((int)data["data"]["07"]);
+		mission.SetMissionClearFlag((int)data["data"]["05"]);
 		LdbPenetrateEvent penetrate = LDBManager.Instance.GetTable<LdbPenetrateEvent>();
 		penetrate.ResponseTourOver(data["data"]);
 		return 0;

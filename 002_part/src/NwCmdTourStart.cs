@@ -38,6 +38,13 @@ public class NwCmdTourStart : NwCmdBase
 		SetIntParam("game_id_1", table.area_id);
 		SetIntParam("game_id_2", table.stage_id);
 
+		// 限定クエストの選択
+		LdbPenetrateEvent penetrate = LDBManager.Instance.GetTable<LdbPenetrateEvent>();
+		SetIntParam("event_id", penetrate.SelectedEventId);
+		SetIntParam("branch_number", penetrate.SelectedBranchNumber);
+		SetIntParam("use_tp", penetrate.SelectedUseTp);
+		SetIntParam("use_pass", (int)penetrate.SelectedUsePass);
+
 		LdbRentalList list_table = LDBManager.Instance.GetTable<LdbRentalList>();
 		SetIntParam("friendship_point", list_table.SearchByMngId(user.Rental_player_mng_id).friendship_point);
 

@@ -127,6 +127,31 @@ public class MatchTests
 		return info;
 	}
 
+	// the boot scene's managers, where the boot has ended
+	static SequenceManager Managers()
+	{
+		GameObject ui_camera = new GameObject("UICamera");
+		ui_camera.AddComponent<Camera>();
+		ui_camera.AddComponent<UICamera>();
+		new GameObject("LDBManager").AddComponent<LDBManager>();
+		new GameObject("NetworkManager").AddComponent<NetworkManager>();
+		GameObject sound = new GameObject("SoundManager");
+		sound.SetActive(false);
+		SoundManager sound_manager = sound.AddComponent<SoundManager>();
+		sound_manager.criAtom = new GameObject("CriAtom");
+		sound_manager.criware = new GameObject("CriWare");
+		sound.SetActive(true);
+		GameObject seq = new GameObject("SequenceManager");
+		seq.SetActive(false);
+		SequenceManager sm = seq.AddComponent<SequenceManager>();
+		sm.header_action = seq.AddComponent<HeaderAction>();
+		seq.SetActive(true);
+		sm.enabled = false;	// no boot sequence: the test stands where the boot has ended
+		new GameObject("SwitchEffectManager").AddComponent<SwitchEffectManager>();
+		new GameObject("UserLevelTableManager").AddComponent<UserLevelTableManager>();	// its bundle not loaded
+		return sm;
+	}
+
 	// A league match from SequenceManager's game screen: kick-off, half time, full time (the plugin stand-in scores
 	// no goal), the league's game-over command with the 0-0 result, and the result screen.
 	[Fact]
@@ -139,28 +164,11 @@ public class MatchTests
 		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/MainGame" ? MainGamePrefab()
 			: path == "Prefabs/Game/DrawEffect" ? Effect(typeof(DrawEffect)) : null;
 		try {
-			GameObject ui_camera = new GameObject("UICamera");
-			ui_camera.AddComponent<Camera>();
-			ui_camera.AddComponent<UICamera>();
-			new GameObject("LDBManager").AddComponent<LDBManager>();
-			new GameObject("NetworkManager").AddComponent<NetworkManager>();
-			GameObject sound = new GameObject("SoundManager");
-			sound.SetActive(false);
-			SoundManager sound_manager = sound.AddComponent<SoundManager>();
-			sound_manager.criAtom = new GameObject("CriAtom");
-			sound_manager.criware = new GameObject("CriWare");
-			sound.SetActive(true);
-			GameObject seq = new GameObject("SequenceManager");
-			seq.SetActive(false);
-			SequenceManager sm = seq.AddComponent<SequenceManager>();
-			sm.header_action = seq.AddComponent<HeaderAction>();
-			seq.SetActive(true);
-			sm.enabled = false;	// no boot sequence: the test stands where the boot has ended
+			SequenceManager sm = Managers();
 			typeof(SequenceManager).GetMethod("LoadGamePrefab", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sm, null);
 
 			// the player master data that the boot downloads: a keeper and ten field players
 			// the head managers, with the head models' bundle that the boot downloads (its textures still loading)
-			new GameObject("SwitchEffectManager").AddComponent<SwitchEffectManager>();
 			new GameObject("MotionABManager").AddComponent<MotionABManager>();
 			Manager<MotionDataManager>();
 			new GameObject("PlayerModelHeadManager").AddComponent<PlayerModelHeadManager>();
@@ -196,12 +204,7 @@ public class MatchTests
 			game.my_bench_players = new LdbGame.GamePlayer[0];
 			game.op_bench_players = new LdbGame.GamePlayer[0];
 
-			GameObject screen = new GameObject("ui_game");
-			screen.SetActive(false);
-			SeqGame seq_game = screen.AddComponent<SeqGame>();
-			seq_game.debug_panel = new GameObject("debug_panel");
-			seq_game.spr_fade_mask = new GameObject("fade").AddComponent<UISprite>();
-			screen.SetActive(true);
+			GameScreen();
 
 			NwCmdLeague2Over over = NetworkManager.Instance.GetCmd<NwCmdLeague2Over>();
 			bool done = EngineLoop.RunUntil(() => {
@@ -217,6 +220,95 @@ public class MatchTests
 			Console.SetError(err);
 			EngineLoop.ResourceProvider = null;
 		}
+	}
+
+	// the game screen (ui_game) with the widgets its code reads
+	static SeqGame GameScreen()
+	{
+		GameObject screen = new GameObject("ui_game");
+		screen.SetActive(false);
+		SeqGame seq_game = screen.AddComponent<SeqGame>();
+		seq_game.debug_panel = new GameObject("debug_panel");
+		seq_game.spr_fade_mask = new GameObject("fade").AddComponent<UISprite>();
+		seq_game.label_score_1 = new GameObject("score_1").AddComponent<UILabel>();
+		screen.SetActive(true);
+		return seq_game;
+	}
+
+	// A match won on the game screen's debug panel (SequenceManager.debug_skip_game), the game's own way past the match:
+	// one goal to none, then the next button.
+	static void Win()
+	{
+		LDBManager.Instance.GetTable<LdbGame>().SetupOpponet();	// as the pre-game screen does with the start's answer
+		SeqGame seq_game = GameScreen();
+		EngineLoop.RunFrame();
+		seq_game.SendMessage("TouchScoreUp1");
+		seq_game.SendMessage("TouchNextButton");
+		UnityEngine.Object.Destroy(seq_game.gameObject);
+	}
+
+	// A stage tapped on the stage-select screen of the world tour or the cup (the screen's banner sends TouchBanner; the
+	// screen is not started, as its Awake builds the header and footer, boot-scene prefabs that are blank here).
+	static void TouchStage(bool world_tour, int stage_id)
+	{
+		GameObject parent = new GameObject("Panel");
+		GameObject screen = Scene.Child(parent, world_tour ? "ui_worldtour_stage_select" : "ui_cup_stage_select");
+		screen.SetActive(false);
+		WorldtourStageSelect select = screen.AddComponent<WorldtourStageSelect>();
+		select.isWorldtour = world_tour;
+		typeof(WorldtourStageSelect).GetMethod("TouchBanner", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(select, new object[] { stage_id });
+	}
+
+	// The world tour: a stage whose penetrate event runs, chosen on the stage-select screen with TP and the gold pass on
+	// the arrival-rate screen; the start sends the choices, the answer brings the penetrate match. A won match and the
+	// won penetrate match after it end in the tour's game-over command and the result screen.
+	[Fact]
+	public void WorldTourStageWithPenetrateEventSendsTheChoicesAndTwoWinsEndInTheTourOver()
+	{
+		TestServer.Answers("match");
+		Scene.Fresh();
+		SequenceManager sm = Managers();
+		sm.debug_skip_game = true;
+		EngineLoop.RunFrame();
+		LdbTutorial tutorial = LDBManager.Instance.GetTable<LdbTutorial>();
+		tutorial.SetFirstTutorialMode(LdbTutorial.FirstTutorialMode.Finish);
+		NwCmdMyPage mypage = NetworkManager.Instance.GetCmd<NwCmdMyPage>();
+		mypage.ExecCmd(true);
+		Assert.True(Scene.Done(mypage));
+		LdbPenetrateEvent penetrate = LDBManager.Instance.GetTable<LdbPenetrateEvent>();
+		penetrate.GetEventInfo();
+		Assert.True(EngineLoop.RunUntil(() => penetrate.on_finished_get_event_info, 300));
+		LDBManager.Instance.GetTable<LdbUser>().SetTp("2026-01-01 00:00:00", 20);
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		game.ResponseApplStart(LitJson.JsonMapper.ToObject("{\"67\":0,\"68\":0}"));	// the boot's answer: no reward boosts
+		game.area_id = 1;	// the area chosen before
+
+		TouchStage(true, 11);
+		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_penetrate_rate", 100));
+		// the arrival-rate screen asks for the event's odds and drops, and leaves the TP of its slider and the user's pass
+		penetrate.GetProbabilityInfo();
+		Assert.True(EngineLoop.RunUntil(() => penetrate.probability_info != null, 300));
+		penetrate.SelectedUseTp = 30;
+		penetrate.SelectedUsePass = LdbUser.PremiumMemberType.GOLD;
+		LDBManager.Instance.GetTable<LdbDeck>().decks = new LdbDeck.Deck[] { new LdbDeck.Deck() };	// the user's deck
+		game.my_team_info = Info(1);	// the user's team, as the pre-game screens set it up
+		game.NetworkGameStart();	// as the pre-game confirm screen starts the match
+		Assert.True(EngineLoop.RunUntil(() => game.is_ready_network_start, 300));
+		NwCmdTourStart start = NetworkManager.Instance.GetCmd<NwCmdTourStart>();
+		Assert.Equal(new[] { "11", "7", "3", "30", "2" }, Array.ConvertAll(new[] { "game_id_2", "event_id", "branch_number", "use_tp", "use_pass" }, k => start.Params[k].ToString()));
+
+		NwCmdTourOver over = NetworkManager.Instance.GetCmd<NwCmdTourOver>();
+		Win();
+		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_pre_game", 100));
+		Assert.Equal(LdbGame.SubGameMode.PENETRATE, game.sub_game_mode);
+		Assert.Equal(0, over.Params.Count);	// the game-over waits for the penetrate match
+		Win();
+		Assert.True(Scene.Done(over));
+		Assert.Equal("0", over.Params["penetrate_result"].ToString());
+		Assert.True(EngineLoop.RunUntil(() => game.is_ready_network_myteam_list, 300));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("ui_result_win1", sm.CurPrefabName);
+		Assert.True(LDBManager.Instance.GetTable<LdbMission>().HasClearMission);
 	}
 
 	static object Call(MatchManager mm, string method, params object[] args)

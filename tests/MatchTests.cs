@@ -259,30 +259,57 @@ public class MatchTests
 		typeof(WorldtourStageSelect).GetMethod("TouchBanner", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(select, new object[] { stage_id });
 	}
 
-	// The world tour: a stage whose penetrate event runs, chosen on the stage-select screen with TP and the gold pass on
-	// the arrival-rate screen; the start sends the choices, the answer brings the penetrate match. A won match and the
-	// won penetrate match after it end in the tour's game-over command and the result screen.
-	[Fact]
-	public void WorldTourStageWithPenetrateEventSendsTheChoicesAndTwoWinsEndInTheTourOver()
+	// The boot scene after the login and the my-page answer (its world-tour and cup stages), with 20 TP, no reward boosts
+	// (the boot's answer), the user's deck, and the game screen's debug panel on; the area is the one chosen before.
+	static SequenceManager StageScene(int area_id)
 	{
 		TestServer.Answers("match");
 		Scene.Fresh();
 		SequenceManager sm = Managers();
 		sm.debug_skip_game = true;
 		EngineLoop.RunFrame();
-		LdbTutorial tutorial = LDBManager.Instance.GetTable<LdbTutorial>();
-		tutorial.SetFirstTutorialMode(LdbTutorial.FirstTutorialMode.Finish);
+		LDBManager.Instance.GetTable<LdbTutorial>().SetFirstTutorialMode(LdbTutorial.FirstTutorialMode.Finish);
 		NwCmdMyPage mypage = NetworkManager.Instance.GetCmd<NwCmdMyPage>();
 		mypage.ExecCmd(true);
 		Assert.True(Scene.Done(mypage));
+		LDBManager.Instance.GetTable<LdbUser>().SetTp("2026-01-01 00:00:00", 20);
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		game.ResponseApplStart(LitJson.JsonMapper.ToObject("{\"67\":0,\"68\":0}"));
+		game.area_id = area_id;
+		LDBManager.Instance.GetTable<LdbDeck>().decks = new LdbDeck.Deck[] { new LdbDeck.Deck() };
+		return sm;
+	}
+
+	// the match's start, as the pre-game confirm screen starts it with the user's team set up
+	static LdbGame Start()
+	{
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		game.my_team_info = Info(1);
+		game.NetworkGameStart();
+		Assert.True(EngineLoop.RunUntil(() => game.is_ready_network_start, 300));
+		return game;
+	}
+
+	// the game-over command has its answer, the commands after it theirs, and the result screen shows
+	static void Result(SequenceManager sm, NwCmdBase over)
+	{
+		Assert.True(Scene.Done(over));
+		Assert.True(EngineLoop.RunUntil(() => LDBManager.Instance.GetTable<LdbGame>().is_ready_network_myteam_list, 300));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("ui_result_win1", sm.CurPrefabName);
+		Assert.True(LDBManager.Instance.GetTable<LdbMission>().HasClearMission);
+	}
+
+	// The world tour: a stage whose penetrate event runs, chosen on the stage-select screen with TP and the gold pass on
+	// the arrival-rate screen; the start sends the choices, the answer brings the penetrate match. A won match and the
+	// won penetrate match after it end in the tour's game-over command and the result screen.
+	[Fact]
+	public void WorldTourStageWithPenetrateEventSendsTheChoicesAndTwoWinsEndInTheTourOver()
+	{
+		SequenceManager sm = StageScene(1);
 		LdbPenetrateEvent penetrate = LDBManager.Instance.GetTable<LdbPenetrateEvent>();
 		penetrate.GetEventInfo();
 		Assert.True(EngineLoop.RunUntil(() => penetrate.on_finished_get_event_info, 300));
-		LDBManager.Instance.GetTable<LdbUser>().SetTp("2026-01-01 00:00:00", 20);
-		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
-		game.ResponseApplStart(LitJson.JsonMapper.ToObject("{\"67\":0,\"68\":0}"));	// the boot's answer: no reward boosts
-		game.area_id = 1;	// the area chosen before
-
 		TouchStage(true, 11);
 		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_penetrate_rate", 100));
 		// the arrival-rate screen asks for the event's odds and drops, and leaves the TP of its slider and the user's pass
@@ -290,10 +317,7 @@ public class MatchTests
 		Assert.True(EngineLoop.RunUntil(() => penetrate.probability_info != null, 300));
 		penetrate.SelectedUseTp = 30;
 		penetrate.SelectedUsePass = LdbUser.PremiumMemberType.GOLD;
-		LDBManager.Instance.GetTable<LdbDeck>().decks = new LdbDeck.Deck[] { new LdbDeck.Deck() };	// the user's deck
-		game.my_team_info = Info(1);	// the user's team, as the pre-game screens set it up
-		game.NetworkGameStart();	// as the pre-game confirm screen starts the match
-		Assert.True(EngineLoop.RunUntil(() => game.is_ready_network_start, 300));
+		LdbGame game = Start();
 		NwCmdTourStart start = NetworkManager.Instance.GetCmd<NwCmdTourStart>();
 		Assert.Equal(new[] { "11", "7", "3", "30", "2" }, Array.ConvertAll(new[] { "game_id_2", "event_id", "branch_number", "use_tp", "use_pass" }, k => start.Params[k].ToString()));
 
@@ -303,12 +327,26 @@ public class MatchTests
 		Assert.Equal(LdbGame.SubGameMode.PENETRATE, game.sub_game_mode);
 		Assert.Equal(0, over.Params.Count);	// the game-over waits for the penetrate match
 		Win();
-		Assert.True(Scene.Done(over));
+		Result(sm, over);
 		Assert.Equal("0", over.Params["penetrate_result"].ToString());
-		Assert.True(EngineLoop.RunUntil(() => game.is_ready_network_myteam_list, 300));
-		EngineLoop.RunFrames(10);
-		Assert.Equal("ui_result_win1", sm.CurPrefabName);
-		Assert.True(LDBManager.Instance.GetTable<LdbMission>().HasClearMission);
+	}
+
+	// The cup: a stage chosen on the cup's stage-select screen goes to the pre-game confirm screen; the start sends its
+	// TP and stage, and a won match ends in the cup's game-over command and the result screen.
+	[Fact]
+	public void CupStageStartsAndAWinEndsInTheCupOver()
+	{
+		SequenceManager sm = StageScene(2);
+		TouchStage(false, 21);
+		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_pre_game_confirm", 100));
+		Start();
+		NwCmdCupStart start = NetworkManager.Instance.GetCmd<NwCmdCupStart>();
+		Assert.Equal(new[] { "10", "2", "21" }, Array.ConvertAll(new[] { "tp", "game_id_1", "game_id_2" }, k => start.Params[k].ToString()));
+
+		NwCmdCupOver over = NetworkManager.Instance.GetCmd<NwCmdCupOver>();
+		Win();
+		Result(sm, over);
+		Assert.Equal("1", over.Params["score_1"].ToString());
 	}
 
 	static object Call(MatchManager mm, string method, params object[] args)

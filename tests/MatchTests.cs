@@ -349,6 +349,26 @@ public class MatchTests
 		Assert.Equal("1", over.Params["score_1"].ToString());
 	}
 
+	// The league start: an opponent tapped on the league screen (not started, as the stage-select screen) goes to the
+	// pre-game confirm screen; the start sends the opponent, and the pre-game screen sets the opposing team up from the answer.
+	[Fact]
+	public void LeagueOpponentTappedStartsTheMatchAgainstThatTeam()
+	{
+		SequenceManager sm = StageScene(1);
+		LDBManager.Instance.GetTable<LdbLeague2>().adversary = new[] { new LdbLeague2.Adversary { user_id = 52, team_name = "Rivals FC" } };
+		GameObject screen = Scene.Child(new GameObject("Panel"), "ui_league_top");
+		screen.SetActive(false);
+		screen.AddComponent<LeagueTutorial>();
+		screen.AddComponent<ui_league_top>().TouchBanner(52);
+		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_pre_game_confirm", 100));
+		LdbGame game = Start();
+		Assert.Equal("52", NetworkManager.Instance.GetCmd<NwCmdLeague2Start>().Params["aite_user_id"].ToString());
+		game.SetupOpponet();
+		Assert.Equal("Rivals FC", game.op_team_info.team_name);
+		Assert.Equal(11, game.op_players.Length);
+		Assert.Equal(0, game.league_error_flag);
+	}
+
 	static object Call(MatchManager mm, string method, params object[] args)
 	{
 		return typeof(MatchManager).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mm, args);

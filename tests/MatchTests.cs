@@ -274,7 +274,9 @@ public class MatchTests
 		Assert.True(Scene.Done(mypage));
 		LDBManager.Instance.GetTable<LdbUser>().SetTp("2026-01-01 00:00:00", 20);
 		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
-		game.ResponseApplStart(LitJson.JsonMapper.ToObject("{\"67\":0,\"68\":0}"));
+		LitJson.JsonData appl_start = LitJson.JsonMapper.ToObject("{\"67\":0,\"68\":0,\"137\":{\"01\":1}}");	// the boot's answer: the arena open
+		game.ResponseApplStart(appl_start);
+		LDBManager.Instance.GetTable<LdbArena>().ResponseApplStart(appl_start);
 		game.area_id = area_id;
 		LDBManager.Instance.GetTable<LdbDeck>().decks = new LdbDeck.Deck[] { new LdbDeck.Deck() };
 		return sm;
@@ -367,6 +369,32 @@ public class MatchTests
 		Assert.Equal("Rivals FC", game.op_team_info.team_name);
 		Assert.Equal(11, game.op_players.Length);
 		Assert.Equal(0, game.league_error_flag);
+	}
+
+	// The arena: with the arena's info the match is set up (as the arena screen's next button does) and started against
+	// the next opponent; the answer refuses the opponent, and the pre-game screen's refused-start branch ends the match
+	// as a 1-0 win through the arena's game-over command.
+	[Fact]
+	public void ArenaStartRefusedForTheOpponentEndsInAWinByTheArenaOver()
+	{
+		StageScene(1);
+		LdbArena arena = LDBManager.Instance.GetTable<LdbArena>();
+		bool info = false;
+		arena.GetInfo(() => info = true);
+		Assert.True(EngineLoop.RunUntil(() => info, 300));
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		Assert.True(game.SetupArena());
+		Start();
+		Assert.Equal("77", NetworkManager.Instance.GetCmd<NwCmdArenaMatchStart>().Params["aite_user_id"].ToString());
+		game.SetupOpponet();
+		Assert.Equal(-1, game.game_error_code);
+		NwCmdArenaMatchOver over = NetworkManager.Instance.GetCmd<NwCmdArenaMatchOver>();
+		game.StartCoroutine(game.ArenaOverOnOpponentIllegal());
+		Assert.True(Scene.Done(over));
+		Assert.Equal(new[] { "1", "0", "1" }, Array.ConvertAll(new[] { "score_1", "score_2", "opponent_param_illegal" }, k => over.Params[k].ToString()));
+		Assert.True(EngineLoop.RunUntil(() => game.is_ready_user_premiummember_info, 300));
+		Assert.Equal(LdbGame.GameResult.WIN, game.result);
+		Assert.True(LDBManager.Instance.GetTable<LdbMission>().HasClearMission);
 	}
 
 	static object Call(MatchManager mm, string method, params object[] args)

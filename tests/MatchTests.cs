@@ -292,6 +292,12 @@ public class MatchTests
 		return game;
 	}
 
+	// the values the command sent under the keys
+	static string[] Sent(NwCmdBase cmd, params string[] keys)
+	{
+		return Array.ConvertAll(keys, k => cmd.Params[k].ToString());
+	}
+
 	// the game-over command has its answer, the commands after it theirs, and the result screen shows
 	static void Result(SequenceManager sm, NwCmdBase over)
 	{
@@ -321,7 +327,7 @@ public class MatchTests
 		penetrate.SelectedUsePass = LdbUser.PremiumMemberType.GOLD;
 		LdbGame game = Start();
 		NwCmdTourStart start = NetworkManager.Instance.GetCmd<NwCmdTourStart>();
-		Assert.Equal(new[] { "11", "7", "3", "30", "2" }, Array.ConvertAll(new[] { "game_id_2", "event_id", "branch_number", "use_tp", "use_pass" }, k => start.Params[k].ToString()));
+		Assert.Equal(new[] { "11", "7", "3", "30", "2" }, Sent(start, "game_id_2", "event_id", "branch_number", "use_tp", "use_pass"));
 
 		NwCmdTourOver over = NetworkManager.Instance.GetCmd<NwCmdTourOver>();
 		Win();
@@ -343,7 +349,7 @@ public class MatchTests
 		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_pre_game_confirm", 100));
 		Start();
 		NwCmdCupStart start = NetworkManager.Instance.GetCmd<NwCmdCupStart>();
-		Assert.Equal(new[] { "10", "2", "21" }, Array.ConvertAll(new[] { "tp", "game_id_1", "game_id_2" }, k => start.Params[k].ToString()));
+		Assert.Equal(new[] { "10", "2", "21" }, Sent(start, "tp", "game_id_1", "game_id_2"));
 
 		NwCmdCupOver over = NetworkManager.Instance.GetCmd<NwCmdCupOver>();
 		Win();
@@ -357,7 +363,7 @@ public class MatchTests
 	public void LeagueOpponentTappedStartsTheMatchAgainstThatTeam()
 	{
 		SequenceManager sm = StageScene(1);
-		LDBManager.Instance.GetTable<LdbLeague2>().adversary = new[] { new LdbLeague2.Adversary { user_id = 52, team_name = "Rivals FC" } };
+		LDBManager.Instance.GetTable<LdbLeague2>().adversary = new[] { new LdbLeague2.Adversary { user_id = 52 } };
 		GameObject screen = Scene.Child(new GameObject("Panel"), "ui_league_top");
 		screen.SetActive(false);
 		screen.AddComponent<LeagueTutorial>();
@@ -391,7 +397,7 @@ public class MatchTests
 		NwCmdArenaMatchOver over = NetworkManager.Instance.GetCmd<NwCmdArenaMatchOver>();
 		game.StartCoroutine(game.ArenaOverOnOpponentIllegal());
 		Assert.True(Scene.Done(over));
-		Assert.Equal(new[] { "1", "0", "1" }, Array.ConvertAll(new[] { "score_1", "score_2", "opponent_param_illegal" }, k => over.Params[k].ToString()));
+		Assert.Equal(new[] { "1", "0", "1" }, Sent(over, "score_1", "score_2", "opponent_param_illegal"));
 		Assert.True(EngineLoop.RunUntil(() => game.is_ready_user_premiummember_info, 300));
 		Assert.Equal(LdbGame.GameResult.WIN, game.result);
 		Assert.True(LDBManager.Instance.GetTable<LdbMission>().HasClearMission);

@@ -21,10 +21,12 @@ public static class Host
 		return Finished(sm) ? 0 : 1;
 	}
 
-	// the boot sequence ends by adding the footer; a failed login ends it early (the game goes to its reboot screen)
+	// the boot sequence ends by adding the footer; a failed login ends it early (the game goes to its reboot screen);
+	// maintenance and service termination end it on their own screen
 	public static bool Finished(SequenceManager sm)
 	{
 		return GameObject.Find("ui_footer(Clone)") != null
-			|| (sm.seq_login.login_status == SeqLogin.LoginStatus.FAIL && sm.CurPrefabName != null);
+			|| (sm.seq_login.login_status == SeqLogin.LoginStatus.FAIL && sm.CurPrefabName != null)
+			|| sm.CurPrefabName == "ui_maintenance" || sm.CurPrefabName == "ui_title_service_termination";
 	}
 }

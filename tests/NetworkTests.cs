@@ -74,10 +74,10 @@ public class NetworkTests
 		Assert.Equal(LdbTutorial.FirstTutorialMode.ClubEdit, LDBManager.Instance.GetTable<LdbTutorial>().GetFirstTutorialMode());
 	}
 
-	// answer -> the branch of NetworkManager's error handling: maintenance text, service termination (finished), reboot text
+	// answer -> the branch of NetworkManager's error handling: maintenance text, service termination, reboot text
 	[Theory]
 	[InlineData("{\"result\":5,\"error\":\"Maintenance\",\"message\":\"m\"}", false, "m", "", false)]
-	[InlineData("{\"result\":5,\"error\":\"ServiceTermination\",\"message\":\"m\"}", true, "", "", true)]
+	[InlineData("{\"result\":5,\"error\":\"ServiceTermination\",\"message\":\"m\"}", false, "", "", true)]
 	[InlineData("{\"result\":5,\"error\":\"NoSuchError\",\"message\":\"m\"}", false, "", "m", false)]
 	[InlineData("<html>busy</html>", false, "", null, false)]
 	[InlineData(null, false, "", "no answer for Login", false)]

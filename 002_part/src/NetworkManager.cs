@@ -165,9 +165,15 @@ public class NetworkManager : MonoBehaviour
 			if (sm != null) sm.GotoMaintenance();
 			break;
 		case NetworkError.ServiceTermination:
-			// 起動処理はそのまま進み、終了画面へ分岐する
 			is_service_termination = true;
-			cmd.SetError(network, true);
+			// 終了の確認と終了情報は起動処理がそのまま進み、終了画面へ分岐する
+			if (cmd is NwCmdServiceterminationCheck || cmd is NwCmdServiceterminationInfo) {
+				cmd.SetError(network, true);
+				break;
+			}
+			// それ以外は終了情報を取得して終了画面へ
+			cmd.SetError(network, false);
+			if (sm != null) LDBManager.Instance.GetTable<LdbLogin>().GetServiceTerminationInfo(() => sm.ChangeSequence("ui_title_service_termination", true, false));
 			break;
 		default:
 			cmd.SetError(network, false);

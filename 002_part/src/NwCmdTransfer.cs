@@ -25,10 +25,12 @@ public class NwCmdTransfer : NwCmdBase
 
 	protected override int MakeData(JsonData data)
 	{
-		// NwCmdEntry と同じ並び: "02" 鍵 (-1 は引継ぎ不可), "00" ユーザーID, "01" パスワード
+		// NwCmdEntry と同じ並び: "02" 鍵 (負の値は引継ぎ不可の理由), "00" ユーザーID, "01" パスワード
 		string encKeySrc = data["data"]["02"].ToString();
-		if (encKeySrc == "-1")
+		int refusal;
+		if (int.TryParse(encKeySrc, out refusal) && refusal < 0)
 		{
+			new_user_id = refusal;
 			return 0;
 		}
 		NetworkManager nm = NetworkManager.Instance;

@@ -51,7 +51,8 @@ public class BootTests
 			string entry = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "boot", "PreEntry.json"));
 			SequenceManager sm = Boot("PreEntry", NewUser, "Entry", entry, "MyTeamRegister", "{\"result\":0,\"data\":{}}");
 			Assert.Equal(-1, NetworkManager.Instance.user_id);
-			// the title draws over the UI camera it finds by path
+			// the title (started on the next frame) draws over the UI camera it finds by path
+			EngineLoop.RunFrame();
 			Assert.Equal(CameraClearFlags.Depth, GameObject.Find("UI Root (2D)/UICamera").GetComponent<Camera>().clearFlags);
 			sm.CurGameObject.SendMessage("TouchStartButton");
 			Object.FindObjectOfType<ui_popup_terms_of_service>().SendMessage("TouchYesButton");

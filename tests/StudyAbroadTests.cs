@@ -21,14 +21,6 @@ static class BootedScene
 			: path.StartsWith("Prefabs/UI_Popup/ui_popup_") ? Popup(path.Substring(17))
 			: path.StartsWith("Prefabs/UI_Sequence/") ? screens(path.Substring(20)) : null;
 		SequenceManager sm = BootScene.Create();
-		// scene objects that the screens' code reaches and the host leaves out
-		new GameObject("LoadABEmblem").AddComponent<LoadABEmblem>();
-		new GameObject("PnoteManager").AddComponent<PnoteManager>();
-		GameObject tutorial = new GameObject("TutorialManager");
-		tutorial.SetActive(false);
-		Scene.Child(tutorial, "TutorialCamera");
-		tutorial.AddComponent<TutorialManager>();
-		tutorial.SetActive(true);
 		Assert.True(EngineLoop.RunUntil(() => Host.Finished(sm), 600));
 		return sm;
 	}

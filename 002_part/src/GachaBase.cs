@@ -163,6 +163,7 @@ public class GachaBase : GachaUiBase
     private float remain_count_offset_x = 0;
     private float remain_count_offset_y = 0;
     private int gacha_count = 0;
+    private LdbGacha.GachaType gacha_fee_type = LdbGacha.GachaType.None;	// the fee slot the button chose
 
     private bool enable_gacha_button = true;
 
@@ -1609,6 +1610,7 @@ public class GachaBase : GachaUiBase
         }
 
         gacha_count = 1;
+        gacha_fee_type = LdbGacha.GachaType.GoldenBall;
 
         int user_golden_ball_num = 0;
         LdbUser ldb_user = LDBManager.Instance.GetTable<LdbUser>();
@@ -1741,6 +1743,7 @@ public class GachaBase : GachaUiBase
         user_golden_ball_num = ldb_user.Golden_ball;
 
         gacha_count = 10;
+        gacha_fee_type = LdbGacha.GachaType.GoldenBall;
 
         int fee_num = -1;
         int discount_num = 0;		// 割引回数
@@ -1862,6 +1865,7 @@ public class GachaBase : GachaUiBase
         }
 
         gacha_count = 1;
+        gacha_fee_type = LdbGacha.GachaType.SpecialTicket;
 
         int user_ticket_num = 0;
         LdbUser ldb_user = LDBManager.Instance.GetTable<LdbUser>();
@@ -1946,6 +1950,7 @@ public class GachaBase : GachaUiBase
         LdbUser ldb_user = LDBManager.Instance.GetTable<LdbUser>();
         
         gacha_count = 10;
+        gacha_fee_type = LdbGacha.GachaType.SpecialTicket;
         int fee_num = -1;   // -1 is not active
         
         if (data.fee_type_2 == LdbGacha.GachaType.SpecialTicket)
@@ -2030,6 +2035,7 @@ public class GachaBase : GachaUiBase
         possession_coin = ldb_user.GetDispMoney();
 
         gacha_count = 1;
+        gacha_fee_type = LdbGacha.GachaType.Coin;
         
         int fee_num = -1;
 
@@ -2109,6 +2115,7 @@ public class GachaBase : GachaUiBase
         possession_coin = ldb_user.GetDispMoney ();
 
         gacha_count = 10;
+        gacha_fee_type = LdbGacha.GachaType.Coin;
 
         int fee_num = -1;
 
@@ -2186,6 +2193,7 @@ public class GachaBase : GachaUiBase
         }
 
         gacha_count = 1;
+        gacha_fee_type = LdbGacha.GachaType.Medal;
 
         int possession_medal = 0;
         LdbUser ldb_user = LDBManager.Instance.GetTable<LdbUser>();
@@ -2269,6 +2277,7 @@ public class GachaBase : GachaUiBase
         possession_medal = ldb_user.GetDispMedal();
 
         gacha_count = 10;
+        gacha_fee_type = LdbGacha.GachaType.Medal;
         int fee_num = -1;
         
         if (data.fee_type_2 == LdbGacha.GachaType.Medal)
@@ -2345,6 +2354,7 @@ public class GachaBase : GachaUiBase
         }
 
         gacha_count = 1;
+        gacha_fee_type = LdbGacha.GachaType.RareMedal;
 
         int possession_raremedal = 0;
         LdbUser ldb_user = LDBManager.Instance.GetTable<LdbUser>();
@@ -2428,6 +2438,7 @@ public class GachaBase : GachaUiBase
         possession_buzzmedal = ldb_user.GetDispRereMedal ();
 
         gacha_count = 10;
+        gacha_fee_type = LdbGacha.GachaType.RareMedal;
         int fee_num = -1;
 
         if (data.fee_type_2 == LdbGacha.GachaType.RareMedal)
@@ -2504,6 +2515,7 @@ public class GachaBase : GachaUiBase
         }
 
         gacha_count = 1;
+        gacha_fee_type = LdbGacha.GachaType.FriendshipPoint;
 
         int possession_buzzmedal = 0;
         LdbUser ldb_user = LDBManager.Instance.GetTable<LdbUser>();
@@ -2586,6 +2598,7 @@ public class GachaBase : GachaUiBase
         possession_buzzmedal = ldb_user.GetDispFriendPoint();
 
         gacha_count = 10;
+        gacha_fee_type = LdbGacha.GachaType.FriendshipPoint;
         int fee_num = -1;
 
         if (data.fee_type_2 == LdbGacha.GachaType.FriendshipPoint)
@@ -2804,7 +2817,7 @@ public class GachaBase : GachaUiBase
         // The handler is replaced, not added, so only this panel receives the result of this draw.
         ldb_gacha_table.onGachaFinish =  new LdbGacha.OnGachaFinish (OnGachaFinishRare);
         // ここでガチャをまわす
-        ldb_gacha_table.StartGacha((int)gacha_id, gacha_count, item_dispose_flg,false);
+        ldb_gacha_table.StartGacha((int)gacha_id, gacha_count, item_dispose_flg,false, gacha_fee_type);
     }
 
     void OnGachaFinishRare(bool _is_error)

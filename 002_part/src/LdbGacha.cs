@@ -674,15 +674,15 @@ public class LdbGacha : LDBTableBase
 	}
 
 	/// <summary>
-	/// Draws: a daily gacha through NwCmdGachaDailyDo, any other through NwCmdGachaPaydo (paid with the gacha's
-	/// first fee); then onGachaFinish(is_error).
+	/// Draws: a daily gacha through NwCmdGachaDailyDo, any other through NwCmdGachaPaydo (paid with the fee slot of
+	/// fee_type, the button's; the first slot when it is not the second's); then onGachaFinish(is_error).
 	/// </summary>
-	public void StartGacha(int gacha_id, int count, int item_dispose_flg, bool is_fever = false)
+	public void StartGacha(int gacha_id, int count, int item_dispose_flg, bool is_fever = false, GachaType fee_type = GachaType.None)
 	{
-		StartCoroutine(_start_gacha(gacha_id, count, item_dispose_flg, is_fever));
+		StartCoroutine(_start_gacha(gacha_id, count, item_dispose_flg, is_fever, fee_type));
 	}
 
-	IEnumerator _start_gacha(int gacha_id, int count, int item_dispose_flg, bool is_fever)
+	IEnumerator _start_gacha(int gacha_id, int count, int item_dispose_flg, bool is_fever, GachaType fee_type)
 	{
 		Result_status = ResultStatus.Success;
 		GbDiscountError = GB_DISCOUNT_ERROR.NONE;
@@ -703,7 +703,9 @@ public class LdbGacha : LDBTableBase
 			nc = daily;
 		} else {
 			NwCmdGachaPaydo pay = NetworkManager.Instance.GetCmd<NwCmdGachaPaydo>();
-			pay.ExecCmd(gacha_id, (null != gacha) ? (int)gacha.fee_type : 0, count, (null != gacha) ? gacha.ticket_param : 0, item_dispose_flg, discount);
+			bool second = null != gacha && gacha.fee_type != fee_type && gacha.fee_type_2 == fee_type;
+			// item_dispose_flg has no parameter of the command; retry_count is 0 on this first try
+			pay.ExecCmd(gacha_id, (null != gacha) ? (int)(second ? gacha.fee_type_2 : gacha.fee_type) : 0, count, (null != gacha) ? (second ? gacha.ticket_param_2 : gacha.ticket_param) : 0, 0, discount);
 			nc = pay;
 		}
 		while (!nc.IsFinished()) {
@@ -715,6 +717,7 @@ public class LdbGacha : LDBTableBase
 		bool is_error = Result_status != ResultStatus.Success || GbDiscountError != GB_DISCOUNT_ERROR.NONE
 			|| PremiumPassError != PREMIUM_PASS_ERROR.NONE || DailyGachaError != DAILY_GACHA_ERROR.NONE;
 		if (!is_error) {
+			LDBManager.Instance.GetTable<LdbMyPlayer>().AddGachaPlayers(GachaResultPlayers);
 			LDBManager.Instance.GetTable<LdbAllPlayer>().AddFromGacha(GachaResultPlayers);
 		}
 		if (null != onGachaFinish) {
@@ -726,7 +729,7 @@ public class LdbGacha : LDBTableBase
 	/// A draw's reply: "00" result (0 success, 1 time out, 2 ticket time out, 3 discount time out, 4 discount rate
 	/// changed, 5 discount error, 6 pass time out, 7 pass error, other: error), "01" the players got (as
 	/// LdbMyPlayer.MakeMyPlayerList reads them), "02" bonus and "03" panel bonus ("00" type (-1 none), "01" param,
-	/// "02" name, "03" num, "04" panel hit), "04" step-up popup (0/1), "05" its title, "06" its text.
+	/// "02" name, "03" num, "04" panel hit), "04" step-up popup (0/1), "05" its title, "08" its text ("06" is the player limits LdbUser reads).
 	/// </summary>
 	public void ResponseGachaPay(JsonData j)
 	{
@@ -751,11 +754,11 @@ public class LdbGacha : LDBTableBase
 		Panel_omake = ReadOmake(j["03"]);
 		stepup_popup_enable = 1 == (int)j["04"];
 		stepup_popup_title = j["05"].ToString();
-		stepup_popup_text = j["06"].ToString();
+		stepup_popup_text = j["08"].ToString();
 	}
 
 	/// <summary>
-	/// A daily draw's reply: "00" result (0 success, 1 time out, 2 fever time over, other: error), "01".."06" as in
+	/// A daily draw's reply: "00" result (0 success, 1 time out, 2 fever time over, other: error), "01".."06" and "08" as in
 	/// ResponseGachaPay, "07" the scout gauge after the draw.
 	/// </summary>
 	public void ResponseGachaDaily(JsonData j)
@@ -840,8 +843,11 @@ public class LdbGacha : LDBTableBase
 		return ret;
 	}
 
+	// The result code of the last reply that has one.
+	private int reply_result = 0;
+
 	/// <summary>
-	/// Loads the odds of a gacha (NwCmdGachaProbability), then on_finished(0 success, -1 error).
+	/// Loads the odds of a gacha (NwCmdGachaProbability), then on_finished(0 success, 1 provision period over, -1 error).
 	/// </summary>
 	public void GetGachaProbability(int gacha_id, Action<int> on_finished)
 	{
@@ -850,23 +856,29 @@ public class LdbGacha : LDBTableBase
 
 	IEnumerator _get_gacha_probability(int gacha_id, Action<int> on_finished)
 	{
+		reply_result = 0;
 		NwCmdGachaProbability nc = NetworkManager.Instance.GetCmd<NwCmdGachaProbability>();
 		nc.ExecCmd(gacha_id);
 		while (!nc.IsFinished()) {
 			yield return null;
 		}
 		if (null != on_finished) {
-			on_finished(nc.IsError() ? -1 : 0);
+			on_finished(nc.IsError() ? -1 : reply_result);
 		}
 	}
 
 	/// <summary>
-	/// A gacha's odds: "00" gacha id, "01" kind (PROBABILITY_GACHA_TYPE), "02" step, "03" ranges ("00" first and
-	/// "01" last round, "02" by rarity ("00" rarity, "01" odds), "03" by player ("00" name, "01" rarity,
-	/// "02" new 0/1, "03" odds)).
+	/// A gacha's odds reply: "00" result (0 success, 1 provision period over), "01" the odds: "00" gacha id, "01" kind
+	/// (PROBABILITY_GACHA_TYPE), "02" step, "03" ranges ("00" first and "01" last round, "02" by rarity ("00" rarity,
+	/// "01" odds), "03" by player ("00" name, "01" rarity, "02" new 0/1, "03" odds)).
 	/// </summary>
 	public void ResponseGetGachaProbabilityt(JsonData j)
 	{
+		reply_result = (int)j["00"];
+		if (0 != reply_result) {
+			return;
+		}
+		j = j["01"];
 		PROBABILITY_DETAIL d = new PROBABILITY_DETAIL();
 		d.gacha_id = (int)j["00"];
 		d.gacha_type = (PROBABILITY_GACHA_TYPE)(int)j["01"];
@@ -894,7 +906,8 @@ public class LdbGacha : LDBTableBase
 	}
 
 	/// <summary>
-	/// Loads the odds of a daily gacha for the chosen nationalities and clubs, then on_finished(0 success, -1 error).
+	/// Loads the odds of a daily gacha for the chosen nationalities and clubs, then on_finished(0 success, 1 provision
+	/// period over, -1 error).
 	/// </summary>
 	public void GetGachaDailyProbability(int daily_gacha_id, int[] nationality_ids, int[] club_ids, Action<int> on_finished)
 	{
@@ -903,23 +916,30 @@ public class LdbGacha : LDBTableBase
 
 	IEnumerator _get_gacha_daily_probability(int daily_gacha_id, int[] nationality_ids, int[] club_ids, Action<int> on_finished)
 	{
+		reply_result = 0;
 		NwCmdGachaDailyProbability nc = NetworkManager.Instance.GetCmd<NwCmdGachaDailyProbability>();
 		nc.ExecCmd(daily_gacha_id, nationality_ids, club_ids);
 		while (!nc.IsFinished()) {
 			yield return null;
 		}
 		if (null != on_finished) {
-			on_finished(nc.IsError() ? -1 : 0);
+			on_finished(nc.IsError() ? -1 : reply_result);
 		}
 	}
 
 	/// <summary>
-	/// A daily gacha's odds: "00" daily gacha id, "01" reference date, "02" overall ("00" by rarity ("00" rarity,
-	/// "01" odds), "01" by lineup slot ("00" index, "01" name, "02" rarity, "03" odds)), "03" per lineup ("00" text,
-	/// "01" by rarity, "02" by player ("00" master id, "01" name, "02" rarity, "03" odds)).
+	/// A daily gacha's odds reply: "00" result (0 success, 1 provision period over), "01" the odds: "00" daily gacha id,
+	/// "01" reference date, "02" overall ("00" by rarity ("00" rarity, "01" odds), "01" by lineup slot ("00" index,
+	/// "01" name, "02" rarity, "03" odds)), "03" per lineup ("00" text, "01" by rarity, "02" by player ("00" master id,
+	/// "01" name, "02" rarity, "03" odds)).
 	/// </summary>
 	public void ResponseGetGachaDailyProbabilityt(JsonData j)
 	{
+		reply_result = (int)j["00"];
+		if (0 != reply_result) {
+			return;
+		}
+		j = j["01"];
 		DAILY_PROBABILITY_DETAIL d = new DAILY_PROBABILITY_DETAIL();
 		d.daily_gacha_id = (int)j["00"];
 		d.reference_date = j["01"].ToString();
@@ -966,18 +986,17 @@ public class LdbGacha : LDBTableBase
 		StartCoroutine(_get_gacha_daily_change_lineup(daily_gacha_id, nationality_ids, club_ids, on_finished, gb));
 	}
 
-	private int daily_result = 0;
 
 	IEnumerator _get_gacha_daily_change_lineup(int daily_gacha_id, int[] nationality_ids, int[] club_ids, Action<int> on_finished, int gb)
 	{
-		daily_result = 0;
+		reply_result = 0;
 		NwCmdGachaDailyChangeLineup nc = NetworkManager.Instance.GetCmd<NwCmdGachaDailyChangeLineup>();
 		nc.ExecCmd(daily_gacha_id, nationality_ids, club_ids, gb);
 		while (!nc.IsFinished()) {
 			yield return null;
 		}
 		if (null != on_finished) {
-			on_finished(nc.IsError() ? -1 : daily_result);
+			on_finished(nc.IsError() ? -1 : reply_result);
 		}
 	}
 
@@ -987,8 +1006,8 @@ public class LdbGacha : LDBTableBase
 	/// </summary>
 	public void ResponseGachaDailyChangeLineup(JsonData j)
 	{
-		daily_result = (int)j["00"];
-		if (0 == daily_result) {
+		reply_result = (int)j["00"];
+		if (0 == reply_result) {
 			ResponseGachaDailyInfo(j["01"]);
 		}
 	}
@@ -1004,14 +1023,14 @@ public class LdbGacha : LDBTableBase
 
 	IEnumerator _get_gacha_daily_get_player(int daily_gacha_id, Action<int> on_finished)
 	{
-		daily_result = 0;
+		reply_result = 0;
 		NwCmdGachaDailyGetPlayer nc = NetworkManager.Instance.GetCmd<NwCmdGachaDailyGetPlayer>();
 		nc.ExecCmd(daily_gacha_id);
 		while (!nc.IsFinished()) {
 			yield return null;
 		}
 		if (null != on_finished) {
-			on_finished(nc.IsError() ? -1 : daily_result);
+			on_finished(nc.IsError() ? -1 : reply_result);
 		}
 	}
 
@@ -1021,8 +1040,8 @@ public class LdbGacha : LDBTableBase
 	/// </summary>
 	public void ResponseGachaDailyGetPLayer(JsonData j)
 	{
-		daily_result = (int)j["00"];
-		if (0 == daily_result) {
+		reply_result = (int)j["00"];
+		if (0 == reply_result) {
 			daily_get_players_result = new DAILY_GET_PLAYERS_RESULT { players = ReadLineup(j["01"]) };
 			DailyGacha.scout_gauge_value = ReadDouble(j["02"]);
 		}

@@ -136,11 +136,13 @@ public class LdbPayment : LDBTableBase
 	}
 
 	/// <summary>
-	/// The server's answer: the user's pass state (as LdbUser.UpdatePayment reads it) and "01" the campaign bonuses
-	/// ("00" money, "01" start, "02" end, "03" items ("00" type, "01" param, "02" name, "03" num)).
+	/// The server's answer: "00" the golden balls after the purchase, the user's pass state (as LdbUser.UpdatePayment
+	/// reads it) and "01" the campaign bonuses ("00" money, "01" start, "02" end, "03" items ("00" type, "01" param,
+	/// "02" name, "03" num)).
 	/// </summary>
 	public void ResponsePayment(JsonData j)
 	{
+		LDBManager.Instance.GetTable<LdbUser>().SetGoldenBall((int)j["00"]);
 		LDBManager.Instance.GetTable<LdbUser>().UpdatePayment(j);
 		campaign_item_infos = new CAMPAIGN_ITEM_INFO[j["01"].Count];
 		for (int i = 0; i < campaign_item_infos.Length; i++) {

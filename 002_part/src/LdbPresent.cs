@@ -538,6 +538,7 @@ public class LdbPresent : LDBTableBase
 	public void ReceivePresent(NwCmdPresentPlayerReceive.RECEIVE_TYPE type)
 	{
 		get_present_error = 0;
+		is_finish_present_update = false;
 		is_finish_receive_present = false;
 		StartCoroutine(_receive_present(type));
 	}
@@ -577,8 +578,8 @@ public class LdbPresent : LDBTableBase
 				al_table.AddFromMyPlayer();
 			}
 
-			// This sets the update flag, not is_finish_receive_present, so callers of
-			// ReceivePresent must poll Is_finish_present_update.
+			// This sets the update flag (reset in ReceivePresent), not is_finish_receive_present, so
+			// callers of ReceivePresent must poll Is_finish_present_update.
 			is_finish_present_update = true;
 			
 			// ヘッダー情報更新

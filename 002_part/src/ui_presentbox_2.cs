@@ -786,6 +786,38 @@ public partial class ui_presentbox_2 : SeqBase
 		{
 			yield return null;
 		}
+		// The server's refusal, else the received popup of the claim
+		if (lp.Get_present_error != 0 || lp.UnReceivedPresents.Length > 0)
+		{
+			if (present_type == GetPresentType.StaffAll || present_type == GetPresentType.PlayerAll)
+			{
+				this.ShowStockOverPopup();
+			}
+			else
+			{
+				this.ShowNotReceivePopup();
+			}
+		}
+		else if (present_type == GetPresentType.All)
+		{
+			this.ShowReceiveAllPopup();
+		}
+		else if (present_type == GetPresentType.NotPlayerAll)
+		{
+			this.ShowReceiveNotPlayerAllPopup();
+		}
+		else if (present_type == GetPresentType.Selected)
+		{
+			this.ShowReceiveSelectedPopup();
+		}
+		else if (present_type == GetPresentType.StaffAll)
+		{
+			this.ShowReceiveStaffAllPopup();
+		}
+		else if (present_type == GetPresentType.PlayerAll)
+		{
+			this.ShowReceivePlayerAllPopup();
+		}
 		if (this.stockOverList.Count > 0)
 		{
 			this.ShowStockOverPopup();

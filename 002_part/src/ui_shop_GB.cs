@@ -45,13 +45,18 @@ public class ui_shop_GB : SeqBase
 		if (SequenceManager.Instance.IsChanging())
 			return;
 
-		if (string.IsNullOrEmpty(shopContentsManager.CheckPurchaseError(item)))
+		string str_error = shopContentsManager.CheckPurchaseError(item);
+		if (string.IsNullOrEmpty(str_error))
 		{
 			PurchaseManager.Instance.onPurchaseFinish = OnPurchaseFinish;
 			shopContentsManager.Purchase(item);
 		}
 		else
 		{
+			// アラートを出す
+			GameObject obj = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_message", new Vector3(0, 0, -10), this);
+			obj.GetComponent<ui_popup_message>().message.text = str_error;
+			obj.GetComponent<ResizePopup>().SizeToFit();
 			ShopContentsManager.EndPurchaseing();
 		}
 	}

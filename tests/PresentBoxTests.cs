@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Scene parts for the screen tests of GachaTests, ShopTests and PresentBoxTests.
+static class Screens
+{
+	// the prefab's blank widgets: a child for each public or serialized object field of the component
+	public static void Widgets(Component c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)) {
+			bool component = typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract;
+			if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && (component || f.FieldType == typeof(GameObject))) {
+				GameObject go = Scene.Child(c.gameObject, f.Name);
+				f.SetValue(c, f.FieldType == typeof(Transform) ? go.transform : component ? go.AddComponent(f.FieldType) : go);
+			}
+		}
+	}
+
+	// a prefab's child at a path ("A/B/C"), made where missing, with a component of type T
+	public static T At<T>(GameObject root, string path) where T : Component
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
+			t = t.Find(name) ?? Scene.Child(t.gameObject, name).transform;
+		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+	}
+
+	// A popup prefab with its class and widgets, as SequenceManager.OpenPopupFromSeqBase loads it.
+	public static T Popup<T>(string name) where T : SeqPopup
+	{
+		GameObject prefab = (GameObject)Resources.Load("Prefabs/UI_Popup/" + name);
+		T popup = prefab.GetComponent<T>() ?? prefab.AddComponent<T>();
+		Widgets(popup);
+		ResizePopup resize = prefab.AddComponent<ResizePopup>();
+		Widgets(resize);
+		resize.contents = new List<Transform>();
+		return popup;
+	}
+
+	// The boot scene after the boot: the UI camera, the database, the network object and SequenceManager (its boot
+	// sequence off), with the message, yes/no and connecting popups.
+	public static SequenceManager Manager()
+	{
+		Scene.Fresh();
+		GameObject ui_camera = new GameObject("UICamera");
+		ui_camera.AddComponent<Camera>();
+		ui_camera.AddComponent<UICamera>();
+		Scene.Ldb().createDatabase();
+		Scene.Net();
+		new GameObject("UserLevelTableManager").AddComponent<UserLevelTableManager>();
+		Team();
+		GameObject seq = new GameObject("SequenceManager");
+		seq.SetActive(false);
+		SequenceManager sm = seq.AddComponent<SequenceManager>();
+		sm.header_action = seq.AddComponent<HeaderAction>();
+		sm.prefab_header = Header();
+		sm.prefab_footer = (GameObject)Resources.Load("Prefabs/ui_footer");
+		foreach (string button in new[] { "Home", "Player", "Gacha", "Shop", "Etc" })
+			At<Transform>(sm.prefab_footer, "Anchor/Panel/Footer/Buttons/" + button + "Button");
+		At<UISprite>(sm.prefab_footer, "Anchor/Panel/Footer/DropShadow");
+		sm.prefab_footer.AddComponent<Footer>();
+		new GameObject("LoadABEmblem").AddComponent<LoadABEmblem>();
+		seq.SetActive(true);
+		sm.enabled = false;
+		sm.ShowHeader();	// the header and footer of the screens before
+		Popup<ui_popup_message>("ui_popup_message");
+		Popup<ui_popup_message_yesno>("ui_popup_message_yesno");
+		Popup<SeqPopup>("ui_popup_connecting");
+		return sm;
+	}
+
+	// the header prefab with the widgets Header reads; the golden balls show in DisplayGoldenBallNumber
+	static GameObject Header()
+	{
+		GameObject header = (GameObject)Resources.Load("Prefabs/ui_header");
+		foreach (string gauge in new[] { "TourPoint", "CP", "ExperiencePoint" }) {
+			At<UILabel>(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Information");
+			At<UISlider>(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Progress Bar").gameObject.AddComponent<Gauge>();
+		}
+		At<UILabel>(header, "Anchor(Top)/Panel/TeamName/PlayerTeamName");
+		At<UILabel>(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumInformation");
+		At<UISprite>(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumBackground");
+		foreach (string number in new[] { "GoldenBallUI/DisplayGoldenBallNumber", "MoneyUI/DisplayMoneyNumber" })
+			At<DisplayNumber>(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/" + number).prefab_spr_num = Scene.Prefab<UISprite>("num").gameObject;
+		At<Transform>(header, "Anchor(TopLeft)/Panel/EmblemUIUnit");
+		header.AddComponent<Header>();
+		return header;
+	}
+
+	// the user's team as the login loads it, from the answer set's MyTeamList
+	public static void Team()
+	{
+		NwCmdMyTeamList team = NetworkManager.Instance.GetCmd<NwCmdMyTeamList>();
+		team.ExecCmd(NwCmdMyTeamList.TYPE.TEAM);
+		Assert.True(Scene.Done(team));
+	}
+
+	// the message popups shown, in order
+	public static string[] Messages()
+	{
+		return Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<ui_popup_message>(), p => p.message.text);
+	}
+}
+
+// The present box screen (ui_presentbox_2) against the answers of data/present: two presents, golden balls and a
+// recovery bottle.
+public class PresentBoxTests
+{
+	static ui_presentbox_2 Box(LdbPresent.BOX_FILTER filter)
+	{
+		TestServer.Answers("present");
+		Screens.Manager();
+		LDBManager.Instance.GetTable<LdbPresent>().box_filter = filter;
+		GameObject banner = (GameObject)Resources.Load("Prefabs/test/present_banner");
+		Screens.Widgets(banner.AddComponent<PresentBanner>());
+		Screens.Widgets(banner.AddComponent<PresentBannerSelectController>());
+		Screens.Widgets(((GameObject)Resources.Load("Prefabs/UI_Parts/BonusIcon/BonusIcon")).AddComponent<BonusIcon>());
+		GameObject item = (GameObject)Resources.Load("Prefabs/UI_Parts/PrizeIcon/ItemIcon");
+		foreach (string path in new[] { "Icon", "Panel_Bk/Sprite_Plate", "Panel_Bk/Sprite_Inner", "TacticalSkill" })
+			Screens.At<UISprite>(item, path);
+		Screens.At<UILabel>(item, "Label");
+		item.AddComponent<ItemIcon>();
+
+		GameObject go = new GameObject("ui_presentbox_2");
+		go.SetActive(false);
+		ui_presentbox_2 box = go.AddComponent<ui_presentbox_2>();
+		Screens.Widgets(box);
+		box.pageManager.controllers = new ui_PB_page_controller[2];
+		for (int i = 0; i < 2; i++) {
+			ui_PB_page_controller page = Scene.Child(box.pageManager.gameObject, "Page" + i).AddComponent<ui_PB_page_controller>();
+			Screens.Widgets(page);
+			page.bannerParent.AddComponent<UIGrid>();
+			page.bannerPrefab = banner;
+			box.pageManager.controllers[i] = page;
+		}
+		Screens.Widgets(box.pageManager);
+		go.SetActive(true);
+		Assert.True(EngineLoop.RunUntil(() => NetworkManager.Instance.GetCmd<NwCmdPresentRangeList>().IsFinished() && UnityEngine.Object.FindObjectOfType<SeqPopup>() == null, 300));
+		return box;
+	}
+
+	[Fact]
+	public void ClaimOfTheNewestItemsOfTheFilteredListShowsWhatWasReceived()
+	{
+		ui_presentbox_2 box = Box(LdbPresent.BOX_FILTER.ITEM | LdbPresent.BOX_FILTER.GB);
+		NwCmdPresentRangeList list = NetworkManager.Instance.GetCmd<NwCmdPresentRangeList>();
+		Assert.Equal("40", list.Params["box_filter"].ToString());
+		Assert.Equal(2, LDBManager.Instance.GetTable<LdbPresent>().FilteredPresent_num);
+
+		box.SendMessage("TouchGetAllButton");
+		UnityEngine.Object.FindObjectOfType<ui_popup_message_yesno>().SendMessage("TouchYesButton");
+		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > 0, 300));
+		NwCmdPresentUpdate update = NetworkManager.Instance.GetCmd<NwCmdPresentUpdate>();
+		Assert.Equal(new[] { "71", "72" }, new[] { update.Params["present_id[0]"].ToString(), update.Params["present_id[1]"].ToString() });
+		Assert.Equal(new[] { "最新10件のアイテムを受け取りました" }, Screens.Messages());
+	}
+}

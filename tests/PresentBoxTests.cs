@@ -142,6 +142,15 @@ public class PresentBoxTests
 		return box;
 	}
 
+	// a claim button, Yes on its confirmation, and frames until its outcome shows
+	static void Claim(ui_presentbox_2 box, string button)
+	{
+		int shown = Screens.Messages().Length;
+		box.SendMessage(button);
+		UnityEngine.Object.FindObjectOfType<ui_popup_message_yesno>().SendMessage("TouchYesButton");
+		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > shown, 300));
+	}
+
 	[Fact]
 	public void ClaimOfTheNewestItemsOfTheFilteredListShowsWhatWasReceived()
 	{
@@ -150,11 +159,35 @@ public class PresentBoxTests
 		Assert.Equal("40", list.Params["box_filter"].ToString());
 		Assert.Equal(2, LDBManager.Instance.GetTable<LdbPresent>().FilteredPresent_num);
 
-		box.SendMessage("TouchGetAllButton");
-		UnityEngine.Object.FindObjectOfType<ui_popup_message_yesno>().SendMessage("TouchYesButton");
-		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > 0, 300));
+		Claim(box, "TouchGetAllButton");
 		NwCmdPresentUpdate update = NetworkManager.Instance.GetCmd<NwCmdPresentUpdate>();
 		Assert.Equal(new[] { "71", "72" }, new[] { update.Params["present_id[0]"].ToString(), update.Params["present_id[1]"].ToString() });
 		Assert.Equal(new[] { "最新10件のアイテムを受け取りました" }, Screens.Messages());
+	}
+
+	// A claim's outcome is shown once its own command has answered: the server's refusal (presents not received,
+	// the team or staff room full) or what was received. The players' claim comes after an item claim, so the
+	// reload must wait for the players' command, not for the item claim's finished flag.
+	[Theory]
+	[InlineData("TouchGetAllButton", "PresentUpdate", "{\"00\":0,\"01\":0,\"02\":10,\"03\":5,\"04\":100,\"05\":30,\"06\":{},\"07\":{\"00\":{\"00\":72,\"01\":1}},\"08\":1,\"09\":0,\"10\":1,\"11\":0}", false, "not received")]
+	[InlineData("TouchGetPlayerButton", "PresentPlayerReceive", "{\"00\":1,\"01\":0,\"02\":2,\"03\":2}", true, "team full")]
+	[InlineData("TouchGetStaffButton", "PresentPlayerReceive", "{\"00\":0,\"01\":0,\"02\":2,\"03\":2}", false, "最新10件のアイテムを受け取りました")]
+	public void ClaimShowsTheServersRefusalOrWhatWasReceived(string button, string command, string answer, bool after_item_claim, string shown)
+	{
+		ui_presentbox_2 box = Box(LdbPresent.BOX_FILTER.ALL);
+		box.TEXT_NOT_RECEIVE_PRESENT_MESSAGE = "not received";
+		box.TEXT_PLAYER_STOCK_IS_FULL = "team full";
+		if (after_item_claim) Claim(box, "TouchGetAllButton");
+		TestServer.Write(command, "{\"result\":0,\"data\":" + answer + "}");
+
+		NwCmdPresentRangeList list = NetworkManager.Instance.GetCmd<NwCmdPresentRangeList>();
+		NwCmdBase claim = command == "PresentUpdate" ? NetworkManager.Instance.GetCmd<NwCmdPresentUpdate>() : NetworkManager.Instance.GetCmd<NwCmdPresentPlayerReceive>();
+		int shown_before = Screens.Messages().Length;
+		box.SendMessage(button);
+		UnityEngine.Object.FindObjectOfType<ui_popup_message_yesno>().SendMessage("TouchYesButton");
+		Assert.True(EngineLoop.RunUntil(() => claim.Params.Count > 0 && !claim.IsFinished(), 300));
+		if (claim is NwCmdPresentPlayerReceive) Assert.True(list.IsFinished());	// no reload before the claim's answer
+		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > shown_before, 300));
+		Assert.Equal(shown, Screens.Messages()[shown_before]);
 	}
 }

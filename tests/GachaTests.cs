@@ -9,19 +9,15 @@ using Xunit;
 // draw with ticket 31 in its first fee slot and ten draws with 500 golden balls in its second.
 public class GachaTests
 {
-	// the scene, the team (one player) through NwCmdMyTeamList, the gacha list through NwCmdGacha and the user's golden balls
+	// the scene (the team of one player), the gacha list through NwCmdGacha and the user's golden balls
 	static LdbGacha Gachas(int golden_balls)
 	{
 		TestServer.Answers("gacha");
-		Scene.Fresh();
-		LDBManager ldb = Scene.Ldb();
-		ldb.createDatabase();
-		Scene.Net();
+		Screens.Manager();
 		new GameObject("BannerManager").AddComponent<BannerManager>();
 		new GameObject("ModelManager").AddComponent<ModelManager>();
-		ldb.GetTable<LdbUser>().SetGoldenBall(golden_balls);
-		Screens.Team();
-		LdbGacha gacha = ldb.GetTable<LdbGacha>();
+		LDBManager.Instance.GetTable<LdbUser>().SetGoldenBall(golden_balls);
+		LdbGacha gacha = LDBManager.Instance.GetTable<LdbGacha>();
 		gacha.NetworkGachaInfo();
 		Assert.True(EngineLoop.RunUntil(() => !gacha.is_gacha_info_loading, 300));
 		return gacha;
@@ -80,5 +76,19 @@ public class GachaTests
 		Assert.Equal("Next step: a 3-star player for sure", gacha.stepup_popup_text);
 		Assert.Equal(150, LDBManager.Instance.GetTable<LdbUser>().PremiumMemberPlayerMax);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<GachaEffect>());
+	}
+
+	// The odds button: the answer's result code picks the popup (1: the provision period is over, other codes: the
+	// odds could not be fetched).
+	[Theory]
+	[InlineData(1, "ガチャ提供期間を過ぎています。")]
+	[InlineData(2, "ガチャ提供割合情報を取得することができませんでした。")]
+	public void OddsAnswerCodeShowsItsMessage(int result, string shown)
+	{
+		(GachaBase panel, GachaDialogPanel dialogs) = Panel(Gachas(0));
+		TestServer.Write("GachaProbability", "{\"result\":0,\"data\":{\"00\":" + result + "}}");
+		panel.SendMessage("OnShowDetailAndProbability");
+		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > 0, 300));
+		Assert.Equal(new[] { shown }, Screens.Messages());
 	}
 }

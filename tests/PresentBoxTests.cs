@@ -90,6 +90,22 @@ static class Screens
 		return header;
 	}
 
+	// the item icon prefab with the widgets ItemIcon reads; its icon's atlas holds the gacha ticket icon, the one
+	// that icon ids without an icon of their own show
+	public static GameObject ItemIcon()
+	{
+		GameObject item = (GameObject)Resources.Load("Prefabs/UI_Parts/PrizeIcon/ItemIcon");
+		foreach (string path in new[] { "Panel_Bk/Sprite_Plate", "Panel_Bk/Sprite_Inner", "TacticalSkill" })
+			At<UISprite>(item, path);
+		UIAtlas atlas = At<UIAtlas>(item, "Atlas");
+		atlas.spriteList.Add(new UIAtlas.Sprite { name = "PL_icon_img_ticket_gacha" });
+		At<UISprite>(item, "Icon").atlas = atlas;
+		At<UILabel>(item, "Label");
+		At<DisplayNumber>(item, "ItemNum").prefab_spr_num = Scene.Prefab<UISprite>("num").gameObject;
+		if (item.GetComponent<ItemIcon>() == null) item.AddComponent<ItemIcon>();
+		return item;
+	}
+
 	// the user's team as the login loads it, from the answer set's MyTeamList
 	public static void Team()
 	{
@@ -118,11 +134,7 @@ public class PresentBoxTests
 		Screens.Widgets(banner.AddComponent<PresentBanner>());
 		Screens.Widgets(banner.AddComponent<PresentBannerSelectController>());
 		Screens.Widgets(((GameObject)Resources.Load("Prefabs/UI_Parts/BonusIcon/BonusIcon")).AddComponent<BonusIcon>());
-		GameObject item = (GameObject)Resources.Load("Prefabs/UI_Parts/PrizeIcon/ItemIcon");
-		foreach (string path in new[] { "Icon", "Panel_Bk/Sprite_Plate", "Panel_Bk/Sprite_Inner", "TacticalSkill" })
-			Screens.At<UISprite>(item, path);
-		Screens.At<UILabel>(item, "Label");
-		item.AddComponent<ItemIcon>();
+		Screens.ItemIcon();
 
 		GameObject go = new GameObject("ui_presentbox_2");
 		go.SetActive(false);

@@ -61,4 +61,63 @@ public class ShopTests
 		LdbKeyValue keys = ldb.GetTable<LdbKeyValue>();
 		Assert.Equal(kept ?? keys.NO_VALUE, keys.SelectValue("payment_addition_id_key"));
 	}
+
+	// The golden-ball shop screen (ui_shop_GB) with its PurchaseListener and PurchaseManager, against the answers of
+	// data/shop: one pack of 120 golden balls (gb_120).
+	static ui_shop_GB Shop(int golden_balls)
+	{
+		TestServer.Answers("shop");
+		Screens.Manager();
+		LDBManager.Instance.GetTable<LdbUser>().SetGoldenBall(golden_balls);
+		PurchaseManager pm = new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
+		pm.TEXT_PURCHASE_SUCCEEDED = "thank you";
+		pm.TEXT_GB_IS_ALREADY_MAX = "GB already at max";
+		pm.TEXT_GB_LIMIT_OVER = "{0} more GB at most";
+		pm.connectingPopupPrefab = (GameObject)Resources.Load("Prefabs/UI_Popup/ui_popup_connecting");
+		pm.messagePopupPrefab = (GameObject)Resources.Load("Prefabs/UI_Popup/ui_popup_message");
+		ProductBanner banner = ((GameObject)Resources.Load("Prefabs/UI_Parts/Shop/ProductBanner")).AddComponent<ProductBanner>();
+		Screens.Widgets(banner);
+		banner.itemIconPrefab = Screens.ItemIcon();
+
+		GameObject go = new GameObject("ui_shop_GB");
+		go.SetActive(false);
+		PurchaseListener listener = go.AddComponent<PurchaseListener>();
+		ui_shop_GB shop = go.AddComponent<ui_shop_GB>();
+		shop.shopContentsManager = Scene.Child(go, "Contents").AddComponent<ShopContentsManager>();
+		Screens.Widgets(shop.shopContentsManager);
+		go.SetActive(true);
+		Assert.True(EngineLoop.RunUntil(() => listener.IsReadyToPurchase, 300));
+		return shop;
+	}
+
+	[Fact]
+	public void PaidPackAddsItsGoldenBallsToTheUser()
+	{
+		ui_shop_GB shop = Shop(100);
+		GoogleIAB.testPurchasesSucceed = true;
+		try {
+			shop.GetComponentInChildren<ProductBanner>().SendMessage("TouchPurchaseButton");
+			Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > 0, 300));
+		} finally {
+			GoogleIAB.testPurchasesSucceed = false;
+		}
+		Assert.Equal(new[] { "thank you" }, Screens.Messages());
+		Assert.Equal("gb_120", NetworkManager.Instance.GetCmd<LdbPayment.NwCmdPayment>().Params["product_id"].ToString());
+		Assert.Equal(1220, LDBManager.Instance.GetTable<LdbUser>().Golden_ball);
+	}
+
+	// A tap that CheckPurchaseError refuses (golden balls at their cap, or the pack would pass it) shows why, and
+	// nothing is bought.
+	[Theory]
+	[InlineData(99999, "GB already at max")]
+	[InlineData(99950, "49 more GB at most")]
+	public void RefusedTapShowsWhy(int golden_balls, string shown)
+	{
+		ui_shop_GB shop = Shop(golden_balls);
+		shop.GetComponentInChildren<ProductBanner>().SendMessage("TouchPurchaseButton");
+		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > 0, 300));
+		Assert.Equal(new[] { shown }, Screens.Messages());
+		Assert.False(ShopContentsManager.IsPurchaseing());
+		Assert.Equal(golden_balls, LDBManager.Instance.GetTable<LdbUser>().Golden_ball);
+	}
 }

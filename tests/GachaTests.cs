@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
 using System.Reflection;
-using LitJson;
 using UnityEngine;
 using Xunit;
 

@@ -752,8 +752,9 @@ public partial class ui_presentbox_2 : SeqBase
 
 	/// <summary>
 	/// Sends the claim and reloads the page. Staff and player claims receive the newest ten by
-	/// type; every other claim sends the ids in getPresentList. Holding-limit messages gathered
-	/// while the list was built are shown afterwards.
+	/// type; every other claim sends the ids in getPresentList. After the reload the server's
+	/// refusal or what was received is shown, then the holding-limit messages gathered while the
+	/// list was built.
 	/// </summary>
 	private IEnumerator _updatePresentInfo(GetPresentType present_type)
 	{

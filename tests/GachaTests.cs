@@ -75,6 +75,20 @@ public class GachaTests
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<GachaEffect>());
 	}
 
+	// The ticket button of the same gacha pays with the first slot, the ticket's.
+	[Fact]
+	public void OneDrawWithATicketPaysWithTheFirstSlot()
+	{
+		LdbGacha gacha = Gachas(0);
+		LDBManager.Instance.GetTable<LdbUser>().SetGachaTicketNum(31, 3);
+		(GachaBase panel, GachaDialogPanel dialogs) = Panel(gacha);
+		panel.SendMessage("OnGachaTicket1Click");
+		dialogs.gachaTicket.SendMessage("OnClickOK");
+		NwCmdGachaPaydo cmd = NetworkManager.Instance.GetCmd<NwCmdGachaPaydo>();
+		Assert.True(Scene.Done(cmd));
+		Assert.Equal(new[] { "6", "31", "1" }, new[] { cmd.Params["use_item_id"].ToString(), cmd.Params["use_item_param"].ToString(), cmd.Params["use_item_num"].ToString() });
+	}
+
 	// The odds button: the answer's result code picks the popup (1: the provision period is over, other codes: the
 	// odds could not be fetched).
 	[Theory]

@@ -40,8 +40,9 @@ static class Screens
 		return popup;
 	}
 
-	// The boot scene after the boot: the UI camera, the database, the network object and SequenceManager (its boot
-	// sequence off), with the message, yes/no and connecting popups.
+	// The boot scene after the boot and login: the UI camera, the database, the network object, the user level table,
+	// the team (the answer set's MyTeamList) and SequenceManager (its boot sequence off) with the header and footer
+	// shown, and the message, yes/no and connecting popups.
 	public static SequenceManager Manager()
 	{
 		Scene.Fresh();
@@ -121,8 +122,7 @@ static class Screens
 	}
 }
 
-// The present box screen (ui_presentbox_2) against the answers of data/present: two presents, golden balls and a
-// recovery bottle.
+// The present box screen (ui_presentbox_2) against the answers of data/present: two presents of friend points (71, 72).
 public class PresentBoxTests
 {
 	static ui_presentbox_2 Box(LdbPresent.BOX_FILTER filter)
@@ -166,6 +166,7 @@ public class PresentBoxTests
 	[Fact]
 	public void ClaimOfTheNewestItemsOfTheFilteredListShowsWhatWasReceived()
 	{
+		// the filter kept from the filter popup goes out with the list's range
 		ui_presentbox_2 box = Box(LdbPresent.BOX_FILTER.ITEM | LdbPresent.BOX_FILTER.GB);
 		NwCmdPresentRangeList list = NetworkManager.Instance.GetCmd<NwCmdPresentRangeList>();
 		Assert.Equal("40", list.Params["box_filter"].ToString());

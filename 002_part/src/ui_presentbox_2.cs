@@ -752,8 +752,9 @@ public partial class ui_presentbox_2 : SeqBase
 
 	/// <summary>
 	/// Sends the claim and reloads the page. Staff and player claims receive the newest ten by
-	/// type; every other claim sends the ids in getPresentList. Holding-limit messages gathered
-	/// while the list was built are shown afterwards.
+	/// type; every other claim sends the ids in getPresentList. After the reload the server's
+	/// refusal or what was received is shown, then the holding-limit messages gathered while the
+	/// list was built.
 	/// </summary>
 	private IEnumerator _updatePresentInfo(GetPresentType present_type)
 	{
@@ -785,6 +786,38 @@ public partial class ui_presentbox_2 : SeqBase
 		while (this.connectingPopup != null)
 		{
 			yield return null;
+		}
+		// The server's refusal, else the received popup of the claim
+		if (lp.Get_present_error != 0 || lp.UnReceivedPresents.Length > 0)
+		{
+			if (present_type == GetPresentType.StaffAll || present_type == GetPresentType.PlayerAll)
+			{
+				this.ShowStockOverPopup();
+			}
+			else
+			{
+				this.ShowNotReceivePopup();
+			}
+		}
+		else if (present_type == GetPresentType.All)
+		{
+			this.ShowReceiveAllPopup();
+		}
+		else if (present_type == GetPresentType.NotPlayerAll)
+		{
+			this.ShowReceiveNotPlayerAllPopup();
+		}
+		else if (present_type == GetPresentType.Selected)
+		{
+			this.ShowReceiveSelectedPopup();
+		}
+		else if (present_type == GetPresentType.StaffAll)
+		{
+			this.ShowReceiveStaffAllPopup();
+		}
+		else if (present_type == GetPresentType.PlayerAll)
+		{
+			this.ShowReceivePlayerAllPopup();
 		}
 		if (this.stockOverList.Count > 0)
 		{

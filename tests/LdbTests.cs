@@ -44,6 +44,17 @@ static class Scene
 		return cmd.IsFinished() && !cmd.IsError();
 	}
 
+	// the boot scene's sound manager with its two CRI objects
+	public static void Sound()
+	{
+		GameObject sound = new GameObject("SoundManager");
+		sound.SetActive(false);
+		SoundManager sm = sound.AddComponent<SoundManager>();
+		sm.criAtom = Scene.Child(sound, "CriAtom");
+		sm.criware = Scene.Child(sound, "CriWare");
+		sound.SetActive(true);
+	}
+
 	public static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
@@ -59,7 +70,7 @@ public class LdbTests
 	{
 		// first start (SeqLogin): the options boot before the login creates the database
 		string dir = Scene.Fresh();
-		Sound();
+		Scene.Sound();
 		LDBManager ldb = Scene.Ldb();
 		LdbOption option = ldb.GetTable<LdbOption>();
 		option.AppBoot();
@@ -78,7 +89,7 @@ public class LdbTests
 
 		// next start of the app
 		EngineLoop.Reset();
-		Sound();
+		Scene.Sound();
 		LdbOption booted = Scene.Ldb().GetTable<LdbOption>();
 		Assert.Equal(0, booted.hand_mode);
 		booted.AppBoot();
@@ -88,17 +99,6 @@ public class LdbTests
 		Assert.True(booted.IsDisablePush());
 		Assert.Equal(0.2f, SoundManager.Instance.VolumeBGM, 3);
 		Assert.Equal(1f, SoundManager.Instance.VolumeSE, 3);
-	}
-
-	// the boot scene's sound manager with its two CRI objects
-	static void Sound()
-	{
-		GameObject sound = new GameObject("SoundManager");
-		sound.SetActive(false);
-		SoundManager sm = sound.AddComponent<SoundManager>();
-		sm.criAtom = Scene.Child(sound, "CriAtom");
-		sm.criware = Scene.Child(sound, "CriWare");
-		sound.SetActive(true);
 	}
 
 	// server time 2026-05-10 12:00; a Competition event listed with this period

@@ -19,12 +19,7 @@ static class SeqScene
 		Scene.Ldb();
 		foreach (Type t in new[] { typeof(SwitchEffectManager), typeof(ModelManager), typeof(TextMasterManager), typeof(AssetBundleManager), typeof(LoadABEmblem), typeof(PlayerMasterManager), typeof(PlayerModelHeadManager) })
 			new GameObject(t.Name).AddComponent(t);
-		GameObject sound = new GameObject("SoundManager");
-		sound.SetActive(false);
-		SoundManager sound_manager = sound.AddComponent<SoundManager>();
-		sound_manager.criAtom = Scene.Child(sound, "CriAtom");
-		sound_manager.criware = Scene.Child(sound, "CriWare");
-		sound.SetActive(true);
+		Scene.Sound();
 
 		GameObject tutorial = new GameObject("TutorialManager");
 		tutorial.SetActive(false);

@@ -19,9 +19,9 @@ public class FriendTests
 	static GameObject UserBanner()
 	{
 		UserBanner banner = SeqScene.Asset("Prefabs/test/UserBanner").AddComponent<UserBanner>();
-		banner.teamNameLabel = SeqScene.Path(banner.gameObject, "TeamName").AddComponent<UILabel>();
-		banner.levelLeagueLabel = SeqScene.Path(banner.gameObject, "LevelLeague").AddComponent<UILabel>();
-		banner.emblem = SeqScene.Path(banner.gameObject, "Emblem");
+		banner.teamNameLabel = Scene.At(banner.gameObject, "TeamName").AddComponent<UILabel>();
+		banner.levelLeagueLabel = Scene.At(banner.gameObject, "LevelLeague").AddComponent<UILabel>();
+		banner.emblem = Scene.At(banner.gameObject, "Emblem");
 		return banner.gameObject;
 	}
 
@@ -35,13 +35,13 @@ public class FriendTests
 		Scene30Friends();
 		if (friend) TestServer.Write("FriendList", "{\"result\":0,\"data\":{\"00\":{\"00\":{\"00\":205,\"01\":\"Harbour FC\",\"02\":12,\"03\":\"3\",\"04\":\"2026-12-13 10:00:00\",\"05\":-1,\"06\":10001,\"07\":3,\"08\":3,\"09\":1,\"10\":0}},\"01\":0}}");
 		ui_popup_search_result_match result = SeqScene.Popup<ui_popup_search_result_match>("ui_popup_search_result_match");
-		result.bannerParent = SeqScene.Path(result.gameObject, "Banner");
+		result.bannerParent = Scene.At(result.gameObject, "Banner");
 		result.bannerPrefab = UserBanner();
-		result.message = SeqScene.Path(result.gameObject, "Message").AddComponent<UILabel>();
+		result.message = Scene.At(result.gameObject, "Message").AddComponent<UILabel>();
 		result.message.text = "{0}?";
 		ui_search_username screen = SeqScene.Screen<ui_search_username>(s => {
-			s.myUserId = SeqScene.Path(s.gameObject, "MyUserId").AddComponent<UILabel>();
-			s.friendUserIdInput = SeqScene.Path(s.gameObject, "UserIdInput").AddComponent<UIInput>();
+			s.myUserId = Scene.At(s.gameObject, "MyUserId").AddComponent<UILabel>();
+			s.friendUserIdInput = Scene.At(s.gameObject, "UserIdInput").AddComponent<UIInput>();
 			s.TEXT_SEARCH_FRIEND_ERROR = "already friends";
 		});
 
@@ -69,29 +69,29 @@ public class FriendTests
 	{
 		Scene30Friends();
 		ui_popup_friend_kaijo remove = SeqScene.Popup<ui_popup_friend_kaijo>("ui_popup_friend_kaijo");
-		remove.bannerParent = SeqScene.Path(remove.gameObject, "Banner");
+		remove.bannerParent = Scene.At(remove.gameObject, "Banner");
 		remove.bannerPrefab = UserBanner();
-		remove.message = SeqScene.Path(remove.gameObject, "Message").AddComponent<UILabel>();
+		remove.message = Scene.At(remove.gameObject, "Message").AddComponent<UILabel>();
 		remove.message.text = "{0}";
 		FriendListBanner banner = SeqScene.Asset("Prefabs/test/FriendListBanner").AddComponent<FriendListBanner>();
 		banner.gameObject.AddComponent<UIButtonColorInChildren>();
 		foreach (string child in new[] { "friendIcon", "friendKaijoButton", "cancelButton", "acceptationRejectionButton", "emblem", "starIcon" })
-			typeof(FriendListBanner).GetField(child).SetValue(banner, SeqScene.Path(banner.gameObject, child));
+			typeof(FriendListBanner).GetField(child).SetValue(banner, Scene.At(banner.gameObject, child));
 		foreach (string label in new[] { "teamNameLabel", "levelLeagueLabel", "lastPlayTimeLabel" })
-			typeof(FriendListBanner).GetField(label).SetValue(banner, SeqScene.Path(banner.gameObject, label).AddComponent<UILabel>());
+			typeof(FriendListBanner).GetField(label).SetValue(banner, Scene.At(banner.gameObject, label).AddComponent<UILabel>());
 		banner.TEXT_FORMAT_LASTPLAY = "{0} ago";
 		banner.TEXT_BEFORE_DAY = "d";
 		banner.TEXT_BEFORE_HOUR = "h";
 		banner.TEXT_BEFORE_MINUTE = "m";
-		SeqScene.Path(banner.gameObject, "Body");
+		Scene.At(banner.gameObject, "Body");
 		banner.playerIconPrefab = SeqScene.Asset("Prefabs/test/PlayerIcon");
 		banner.playerIconPrefab.AddComponent<PlayerIconBase>();
 		ui_friend_list screen = SeqScene.Screen<ui_friend_list>(s => {
-			s.friendCountLabel = SeqScene.Path(s.gameObject, "Count").AddComponent<UILabel>();
+			s.friendCountLabel = Scene.At(s.gameObject, "Count").AddComponent<UILabel>();
 			s.bannerPrefab = banner.gameObject;
-			s.bannerParent = SeqScene.Path(s.gameObject, "ScrollPanel/Banners");
+			s.bannerParent = Scene.At(s.gameObject, "ScrollPanel/Banners");
 			s.bannerParent.AddComponent<UIGrid>();
-			s.scrollPanel = SeqScene.Path(s.gameObject, "ScrollPanel").AddComponent<UIPanel>();
+			s.scrollPanel = Scene.At(s.gameObject, "ScrollPanel").AddComponent<UIPanel>();
 		});
 		Assert.True(EngineLoop.RunUntil(() => Banners(screen).Length == 2, 300));
 		Assert.Equal("1/30", screen.friendCountLabel.text);

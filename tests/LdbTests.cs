@@ -55,6 +55,44 @@ static class Scene
 		sound.SetActive(true);
 	}
 
+	// the object at the path ("A/B/C") under root, made where missing
+	public static GameObject At(GameObject root, string path)
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
+			t = t.Find(name) ?? Child(t.gameObject, name).transform;
+		return t.gameObject;
+	}
+
+	// the header prefab (a blank placeholder) with the widgets Header reads; its numbers show as sprites
+	public static GameObject Header(GameObject header)
+	{
+		foreach (string gauge in new[] { "TourPoint", "CP", "ExperiencePoint" }) {
+			At(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Information").AddComponent<UILabel>();
+			GameObject bar = At(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Progress Bar");
+			bar.AddComponent<UISlider>();
+			bar.AddComponent<Gauge>();
+		}
+		At(header, "Anchor(Top)/Panel/TeamName/PlayerTeamName").AddComponent<UILabel>();
+		At(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumInformation").AddComponent<UILabel>();
+		At(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumBackground").AddComponent<UISprite>();
+		foreach (string number in new[] { "GoldenBallUI/DisplayGoldenBallNumber", "MoneyUI/DisplayMoneyNumber" })
+			At(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/" + number).AddComponent<DisplayNumber>().prefab_spr_num = Prefab<UISprite>("num").gameObject;
+		At(header, "Anchor(TopLeft)/Panel/EmblemUIUnit");
+		header.AddComponent<global::Header>();
+		return header;
+	}
+
+	// the footer prefab (a blank placeholder) with the shadow and buttons Footer reads
+	public static GameObject Footer(GameObject footer)
+	{
+		At(footer, "Anchor/Panel/Footer/DropShadow").AddComponent<UISprite>();
+		foreach (string button in new[] { "Home", "Player", "Gacha", "Shop", "Etc" })
+			At(footer, "Anchor/Panel/Footer/Buttons/" + button + "Button");
+		footer.AddComponent<global::Footer>();
+		return footer;
+	}
+
 	public static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);

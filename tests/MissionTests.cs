@@ -17,24 +17,24 @@ public class MissionTests
 		LDBManager.Instance.GetTable<LdbUser>().SetNow("2026-12-13 12:00:00");
 		LDBManager.Instance.GetTable<LdbTutorial>().GuideFlag[(int)LdbTutorial.GuideMode.Mission] = true;
 		SeqScene.MessagePopup<ui_popup_message>("ui_popup_message");
-		SeqScene.MessagePopup<ui_popup_mission_reward>("ui_popup_mission_reward").reward_parent = SeqScene.Path(SeqScene.Asset("Prefabs/UI_Popup/ui_popup_mission_reward"), "Rewards");
+		SeqScene.MessagePopup<ui_popup_mission_reward>("ui_popup_mission_reward").reward_parent = Scene.At(SeqScene.Asset("Prefabs/UI_Popup/ui_popup_mission_reward"), "Rewards");
 		MissionBanner banner = SeqScene.Asset("Prefabs/UI_Parts/Mission/MissionBanner").AddComponent<MissionBanner>();
 		foreach (string label in new[] { "lbl_name", "lbl_description", "lbl_timelimit", "lbl_progress" })
-			typeof(MissionBanner).GetField(label).SetValue(banner, SeqScene.Path(banner.gameObject, label).AddComponent<UILabel>());
-		banner.sld_progress = SeqScene.Path(banner.gameObject, "Progress").AddComponent<UISlider>();
-		banner.receive_button = SeqScene.Path(banner.gameObject, "ReceiveButton");
-		banner.process_button = SeqScene.Path(banner.gameObject, "ProcessButton");
+			typeof(MissionBanner).GetField(label).SetValue(banner, Scene.At(banner.gameObject, label).AddComponent<UILabel>());
+		banner.sld_progress = Scene.At(banner.gameObject, "Progress").AddComponent<UISlider>();
+		banner.receive_button = Scene.At(banner.gameObject, "ReceiveButton");
+		banner.process_button = Scene.At(banner.gameObject, "ProcessButton");
 		banner.receive_button.SetActive(false);
 		banner.process_button.SetActive(false);
 		ui_mission screen = SeqScene.Screen<ui_mission>(s => {
-			s.daily_tab = SeqScene.Path(s.gameObject, "DailyTab");
-			s.normal_tab = SeqScene.Path(s.gameObject, "NormalTab");
-			s.event_tab = SeqScene.Path(s.gameObject, "EventTab");
-			s.scroll_panel = SeqScene.Path(s.gameObject, "ScrollPanel").AddComponent<UIPanel>();
-			s.banner_parent = SeqScene.Path(s.gameObject, "ScrollPanel/Banners");
+			s.daily_tab = Scene.At(s.gameObject, "DailyTab");
+			s.normal_tab = Scene.At(s.gameObject, "NormalTab");
+			s.event_tab = Scene.At(s.gameObject, "EventTab");
+			s.scroll_panel = Scene.At(s.gameObject, "ScrollPanel").AddComponent<UIPanel>();
+			s.banner_parent = Scene.At(s.gameObject, "ScrollPanel/Banners");
 			s.banner_parent.AddComponent<UIGrid>();
 			foreach (string button in new[] { "all_receive_button_enabled", "all_receive_button_disabled" })
-				typeof(ui_mission).GetField(button, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s, SeqScene.Path(s.gameObject, button));
+				typeof(ui_mission).GetField(button, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s, Scene.At(s.gameObject, button));
 		});
 		Assert.True(EngineLoop.RunUntil(() => Listed(screen).Length == 2, 300));
 

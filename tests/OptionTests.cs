@@ -31,13 +31,13 @@ public class OptionTests : IDisposable
 	{
 		seq_option screen = Open<seq_option>("ui_option", option => {
 			GameObject go = option.gameObject;
-			BootedScene.Node(go, "Anchor_Center/Panel_BG/Base");
+			Scene.At(go, "Anchor_Center/Panel_BG/Base");
 			string sound = "Anchor_Center/Panel_ScrollWindow/ScrollPanel/Grid/02_Sound/";
-			option.bgm_slider = BootedScene.Node(go, sound + "BGM/Slider").AddComponent<UISlider>();
+			option.bgm_slider = Scene.At(go, sound + "BGM/Slider").AddComponent<UISlider>();
 			option.bgm_slider.gameObject.AddComponent<BoxCollider>();
-			option.se_slider = BootedScene.Node(go, sound + "SE/Slider").AddComponent<UISlider>();
-			BootedScene.Node(go, "Anchor_Center/Panel_ScrollWindow/ScrollPanel/Grid/03_FromMe");
-			BootedScene.Node(go, "Anchor_Center/Panel_ScrollWindow/ScrollPanel/Grid/04_ToMe");
+			option.se_slider = Scene.At(go, sound + "SE/Slider").AddComponent<UISlider>();
+			Scene.At(go, "Anchor_Center/Panel_ScrollWindow/ScrollPanel/Grid/03_FromMe");
+			Scene.At(go, "Anchor_Center/Panel_ScrollWindow/ScrollPanel/Grid/04_ToMe");
 		});
 		foreach (string change in new[] { "OnControllerSwitchChange", "OnPushSwitchChange", "OnWeatherSwitchChange", "OnMatchSpeedSwitchChange" })
 			screen.SendMessage(change, 1);

@@ -22,10 +22,8 @@ static class Screens
 	// a prefab's child at a path ("A/B/C"), made where missing, with a component of type T
 	public static T At<T>(GameObject root, string path) where T : Component
 	{
-		Transform t = root.transform;
-		foreach (string name in path.Split('/'))
-			t = t.Find(name) ?? Scene.Child(t.gameObject, name).transform;
-		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+		GameObject go = Scene.At(root, path);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	// A popup prefab with its class and widgets, as SequenceManager.OpenPopupFromSeqBase loads it.
@@ -57,12 +55,8 @@ static class Screens
 		seq.SetActive(false);
 		SequenceManager sm = seq.AddComponent<SequenceManager>();
 		sm.header_action = seq.AddComponent<HeaderAction>();
-		sm.prefab_header = Header();
-		sm.prefab_footer = (GameObject)Resources.Load("Prefabs/ui_footer");
-		foreach (string button in new[] { "Home", "Player", "Gacha", "Shop", "Etc" })
-			At<Transform>(sm.prefab_footer, "Anchor/Panel/Footer/Buttons/" + button + "Button");
-		At<UISprite>(sm.prefab_footer, "Anchor/Panel/Footer/DropShadow");
-		sm.prefab_footer.AddComponent<Footer>();
+		sm.prefab_header = Scene.Header((GameObject)Resources.Load("Prefabs/ui_header"));
+		sm.prefab_footer = Scene.Footer((GameObject)Resources.Load("Prefabs/ui_footer"));
 		new GameObject("LoadABEmblem").AddComponent<LoadABEmblem>();
 		seq.SetActive(true);
 		sm.enabled = false;
@@ -71,24 +65,6 @@ static class Screens
 		Popup<ui_popup_message_yesno>("ui_popup_message_yesno");
 		Popup<SeqPopup>("ui_popup_connecting");
 		return sm;
-	}
-
-	// the header prefab with the widgets Header reads; the golden balls show in DisplayGoldenBallNumber
-	static GameObject Header()
-	{
-		GameObject header = (GameObject)Resources.Load("Prefabs/ui_header");
-		foreach (string gauge in new[] { "TourPoint", "CP", "ExperiencePoint" }) {
-			At<UILabel>(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Information");
-			At<UISlider>(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Progress Bar").gameObject.AddComponent<Gauge>();
-		}
-		At<UILabel>(header, "Anchor(Top)/Panel/TeamName/PlayerTeamName");
-		At<UILabel>(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumInformation");
-		At<UISprite>(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumBackground");
-		foreach (string number in new[] { "GoldenBallUI/DisplayGoldenBallNumber", "MoneyUI/DisplayMoneyNumber" })
-			At<DisplayNumber>(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/" + number).prefab_spr_num = Scene.Prefab<UISprite>("num").gameObject;
-		At<Transform>(header, "Anchor(TopLeft)/Panel/EmblemUIUnit");
-		header.AddComponent<Header>();
-		return header;
 	}
 
 	// the item icon prefab with the widgets ItemIcon reads; its icon's atlas holds the gacha ticket icon, the one

@@ -16,8 +16,8 @@ static class BootedScene
 		TestServer.Write("Boot", "{\"result\":0,\"data\":{\"00\":\"" + NwConfig.host + "\"}}");
 		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data", answers)))
 			TestServer.Write(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f));
-		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/ui_header" ? Header()
-			: path == "Prefabs/ui_footer" ? Footer()
+		EngineLoop.ResourceProvider = (path, type) => path == "Prefabs/ui_header" ? Scene.Header(Asset("ui_header"))
+			: path == "Prefabs/ui_footer" ? Scene.Footer(Asset("ui_footer"))
 			: path.StartsWith("Prefabs/UI_Popup/ui_popup_") ? Popup(path.Substring(17))
 			: path.StartsWith("Prefabs/UI_Sequence/") ? screens(path.Substring(20)) : null;
 		SequenceManager sm = BootScene.Create();
@@ -29,43 +29,6 @@ static class BootedScene
 	public static GameObject Asset(string name)
 	{
 		return (GameObject)Resources.Load("asset/" + name);
-	}
-
-	// the object at the path under root, made where missing
-	public static GameObject Node(GameObject root, string path)
-	{
-		Transform t = root.transform;
-		foreach (string name in path.Split('/'))
-			t = t.Find(name) ?? Scene.Child(t.gameObject, name).transform;
-		return t.gameObject;
-	}
-
-	static GameObject Header()
-	{
-		GameObject h = Asset("ui_header");
-		foreach (string label in new[] { "Top)/Panel/Gauges/TourPoint/Information", "Top)/Panel/Gauges/CP/Information",
-			"Top)/Panel/TeamName/PlayerTeamName", "TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumInformation" })
-			Node(h, "Anchor(" + label).AddComponent<UILabel>();
-		foreach (string gauge in new[] { "TourPoint", "CP", "ExperiencePoint" }) {
-			GameObject bar = Node(h, "Anchor(Top)/Panel/Gauges/" + gauge + "/Progress Bar");
-			bar.AddComponent<UISlider>();
-			bar.AddComponent<Gauge>();
-		}
-		Node(h, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/GoldenBallUI/DisplayGoldenBallNumber");
-		Node(h, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/MoneyUI/DisplayMoneyNumber");
-		Node(h, "Anchor(TopLeft)/Panel/EmblemUIUnit");
-		h.AddComponent<Header>();
-		return h;
-	}
-
-	static GameObject Footer()
-	{
-		GameObject f = Asset("ui_footer");
-		Node(f, "Anchor/Panel/Footer/DropShadow").AddComponent<UISprite>();
-		foreach (string button in new[] { "Home", "Player", "Gacha", "Shop", "Etc" })
-			Node(f, "Anchor/Panel/Footer/Buttons/" + button + "Button");
-		f.AddComponent<Footer>();
-		return f;
 	}
 
 	static GameObject Popup(string name)

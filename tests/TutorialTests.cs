@@ -37,8 +37,8 @@ static class SeqScene
 		seq.SetActive(false);
 		SequenceManager sm = seq.AddComponent<SequenceManager>();
 		sm.header_action = seq.AddComponent<HeaderAction>();
-		sm.prefab_header = Header();
-		sm.prefab_footer = Footer();
+		sm.prefab_header = Scene.Header(Asset("Prefabs/ui_header"));
+		sm.prefab_footer = Scene.Footer(Asset("Prefabs/ui_footer"));
 		seq.SetActive(true);
 		sm.enabled = false;	// no boot sequence
 		Popup<ui_popup_connecting>("ui_popup_connecting");
@@ -61,12 +61,12 @@ static class SeqScene
 	public static T MessagePopup<T>(string name) where T : ui_popup_message
 	{
 		T popup = Popup<T>(name);
-		popup.message = Path(popup.gameObject, "Message").AddComponent<UILabel>();
-		popup.titleLabel = Path(popup.gameObject, "Title/Label").AddComponent<UILabel>();
-		popup.titleArrowL = Path(popup.gameObject, "Title/ArrowL").transform;
-		popup.titleArrowR = Path(popup.gameObject, "Title/ArrowR").transform;
+		popup.message = Scene.At(popup.gameObject, "Message").AddComponent<UILabel>();
+		popup.titleLabel = Scene.At(popup.gameObject, "Title/Label").AddComponent<UILabel>();
+		popup.titleArrowL = Scene.At(popup.gameObject, "Title/ArrowL").transform;
+		popup.titleArrowR = Scene.At(popup.gameObject, "Title/ArrowR").transform;
 		ResizePopup resize = popup.gameObject.AddComponent<ResizePopup>();
-		resize.window = Path(popup.gameObject, "Window").transform;
+		resize.window = Scene.At(popup.gameObject, "Window").transform;
 		resize.parent = popup.transform;
 		resize.contents = new System.Collections.Generic.List<Transform>();
 		return popup;
@@ -78,16 +78,6 @@ static class SeqScene
 		EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ui_popup_message>() != null, 120);
 		ui_popup_message popup = UnityEngine.Object.FindObjectOfType<ui_popup_message>();
 		return popup == null ? null : popup.titleLabel.text;
-	}
-
-	// the object at the path under root, made with its parents
-	public static GameObject Path(GameObject root, string path)
-	{
-		foreach (string name in path.Split('/')) {
-			Transform t = root.transform.Find(name);
-			root = t != null ? t.gameObject : Scene.Child(root, name);
-		}
-		return root;
 	}
 
 	// the screen's class on an object under the UI camera, its widgets set before Awake
@@ -110,40 +100,6 @@ static class SeqScene
 			EngineLoop.RunFrames(25);
 		}
 	}
-
-	static GameObject Header()
-	{
-		GameObject header = Asset("Prefabs/ui_header");
-		foreach (string gauge in new[] { "TourPoint", "CP" }) {
-			Path(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Information").AddComponent<UILabel>();
-			Bar(header, gauge);
-		}
-		Bar(header, "ExperiencePoint");
-		Path(header, "Anchor(Top)/Panel/TeamName/PlayerTeamName").AddComponent<UILabel>();
-		Path(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/GoldenBallUI/DisplayGoldenBallNumber");
-		Path(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/MoneyUI/DisplayMoneyNumber");
-		Path(header, "Anchor(TopRight)/Panel/LeagueInfoUIPlate/PlatinumLabel/PlatinumInformation").AddComponent<UILabel>();
-		Path(header, "Anchor(TopLeft)/Panel/EmblemUIUnit");
-		header.AddComponent<global::Header>();
-		return header;
-	}
-
-	static void Bar(GameObject header, string gauge)
-	{
-		GameObject bar = Path(header, "Anchor(Top)/Panel/Gauges/" + gauge + "/Progress Bar");
-		bar.AddComponent<UISlider>();
-		bar.AddComponent<Gauge>();
-	}
-
-	static GameObject Footer()
-	{
-		GameObject footer = Asset("Prefabs/ui_footer");
-		Path(footer, "Anchor/Panel/Footer/DropShadow").AddComponent<UISprite>();
-		foreach (string button in new[] { "Home", "Player", "Gacha", "Shop", "Etc" })
-			Path(footer, "Anchor/Panel/Footer/Buttons/" + button + "Button");
-		footer.AddComponent<global::Footer>();
-		return footer;
-	}
 }
 
 // The first-play tutorial as the screens run it: club edit, the starter presentation, the team select.
@@ -162,17 +118,17 @@ public class TutorialTests
 	{
 		SequenceManager sm = SeqScene.Create("tutorial");
 		ui_popup_tutorial_present present = SeqScene.Popup<ui_popup_tutorial_present>("ui_popup_tutorial_present");
-		present.effectTex = SeqScene.Path(present.gameObject, "EffectTexture").AddComponent<UITexture>();
+		present.effectTex = Scene.At(present.gameObject, "EffectTexture").AddComponent<UITexture>();
 		present.effectCameraPrefab = SeqScene.Asset("Prefabs/test/EffectCamera");
 		present.effectCameraPrefab.AddComponent<Camera>();
 		ModelManager.Instance.modelTexturePrefab = SeqScene.Asset("Prefabs/test/ModelImage");
 		ModelManager.Instance.modelTexturePrefab.AddComponent<UITexture>();
 		ModelManager.Instance.playerFigurePrefab = SeqScene.Asset("Prefabs/test/PlayerFigure");
-		SeqScene.Path(ModelManager.Instance.playerFigurePrefab, "Camera").AddComponent<Camera>();
-		present.playerFigureParents = new[] { "1", "2", "3" }.Select(n => SeqScene.Path(present.gameObject, "Player" + n)).ToArray();
+		Scene.At(ModelManager.Instance.playerFigurePrefab, "Camera").AddComponent<Camera>();
+		present.playerFigureParents = new[] { "1", "2", "3" }.Select(n => Scene.At(present.gameObject, "Player" + n)).ToArray();
 		ui_club_edit_top screen = SeqScene.Screen<ui_club_edit_top>(s => {
-			s.teamnameInput = SeqScene.Path(s.gameObject, "TeamnameInput").AddComponent<UIInput>();
-			s.homegroundLabel = SeqScene.Path(s.gameObject, "Homeground").AddComponent<UILabel>();
+			s.teamnameInput = Scene.At(s.gameObject, "TeamnameInput").AddComponent<UIInput>();
+			s.homegroundLabel = Scene.At(s.gameObject, "Homeground").AddComponent<UILabel>();
 			s.RANDOM_TEAMNAME_FIRST = new[] { "Kita" };
 			s.RANDOM_TEAMNAME_SECOND = new[] { "Minato" };
 		});

@@ -729,7 +729,7 @@ public class LdbGacha : LDBTableBase
 	/// A draw's reply: "00" result (0 success, 1 time out, 2 ticket time out, 3 discount time out, 4 discount rate
 	/// changed, 5 discount error, 6 pass time out, 7 pass error, other: error), "01" the players got (as
 	/// LdbMyPlayer.MakeMyPlayerList reads them), "02" bonus and "03" panel bonus ("00" type (-1 none), "01" param,
-	/// "02" name, "03" num, "04" panel hit), "04" step-up popup (0/1), "05" its title, "08" its text ("06" is the
+	/// "02" name, "03" num, "04" panel hit), "04" step-up popup (0/1), "05" its title, "08" its text (a guessed key: "06" is the
 	/// premium player limits, read by NwCmdGachaPaydo for LdbUser).
 	/// </summary>
 	public void ResponseGachaPay(JsonData j)

@@ -136,7 +136,7 @@ public class LdbPayment : LDBTableBase
 	}
 
 	/// <summary>
-	/// The server's answer: "00" the golden balls after the purchase, the user's pass state (as LdbUser.UpdatePayment
+	/// The server's answer: "00" the golden balls after the purchase (a guessed key), the user's pass state (as LdbUser.UpdatePayment
 	/// reads it) and "01" the campaign bonuses ("00" money, "01" start, "02" end, "03" items ("00" type, "01" param,
 	/// "02" name, "03" num)).
 	/// </summary>

@@ -14,7 +14,7 @@ public class NwCmdPresentRangeList : NwCmdBase
 		Init();
 		SetIntParam("range_start", range_start);
 		SetIntParam("range_end", range_end);
-		// the filter the present box's filter popup set
+		// the filter the present box's filter popup set (guessed parameter name)
 		SetIntParam("box_filter", (int)LDBManager.Instance.GetTable<LdbPresent>().box_filter);
 		Exec();
 	}

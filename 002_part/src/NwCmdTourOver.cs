@@ -80,6 +80,7 @@ public class NwCmdTourOver : NwCmdBase
 		LdbUser user = LDBManager.Instance.GetTable<LdbUser>();
 		user.GameOver(data["data"]);
 		LdbMission mission = LDBManager.Instance.GetTable<LdbMission>();
+		// guessed key: "05" is the one that no other reader of the tour answer takes (LdbUser.GameOver reads "06".."10")
 		mission.SetMissionClearFlag((int)data["data"]["05"]);
 		LdbPenetrateEvent penetrate = LDBManager.Instance.GetTable<LdbPenetrateEvent>();
 		penetrate.ResponseTourOver(data["data"]);

@@ -38,7 +38,7 @@ public class NwCmdTourStart : NwCmdBase
 		SetIntParam("game_id_1", table.area_id);
 		SetIntParam("game_id_2", table.stage_id);
 
-		// 限定クエストの選択
+		// 限定クエストの選択 (guessed names: event_id and branch_number as the probability-info command sends them)
 		LdbPenetrateEvent penetrate = LDBManager.Instance.GetTable<LdbPenetrateEvent>();
 		SetIntParam("event_id", penetrate.SelectedEventId);
 		SetIntParam("branch_number", penetrate.SelectedBranchNumber);

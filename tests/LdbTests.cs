@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using LitJson;
 using UnityEngine;
 using Xunit;
 
-// Scene set-up shared by LdbTests, ShopTests and UiTests.
+// Scene set-up shared by the tests.
 static class Scene
 {
 	// A fresh scene and a fresh persistentDataPath (the engine stand-in reads the path again after a reset).
@@ -91,6 +92,21 @@ static class Scene
 			At(footer, "Anchor/Panel/Footer/Buttons/" + button + "Button");
 		footer.AddComponent<global::Footer>();
 		return footer;
+	}
+
+	// a message popup's prefab (a blank placeholder) with its class: its message, the title row with its arrows, and the resizer
+	public static T MessagePopup<T>(GameObject prefab) where T : ui_popup_message
+	{
+		T popup = prefab.AddComponent<T>();
+		popup.message = At(prefab, "Message").AddComponent<UILabel>();
+		popup.titleLabel = At(prefab, "Title/Label").AddComponent<UILabel>();
+		popup.titleArrowL = At(prefab, "Title/ArrowL").transform;
+		popup.titleArrowR = At(prefab, "Title/ArrowR").transform;
+		ResizePopup resize = prefab.AddComponent<ResizePopup>();
+		resize.window = At(prefab, "Window").transform;
+		resize.parent = prefab.transform;
+		resize.contents = new List<Transform>();
+		return popup;
 	}
 
 	public static GameObject Child(GameObject parent, string name)

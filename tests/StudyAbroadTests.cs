@@ -38,15 +38,7 @@ static class BootedScene
 			p.AddComponent<SeqPopup>();
 			p.AddComponent<ConnectingMessage>().label_comment = Scene.Child(p, "Comment").AddComponent<UILabel>();
 		} else if (name == "ui_popup_message") {
-			ui_popup_message message = p.AddComponent<ui_popup_message>();
-			message.message = Scene.Child(p, "Message").AddComponent<UILabel>();
-			message.titleLabel = Scene.Child(p, "Title").AddComponent<UILabel>();
-			message.titleArrowL = Scene.Child(p, "ArrowL").transform;
-			message.titleArrowR = Scene.Child(p, "ArrowR").transform;
-			ResizePopup resize = p.AddComponent<ResizePopup>();
-			resize.contents = new System.Collections.Generic.List<Transform>();
-			resize.parent = p.transform;
-			resize.window = Scene.Child(p, "Window").transform;
+			Scene.MessagePopup<ui_popup_message>(p);
 		} else if (name == "ui_popup_waiting") {
 			p.AddComponent<ui_popup_waiting>();
 		} else {

@@ -57,19 +57,9 @@ static class SeqScene
 		return Asset("Prefabs/UI_Popup/" + name).AddComponent<T>();
 	}
 
-	// a message popup's prefab: its message, the title row with its arrows, and the resizer
 	public static T MessagePopup<T>(string name) where T : ui_popup_message
 	{
-		T popup = Popup<T>(name);
-		popup.message = Scene.At(popup.gameObject, "Message").AddComponent<UILabel>();
-		popup.titleLabel = Scene.At(popup.gameObject, "Title/Label").AddComponent<UILabel>();
-		popup.titleArrowL = Scene.At(popup.gameObject, "Title/ArrowL").transform;
-		popup.titleArrowR = Scene.At(popup.gameObject, "Title/ArrowR").transform;
-		ResizePopup resize = popup.gameObject.AddComponent<ResizePopup>();
-		resize.window = Scene.At(popup.gameObject, "Window").transform;
-		resize.parent = popup.transform;
-		resize.contents = new System.Collections.Generic.List<Transform>();
-		return popup;
+		return Scene.MessagePopup<T>(Asset("Prefabs/UI_Popup/" + name));
 	}
 
 	// the title of the message popup shown, once one is

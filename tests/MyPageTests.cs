@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The my-page command as SeqLogin sends it after login, against the answer of data/mypage.
+// The start-up and my-page commands as SeqLogin sends them after login, against the answers of data/applstart and data/mypage.
 public class MyPageTests
 {
 	[Fact]
@@ -19,5 +19,20 @@ public class MyPageTests
 		Assert.Equal("check", mypage.warning_message);
 		Assert.Equal(3, user.RepresentMatchRecordWin);
 		Assert.Equal("Rivals FC", user.LastRepresentName);
+	}
+
+	// The start-up answer carries the rental history that the rental bonus popup shows first after it: a friend's
+	// rental earns the friend rate ("71"), anyone else's the other rate ("70").
+	[Fact]
+	public void ApplStartAnswerFillsTheRentalHistory()
+	{
+		BootedScene.Boot("applstart", name => null);
+		NwCmdApplStart cmd = NetworkManager.Instance.GetCmd<NwCmdApplStart>();
+		cmd.ExecCmd();
+		Assert.True(Scene.Done(cmd));
+		LdbRentalList rental = LDBManager.Instance.GetTable<LdbRentalList>();
+		Assert.Equal(new[] { "Friend FC", "Visitor FC" }, System.Array.ConvertAll(rental.Rental_history, h => h.user_name));
+		Assert.Equal(new[] { 10, 5 }, System.Array.ConvertAll(rental.Rental_history, h => h.get_friend_point));
+		Assert.Equal(2, rental.friend_point_times);
 	}
 }

@@ -42,6 +42,7 @@ public class NwCmdApplStart : NwCmdBase
 		ldb.GetTable<LdbMyPlayer>().ResponseApplStart(j);
 		ldb.GetTable<LdbLeague2>().ResponseApplStart(j);
 		ldb.GetTable<LdbFriendEvent>().ResponseApplStart(j);
+		ldb.GetTable<LdbRentalList>().ResponseRentalHistoryList(j);
 		return 0;
 	}
 }

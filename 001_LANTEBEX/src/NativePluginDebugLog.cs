@@ -9,6 +9,8 @@ public class NativePluginDebugLog
 
 	private const string LIB = "SktPlugin";
 	static System.Action<string> al;
+	private delegate void DebugLogCallback(string text);
+	static DebugLogCallback nativeCallback;
 		
 	public static void SetDebugLog()
 	{
@@ -18,7 +20,8 @@ public class NativePluginDebugLog
 		// Keeping the delegate in a static field stops the garbage collector from freeing it while
 		// native code still holds its function pointer.
 		al = callback;
+		nativeCallback = new DebugLogCallback( callback );
 
-		Plugin_SetDebugLog( Marshal.GetFunctionPointerForDelegate( callback ) );
+		Plugin_SetDebugLog( Marshal.GetFunctionPointerForDelegate( nativeCallback ) );
 	}
 }

@@ -65,6 +65,11 @@ public class ArenaGradeupPrizeBanner : MonoBehaviour
 			}
 		}
 		
+		if(nowData.win_count < 0 && 0 < rewards.Count)
+		{
+			nextData = rewards[0];
+		}
+		
 		if(0 <= nowData.win_count
 		   &&0 < nowData.rewards.Count)
 		{

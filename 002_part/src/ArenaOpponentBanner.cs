@@ -62,8 +62,7 @@ public class ArenaOpponentBanner : MonoBehaviour
 
         // check my opponents or not
         if(id != ldbArena.WinCount) {
-			// Indexes the filtered list, while the result text below indexes the unfiltered
-			// MatchHistory by the same id; the two agree only when no row was dropped.
+			// Indexes the filtered list, as the result text below does with the same id.
 			info = history[id].opponent;
            }
         else {
@@ -118,9 +117,9 @@ public class ArenaOpponentBanner : MonoBehaviour
                 string matchResult = string.Empty;
                 // At most one flag is expected to be 1, so the three parts concatenate to a single
                 // phrase.
-                matchResult += ldbArena.MatchHistory[id].match_result_1==1 ? "ストレート勝利" : string.Empty;
-                matchResult += ldbArena.MatchHistory[id].match_result_2 == 1 ? "1敗して勝利" : string.Empty;
-                matchResult += ldbArena.MatchHistory[id].match_result_3 == 1 ? "2敗して勝利" : string.Empty;
+                matchResult += history[id].match_result_1==1 ? "ストレート勝利" : string.Empty;
+                matchResult += history[id].match_result_2 == 1 ? "1敗して勝利" : string.Empty;
+                matchResult += history[id].match_result_3 == 1 ? "2敗して勝利" : string.Empty;
                 match_result_text.GetComponent<UILabel>().text = matchResult;
 
                 profit.SetActive(false);

@@ -102,7 +102,7 @@ public class BaikyakuPopup : MonoBehaviour
 		numberMax = Mathf.Clamp(numberMax, 1, 8);
 		// Comma slots: with 8 digits there are 2 commas, one before the 4th digit from the right
 		// and one before the 7th.
-		commaMax = numberMax / 4;
+		commaMax = (numberMax - 1) / 3;
 		
 		sell_player_mng_ids.Clear();
 		
@@ -1051,6 +1051,11 @@ public class BaikyakuPopup : MonoBehaviour
 		PlayerMasterAsset pma = lmp.GetPlayerMasterByMngId(_ply_mng_id);
 
 		int numGKs = GetNumGoalKeepers ();
+		foreach (long _mng_id in sell_player_mng_ids) {
+			if (_mng_id != _ply_mng_id && lmp.GetPlayerMasterByMngId(_mng_id).position == 0) {
+				numGKs -= 1;
+			}
+		}
 
 		int GK_POSITION_NO = 0;
 		

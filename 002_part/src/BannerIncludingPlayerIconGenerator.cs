@@ -43,9 +43,9 @@ public abstract class BannerIncludingPlayerIconGenerator : SeqBase {
 				bannerArray.Add(banner);
 				
 				if(j == 0){
-					// The first-column banner receives a fresh empty object instead of entries
-					// from bannerInformationArray.
-					banner.SendMessage("Initialize", new object());
+					// The first-column banner receives its row's entry from
+					// bannerInformationArray.
+					banner.SendMessage("Initialize", bannerInformationArray[i]);
 					banner.SendMessage("SetBannerNumber", i + 1);
 					banner.SendMessage("SetTargetObject", this.gameObject);
 	

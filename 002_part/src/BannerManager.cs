@@ -113,7 +113,7 @@ public class BannerManager : MonoBehaviour {
 				if( null != requestWWW.bytes && 0 < requestWWW.text.Length ) {
 					// Bytes 1 to 3 of a PNG file read "PNG". Error pages and other non-image
 					// responses fail this check and get status -2.
-					string sig3 = requestWWW.text.Substring( 1, 3 );
+					string sig3 = ( 4 <= requestWWW.text.Length ) ? requestWWW.text.Substring( 1, 3 ) : "";
 					if( "PNG" == sig3 ) {
 						//ファイルを保存する
 						byte[] data = requestWWW.bytes;

@@ -29,8 +29,9 @@ public class BonusTitle : MonoBehaviour {
 		tweenPosition.to = new Vector3(0f, 300f, 0);
 		tweenPosition.callWhenFinished = "TitleGoOut";
 		tweenPosition.method = UITweener.Method.EaseOut;
-		// Does not enable the tween; it runs only if still enabled.
+		// Enables the tween again, since it disables itself after SlideIn.
 		tweenPosition.Reset();
+		tweenPosition.enabled = true;
 	}
 	
 	void GoOut() {

@@ -218,14 +218,14 @@ public class CompetitionPanelManager : MonoBehaviour {
 			// ItemShop有効期間外ボタン消し
 			LdbItemShop lis = LDBManager.Instance.GetTable<LdbItemShop>();
 			// When the item shop is closed, the profile button takes its slot and the fever button
-			// takes the profile button's former slot. The profile button's position is read after
-			// it has already moved, so both buttons end up at the item shop's position.
-			if(lis.IsShopTimeOk() == false) {
+			// takes the profile button's former slot. The shift is applied only once, while the
+			// item shop button is still shown.
+			if(lis.IsShopTimeOk() == false && itemShopButton.activeSelf) {
 				itemShopButton.SetActive(false);
 
 				// アイテムショップが消えるので、ボタンずらす
-				managerProfileButton.transform.localPosition   = itemShopButton.transform       .localPosition;
 				feverExplainButton  .transform.localPosition   = managerProfileButton.transform.localPosition;
+				managerProfileButton.transform.localPosition   = itemShopButton.transform       .localPosition;
 			}
 			
 			// MedalShop有効期間外判定

@@ -37,8 +37,7 @@ public class CompetitionTopResultManager : MonoBehaviour {
 		LdbCompetition.DAILY_CLAN_INFO total_clan_info = l_ldbCompetition.GetTotalClanInfoData();
 		LdbCompetition.DAILY_CLAN_INFO.CLAN_INFO my_team_clan_info = null;
 
-		// Sentinel for "not found"; with eight or more entries it could also light the eighth rank
-		// sprite.
+		// Sentinel for "not found"; the rank sprites are only set when the team was found.
 		int my_team_rank_ = 8;
 
 		// The total standings array is in rank order, so the index plus one is the rank; the first
@@ -55,7 +54,7 @@ public class CompetitionTopResultManager : MonoBehaviour {
 
 
 		//順位を反映
-		if( my_team_rank_ <= total_clan_info.clan_infos.Length )
+		if( my_team_clan_info != null )
 		{
 			// Exactly one sprite is lit, the one whose index plus one equals the rank; ranks
 			// beyond the sprite count light none.

@@ -95,7 +95,7 @@ public class DisplayNumberFixed : DisplayNumber
 			
 			// idx is the slot of the ones digit of the integer part, for example 2 for 123.4.
 			// Slots above it shift by point_width to make room for the point.
-			int idx = (int)System.Math.Log10(num);
+			int idx = Mathf.Max(0, (int)System.Math.Log10(num));
 
 			Vector3 pos = spr_num[idx].gameObject.transform.localPosition;
 			pos.x += point_offset.x;

@@ -99,7 +99,7 @@ public class DisplayNumberFixedForDailyGacha : DisplayNumber
 			// Log10 of 0 is negative infinity, so 0 is guarded to use slot 0.
 			int idx = 0;
 			if(num != 0){
-				idx = (int)System.Math.Log10(num);
+				idx = Mathf.Max(0, (int)System.Math.Log10(num));
 			}
 			
 			UISprite sprNum = spr_num[idx];

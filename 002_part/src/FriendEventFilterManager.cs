@@ -61,9 +61,9 @@ public class FriendEventFilterManager : MonoBehaviour
 			ruleList.Add(string.Format("[FFFF00]{0}", LdbNationality.country_name[ldbFriendEvent.event_filter.rule_param].iso));
 		} else if(ldbFriendEvent.event_filter.rule_type == 9) {
 			ruleList.Add(string.Format("[FFFF00]クラブ"));
-			// Club names are cut to their first five characters, so a name shorter than five
-			// throws here.
-			ruleList.Add(string.Format("[FFFF00]{0}", SkillData.clubTable[ldbFriendEvent.event_filter.rule_param].Substring(0, 5)));
+			// Club names are cut to their first five characters; a shorter name is shown
+			// whole.
+			ruleList.Add(string.Format("[FFFF00]{0}", SkillData.clubTable[ldbFriendEvent.event_filter.rule_param].Substring(0, Mathf.Min(5, SkillData.clubTable[ldbFriendEvent.event_filter.rule_param].Length))));
 		} else if(ldbFriendEvent.event_filter.rule_type == 3) {
 			ruleList.Add(string.Format("[FFFF00]属性"));
 			// An attribute value other than 0, 1 or 2 shows an empty yellow entry.

@@ -26,9 +26,9 @@ public class FriendEventTop : MonoBehaviour
     // 初期化
     private IEnumerator init ()
     {
-        StartCoroutine(parent_seq.LoadBanner(ldb_friend_event.info.top_banner_id, banner_parent));
-        // Waits one frame before measuring bounds; the banner is loaded by a separate coroutine,
-        // so it may not be included in the measurement yet.
+        yield return StartCoroutine(parent_seq.LoadBanner(ldb_friend_event.info.top_banner_id, banner_parent));
+        // Waits for the banner to finish loading, then one more frame before measuring bounds,
+        // so the banner is included in the measurement.
         yield return null;
         Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(collider.transform);
         collider.center = new Vector3(0, bounds.center.y, 0);

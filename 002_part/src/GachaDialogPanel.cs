@@ -92,9 +92,9 @@ public class GachaDialogPanel : MonoBehaviour {
 			this.gameObject.SetActive(true);
 			currentDialogBox.Show();
 
-			// The callback is added with +=, and Dismiss clears it. Showing again without a
-			// Dismiss in between leaves both callbacks attached.
-			currentDialogBox.onClickButton += onClickButton;
+			// The callback replaces any earlier one, and Dismiss clears it. Showing again without a
+			// Dismiss in between leaves only the latest callback attached.
+			currentDialogBox.onClickButton = onClickButton;
 		}else{
 			print("Gacha Dialog: Failed To Show. Check Dialog Id Or Source Code");
 		}

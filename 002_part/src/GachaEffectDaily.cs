@@ -251,8 +251,9 @@ public class GachaEffectDaily : MonoBehaviour
 
 		#region ガチャ前演出
 		{
-			// Only the first remaining outlet is checked. maxRarity is a field that is never
-			// reset, so it holds the highest rarity seen in this scene so far.
+			// Only the first remaining outlet is checked. maxRarity is reset for each draw, so it
+			// holds the rarity of the current draw only.
+			maxRarity = 0;
 			PlayerMasterAsset pma = PlayerMasterManager.Instance.Get( outletItems[0].player_master_id );
 			if ( pma != null )
 			{

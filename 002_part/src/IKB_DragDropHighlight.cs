@@ -106,7 +106,9 @@ public class IKB_DragDropHighlight : MonoBehaviour {
 			highlightType = eventType;
 			highlightSprite = spriteArray[(int)eventType];
 			// Assigning color can overwrite alpha, so ShowHighlight sets alpha after this call.
-			highlightSprite.color = colorArray[(int)eventType];
+			if ( highlightSprite != null ) {
+				highlightSprite.color = colorArray[(int)eventType];
+			}
 			highlightSyncObj = syncObjArray[(int)eventType];
 		}
 	}

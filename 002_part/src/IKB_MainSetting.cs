@@ -128,9 +128,9 @@ public class IKB_MainSetting : SeqBase
 	void Start()
 	{
 		// Restores a mode only when no Show... call has already set screenMode before Start. On a
-		// first visit prevMode holds None (the enum default), so nothing is shown here.
+		// first visit prevMode holds None (the enum default), so only defaultScreenMode can be shown here.
 		// defaultScreenMode takes priority over prevMode.
-		if(prevMode != ScreenMode.None && screenMode == ScreenMode.None)
+		if((prevMode != ScreenMode.None || defaultScreenMode != ScreenMode.None) && screenMode == ScreenMode.None)
 		{
 			// Forces the next Update to push the restored mode to the panels even if it matches
 			// the previous value.

@@ -441,13 +441,16 @@ public class IKB_SelectPanel : SeqBase
             return;
         }
 
-        // This is a single forward pass, and each empty box pulls only the icon from the box
-        // directly after it. Moving the icon leaves the next box empty, so a gap moves forward one
-        // box at each step. A run of several empty boxes in a row is not fully closed in one call.
+        // This is a single forward pass, and each empty box pulls the icon from the nearest filled
+        // box after it. Moving the icon leaves that box empty, so later passes fill it in turn.
+        // A run of several empty boxes in a row is closed in one call.
         for (int i = 0; i < selectBoxList.Count; i++) {
             IKB_IconPlayer icp = selectBoxList[i].GetComponentInChildren<IKB_IconPlayer>();
             if (icp == null && i + 1 < selectBoxList.Count) {
-                IKB_IconPlayer t_icp = selectBoxList[i + 1].GetComponentInChildren<IKB_IconPlayer>();
+                IKB_IconPlayer t_icp = null;
+                for (int j = i + 1; j < selectBoxList.Count && t_icp == null; j++) {
+                    t_icp = selectBoxList[j].GetComponentInChildren<IKB_IconPlayer>();
+                }
                 if (t_icp != null) {
                     Transform icpTrans = t_icp.transform;
                     // After reparenting, the icon is snapped to the centre of the new box in x and

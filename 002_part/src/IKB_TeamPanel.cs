@@ -2013,7 +2013,7 @@ public class IKB_TeamPanel : TeamPanelBase
                                 // When slot B held someone else, that player's deck icon is
                                 // unmasked as the new one takes the slot.
                                 if( _is_release_slot_b ){
-                                    if( is_in_bench ){
+                                    if( ld2.CheckDeckBench( lu2.Deck_id, slotB_player_manage_id ) ){
                                         ikbSelectPanel.SetBenchIconMaskTouroku( false, slotB_player_manage_id, IKB_IconPlayer.IconKind.PLAYER );
                                     }else{
                                         ikbSelectPanel.SetIconMaskTouroku( false, slotB_player_manage_id );

@@ -132,6 +132,12 @@ public class KakutokuSenshuShosai : SeqBase
     void OnDestroy()
     {
         if ( effectCamera != null ) {
+            RenderTexture rt = effectCamera.GetComponent<Camera>().targetTexture;
+            effectCamera.GetComponent<Camera>().targetTexture = null;
+            if ( rt != null ) {
+                rt.Release();
+                Destroy ( rt );
+            }
             Destroy ( effectCamera );
         }
 

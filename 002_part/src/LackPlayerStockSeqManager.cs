@@ -179,8 +179,8 @@ public class LackPlayerStockSeqManager : SeqBase
 	private void ClickYes_PSEB_GB()
 	{
 		LdbUser		ldb_user	= LDBManager.Instance.GetTable<LdbUser>();
-		// This recheck leaves out increase_player_count, unlike the ticket path.
-		int			over_num	= ldb_user.CheckPlayerMaxOver();
+		// Includes the incoming count, like the ticket path.
+		int			over_num	= ldb_user.CheckPlayerMaxOver() + increase_player_count;
 
 		if( 0 < over_num ){
 			ReturnToSeqStart();

@@ -1995,7 +1995,7 @@ public class LdbCompetition : LDBTableBase
 					len = j["01"][iKey]["46"].Count;
 				}
 				// 互換性用
-				if((int)j["01"][iKey]["46"]["00"]["00"] == -1) {
+				if(len != 0 && (int)j["01"][iKey]["46"]["00"]["00"] == -1) {
 					len = 0;
 				}
 				
@@ -2092,7 +2092,7 @@ public class LdbCompetition : LDBTableBase
 		// ポイントボーナスをリセットしておく.
 		team_point.cp_bonus = 1f;
 		// CP補正値の算出.
-		switch(_use_cp) {
+		switch(use_cp) {
 		case 2 :
 			team_point.cp_bonus = constant_data.cp2_bonus;
 			break;

@@ -478,7 +478,7 @@ public class LdbFriend : LDBTableBase {
 			
 			// クラブチーム毎の留学パラメータ
 			int len = !string.IsNullOrEmpty(j["08"][key]["40"].ToString()) ? j["08"][key]["40"].Count : 0;
-			if (-1 == (int)j["08"][key]["40"]["00"]["00"])
+			if (0 < len && -1 == (int)j["08"][key]["40"]["00"]["00"])
 				len = 0;
 			t_gp[i].studied_param = new LdbStudyAbroad.StudiedParam[len];
 			for (int c = 0; c < len; c++) {
@@ -504,7 +504,7 @@ public class LdbFriend : LDBTableBase {
 				// The ability id list follows the same rules: an empty string or a leading -1
 				// yields an empty array.
 				int _len = !string.IsNullOrEmpty(j["08"][key]["40"][_key]["02"].ToString()) ? j["08"][key]["40"][_key]["02"].Count : 0;
-				if (-1 == (int)j["08"][key]["40"][_key]["02"]["00"])
+				if (0 < _len && -1 == (int)j["08"][key]["40"][_key]["02"]["00"])
 					_len = 0;
 				t_gp[i].studied_param[c].get_ability_id = new int[_len];
 				for (int s = 0; s < _len; s++) {
@@ -520,7 +520,7 @@ public class LdbFriend : LDBTableBase {
 			// Team colours follow the same empty and -1 rules, and type is always set to 0 for
 			// them.
 			int tc_len = !string.IsNullOrEmpty(j["08"][key]["46"].ToString()) ? j["08"][key]["46"].Count : 0;
-			if (-1 == (int)j["08"][key]["46"]["00"]["00"])
+			if (0 < tc_len && -1 == (int)j["08"][key]["46"]["00"]["00"])
 				tc_len = 0;
 			t_gp[i].team_color = new LdbMyPlayer.TeamColor[tc_len];
 			for (int j2 = 0; j2 < tc_len; j2++) {

@@ -483,6 +483,7 @@ public partial class LdbGame : LDBTableBase
 				// offense_up, friend_offense_up and the three Setup() calls must come before
 				// ResetOfDfCorrection, which loops over these arrays and calls ResetValue on them.
 				dummy_op_players[i].offense_up = new float[5];
+				dummy_op_players[i].bench_offense_up = new float[5];
 				dummy_op_players[i].friend_offense_up = new float[5];
 				dummy_op_players[i].active_headcoach_skill.Setup();
 				dummy_op_players[i].active_headcoach_skill_friend.Setup();
@@ -591,6 +592,7 @@ public partial class LdbGame : LDBTableBase
 				dummy_op_players[i].condition 	= MatchPlayerCondition.Condition.Normal;
 				dummy_op_players[i].conditionByKeyman = 0;
 				dummy_op_players[i].offense_up = new float[5];
+				dummy_op_players[i].bench_offense_up = new float[5];
 				dummy_op_players[i].friend_offense_up = new float[5];
 				dummy_op_players[i].active_headcoach_skill.Setup();
 				dummy_op_players[i].active_headcoach_skill_friend.Setup();

@@ -638,10 +638,10 @@ public partial class LdbGame : LDBTableBase
 				{
 					if (i < 11)
 					{
-						// In LEAGUE every starter gets the same position, taken from keys "41" and
-						// "42" on the match object itself rather than on the player.
-						field_pos.x = this.ConvPlayerPos((int)j[playersKey][matchKey]["41"]);
-						field_pos.y = this.ConvPlayerPos((int)j[playersKey][matchKey]["42"]);
+						// In LEAGUE each starter's position is taken from keys "41" and "42" on
+						// the player.
+						field_pos.x = this.ConvPlayerPos((int)j[playersKey][matchKey][indexKey]["41"]);
+						field_pos.y = this.ConvPlayerPos((int)j[playersKey][matchKey][indexKey]["42"]);
 					}
 					else
 					{

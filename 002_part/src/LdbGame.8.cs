@@ -344,7 +344,7 @@ public partial class LdbGame : LDBTableBase {
 			// An empty "43" gives zero entries. The server can also send a single entry whose
 			// first id is -1 to mean no study records, so that case is forced to zero as well.
 			int all_student_number = string.IsNullOrEmpty(j[json_index_reg][index]["43"].ToString()) ? 0 : j[json_index_reg][index]["43"].Count;
-			if ((int)j[json_index_reg][index]["43"]["00"]["00"] == -1)
+			if (all_student_number > 0 && (int)j[json_index_reg][index]["43"]["00"]["00"] == -1)
 			{
 				all_student_number = 0;
 			}
@@ -374,7 +374,7 @@ public partial class LdbGame : LDBTableBase {
 				//special ability
 				int sub_num = string.IsNullOrEmpty(j[json_index_reg][index]["43"][str_k]["02"].ToString()) ? 0 : j[json_index_reg][index]["43"][str_k]["02"].Count;
 				// This uses the same -1 sentinel rule for the abilities gained while studying.
-				if ((int)j[json_index_reg][index]["43"][str_k]["02"]["00"] == -1)
+				if (sub_num > 0 && (int)j[json_index_reg][index]["43"][str_k]["02"]["00"] == -1)
 				{
 					sub_num = 0;
 				}
@@ -434,7 +434,7 @@ public partial class LdbGame : LDBTableBase {
 			int team_color_num = string.IsNullOrEmpty(j[json_index_reg][index]["49"].ToString())?0:j[json_index_reg][index]["49"].Count;
 			// This uses the same -1 sentinel rule for team colours. Every colour read here gets
 			// type 0.
-			if ((int)j[json_index_reg][index]["49"]["00"]["00"] == -1)
+			if (team_color_num > 0 && (int)j[json_index_reg][index]["49"]["00"]["00"] == -1)
 			{
 				team_color_num = 0;
 			}

@@ -411,11 +411,12 @@ public partial class LdbGame : LDBTableBase
         win_exp_normal = win_exp;
         win_money_result = win_money;      //最終的に手に入ったお金表示用
         win_exp_result = win_exp;      //最終的に手に入ったexp表示用
-        // Raid has no stock conditions, and unlike the other modes it leaves the mission counters
-        // from ClearMissionCount and sp rates as they were.
+        // Raid has no stock conditions, and unlike the other modes it leaves the sp rates as they
+        // were.
         stocks = new Stock[0];
         stocks_normal = new Stock[0];
         ClearStock();
+        ClearMissionCount();
         is_retire = false;
         clear_time = 0;
         goal_count = 0;

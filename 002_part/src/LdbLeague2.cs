@@ -795,9 +795,10 @@ public class LdbLeague2 : LDBTableBase {
             }
             if (num_end < num) {
                 is_all_game_finish_trigger = false;
+            } else {
+                is_all_game_finish_trigger = true;
             }
         }
-        is_all_game_finish_trigger = true;
     }
 
     /// <summary>

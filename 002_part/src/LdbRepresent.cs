@@ -1713,7 +1713,7 @@ public class LdbRepresent : LDBTableBase
 		LdbEvent le = LDBManager.Instance.GetTable<LdbEvent>();
 		LdbEvent.EventInfo e_info = le.SearchEvent(LdbEvent.Event_Type.Daihyo);
 		
-		if( ((e_info.type != LdbEvent.Event_Type.Daihyo) && String.IsNullOrEmpty(represent_datas[e_info.event_id].entry_start_time)) || String.IsNullOrEmpty(represent_datas[e_info.event_id].entry_end_time))
+		if( (e_info.type != LdbEvent.Event_Type.Daihyo) || String.IsNullOrEmpty(represent_datas[e_info.event_id].entry_start_time) || String.IsNullOrEmpty(represent_datas[e_info.event_id].entry_end_time))
 		{
 			return false;
 		}
@@ -1743,7 +1743,7 @@ public class LdbRepresent : LDBTableBase
 		LdbEvent le = LDBManager.Instance.GetTable<LdbEvent>();
 		LdbEvent.EventInfo e_info = le.SearchEvent(LdbEvent.Event_Type.Daihyo);
 		
-		if( (e_info.type != LdbEvent.Event_Type.Daihyo) && String.IsNullOrEmpty(represent_datas[e_info.event_id].phases[represent_datas[e_info.event_id].phases.Length-1].end_time))
+		if( (e_info.type != LdbEvent.Event_Type.Daihyo) || String.IsNullOrEmpty(represent_datas[e_info.event_id].phases[represent_datas[e_info.event_id].phases.Length-1].end_time))
 		{
 			return false;
 		}

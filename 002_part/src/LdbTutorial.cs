@@ -215,11 +215,10 @@ public class LdbTutorial : LDBTableBase
 	public void NetworkGuideFlag(JsonData j)
 	{
 		//mobile_tutorial_flag
-		int count = j["52"].Count;
+		int count = Mathf.Min(j["52"].Count, guide_flag.Length);
 		
-		// The count comes from the server object, not from GuideMode.Max, so a server list longer
-		// than the array overflows guide_flag, and flags past the server count keep their old
-		// values.
+		// The count comes from the server object, capped at the length of guide_flag, and flags
+		// past that count keep their old values.
 		for (int ii = 0; ii < count; ii++)
 		{
 			//GuideFlagの<2桁ゼロ埋め>を作る

@@ -1941,9 +1941,9 @@ public class LdbUser : LDBTableBase
 		// An empty key is ignored, so modes with no premium data change nothing.
 		UpdateToPremiumMemberPlayerMax( j, pmpm_key );
 
-		// Experience, level, money and stock items are applied unless both the league error flag
-		// and the continue error are set.
-		if( ldb_g.league_error_flag == 0 || !is_continue_error) {
+		// Experience, level, money and stock items are applied only when neither the league error
+		// flag nor the continue error is set.
+		if( ldb_g.league_error_flag == 0 && !is_continue_error) {
 			exp = (int)j[exp_key];
 			level = (int)j[level_key];
 

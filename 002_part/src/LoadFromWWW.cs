@@ -33,12 +33,16 @@ public class LoadFromWWW : MonoBehaviour
 			// Cacheから読み込み
 			WWW www = WWW.LoadFromCacheOrDownload(_url, _version);
 			yield return www;
-			// On a cache read error the bundle stays null. No warning is shown, and the caller
-			// keeps waiting.
+			// On a cache read error a warning is shown and its delegate starts a retry.
 			if (www.error == null) 
 			{
 	        	www_assetbundle = www.assetBundle;
 			} 
+			else
+			{
+				WarningManager.Instance.SetDelegate(WarningDelegate, 0);
+				WarningManager.Instance.PopupWarning("通信エラー", "データがダウンロード\nできませんでした。", true);
+			}
 		}
 		else
 		{

@@ -52,7 +52,7 @@ public class MatchBall : MonoBehaviour
 			}
 
 		} else if(_effect.activeSelf && false == effect_enable) {
-			var particles = GetComponentsInChildren<ParticleSystem>();
+			var particles = _effect.GetComponentsInChildren<ParticleSystem>();
 			foreach (var p in particles) {
 				p.Stop();
 			}
@@ -68,7 +68,7 @@ public class MatchBall : MonoBehaviour
 				p.Play();
 			}
 		} else if (_effect_skill.activeSelf && false == effect_skill_enable) {
-			var particles = GetComponentsInChildren<ParticleSystem>();
+			var particles = _effect_skill.GetComponentsInChildren<ParticleSystem>();
 			foreach (var p in particles) {
 				p.Stop();
 			}

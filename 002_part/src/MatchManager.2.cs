@@ -510,7 +510,7 @@ public partial class MatchManager : MonoBehaviour
             {
                 for (int i = 0,max = SkillManager.GetKeymanSkillEffectNum(keyman_skill_id);i < max;i++)
                 {
-                    if (SkillManager.IsKeymanSkillTargetPlayer(side, ridx, keyman_skill_id, i, my_players, my_players))
+                    if (SkillManager.IsKeymanSkillTargetPlayer(side, ridx, keyman_skill_id, i, my_players, op_players))
                     {
                         if (SkillManager.IsKeymanSkillDefenseGaugeCondition(now_rate, keyman_skill_id, i))
                         {

@@ -890,6 +890,7 @@ public partial class MatchManager : MonoBehaviour
 		LdbTutorial lt = LDBManager.Instance.GetTable<LdbTutorial>();
 		// When the guide flag is off, the coroutine ends here without showing any messages.
 		if(!lt.GetGuideFlag(LdbTutorial.GuideMode.Game_Assho)){
+			_pauseTutorial = false;
 			yield break;
 		}
 		

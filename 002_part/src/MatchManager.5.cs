@@ -241,6 +241,7 @@ public partial class MatchManager : MonoBehaviour
             // 守備力　ここから
             float basevalue = player[playerindex].base_defense;
             basevalue = (basevalue + this.defenseCorrectAdd[(int)side, playerindex]) * this.defenseCorrectMul[(int)side, playerindex] * this.defenseRetryCorrect[(int)side, playerindex];
+            basevalue *= player[playerindex].bonus_player_defense_scale;
 
             // defense_up、defense_down、bench_up、bench_down、friend_up、friend_down、teamcolor_down 回避のみ補正強度以下になることはない
             float defense_basevalue = Mathf.Max((defence_up * defence_down + (bench_defense_up - 1.0f) + (bench_defense_down - 1.0f)) * friend_defence_up * friend_defence_down * player[playerindex].teamcolor_defense_scale, 0.01f);

@@ -466,14 +466,14 @@ public partial class MatchManager : MonoBehaviour {
 				setWeatherCorrectParameter( side, i, 14, Mathf.RoundToInt( power * 100.0f ) );
 				setWeatherCorrectParameter( side, i, 15, Mathf.RoundToInt( speed * 100.0f ) );
 
-                // The multiplier before weather is saved so that EnableWeatherCorrectOffense and
-                // EnableWeatherCorrectDefense can restore it, or rebuild it as base × weather
-                // multiplier.
-                weatherCorrectOffenseBase[side, i] = offenseCorrectMul[side, i];
+                // The multiplier before any weather is saved, at the player's first weather entry, so
+                // that EnableWeatherCorrectOffense and EnableWeatherCorrectDefense can restore it, or
+                // rebuild it as base × weather multiplier.
+                if( Mathf.Approximately(weatherCorrectOffenseMul[side, i], 1.0f) ) weatherCorrectOffenseBase[side, i] = offenseCorrectMul[side, i];
                 offenseCorrectMul[side, i] *= offense;
 				weatherCorrectOffenseMul[side, i] *= offense;
 
-                weatherCorrectDefenseBase[side, i] = defenseCorrectMul[side, i];
+                if( Mathf.Approximately(weatherCorrectDefenseMul[side, i], 1.0f) ) weatherCorrectDefenseBase[side, i] = defenseCorrectMul[side, i];
                 defenseCorrectMul[side, i] *= defence;
 				weatherCorrectDefenseMul[side, i] *= defence;
             }
@@ -577,11 +577,10 @@ public partial class MatchManager : MonoBehaviour {
     void EnableWeatherCorrectStamina(int tgtTeam, List<int> targetPlayers, bool b){
         foreach( int i in targetPlayers )
 	    {
-            // A zero rate is skipped. Disabling sets the HP decrease rate to 0, not back to any
-            // earlier value.
+            // A zero rate is skipped. Disabling sets the HP decrease rate back to the neutral 1.0.
             if( !Mathf.Approximately(weatherCorrectStanina[tgtTeam, i], 0.0f) )
             {
-                NativePluginMatchPlayer.PluginPlayer_SetDecHpRate( (TEAM_SIDE)tgtTeam, i, b ? weatherCorrectStanina[tgtTeam, i] : 0.0f );
+                NativePluginMatchPlayer.PluginPlayer_SetDecHpRate( (TEAM_SIDE)tgtTeam, i, b ? weatherCorrectStanina[tgtTeam, i] : 1.0f );
                 
             }
         }

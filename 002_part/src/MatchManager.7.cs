@@ -690,10 +690,10 @@ public partial class MatchManager : MonoBehaviour {
                         LANTEBEX.KEYMAN_SKILL_EFFECT skillEffectId = skillData.effect;
                         switch (skillEffectId) {
                             case LANTEBEX.KEYMAN_SKILL_EFFECT.HP_RECOVER:        // HP回復
-                                // The loop counter i, not the value stored in playerIndex, is
-                                // passed as the player index. effect_value is a percentage, so 30
+                                // The value stored in playerIndex is passed as the player index.
+                                // effect_value is a percentage, so 30
                                 // gives a 0.3 HP rate.
-                                NativePluginMatchPlayer.PluginPlayer_AddHpRate((LANTEBEX.TEAM_SIDE)side, i, skillData.effect_value * 0.01f);
+                                NativePluginMatchPlayer.PluginPlayer_AddHpRate((LANTEBEX.TEAM_SIDE)side, (int)playerIndex[i], skillData.effect_value * 0.01f);
                                 break;
                             default:
                                 break;

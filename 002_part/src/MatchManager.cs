@@ -677,14 +677,14 @@ public partial class MatchManager : MonoBehaviour
 	private void GetMatchClock(out int m, out int s)
 	{
 		LANTEBEX_MatchClock clock = NativeMatchPlugin.GetMatchClock();
-		m = (int)Mathf.Floor(clock.time / (float)30 / (float)60);
+		m = (int)Mathf.Floor(Mathf.Round(clock.time / (float)30) / (float)60);
 		s = (int)(Mathf.Round(clock.time / (float)30) % (float)60);
 	}
 
 	private void GetTotalClock(out int m, out int s)
 	{
 		LANTEBEX_MatchClock clock = NativeMatchPlugin.GetMatchClock();
-		m = (int)Mathf.Floor(clock.time / (float)30 / (float)60);
+		m = (int)Mathf.Floor(Mathf.Round(clock.time / (float)30) / (float)60);
 		s = (int)(Mathf.Round(clock.time / (float)30) % (float)60);
 		MATCH_PHASE phase = (MATCH_PHASE)NativeMatchPlugin.GetPhase();
 		m += (phase == MATCH_PHASE.SECOND_HALF) ? 45 : 0;
@@ -715,7 +715,7 @@ public partial class MatchManager : MonoBehaviour
 	private void GetTotalClockEx(out int m, out int s)
 	{
 		LANTEBEX_MatchClock clock = NativeMatchPlugin.GetMatchClock();
-		m = (int)Mathf.Floor(clock.time / (float)30 / (float)60);
+		m = (int)Mathf.Floor(Mathf.Round(clock.time / (float)30) / (float)60);
 		s = (int)(Mathf.Round(clock.time / (float)30) % (float)60);
 		MATCH_PHASE phase = (MATCH_PHASE)NativeMatchPlugin.GetPhase();
 		m += (phase == MATCH_PHASE.SECOND_HALF) ? first_harf_clock_m : 0;

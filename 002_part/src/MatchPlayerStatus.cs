@@ -497,7 +497,7 @@ public class MatchPlayerStatus : MonoBehaviour
 				"ChangeAlpha"
 			}));
 			yield return new WaitForSeconds(0.25f);
-			if (!this._isDispName)
+			if (this._isDispName)
 			{
 				break;
 			}

@@ -386,8 +386,8 @@ public class MatchSubstitution : MonoBehaviour
     }
 
     /// <summary>
-    /// 100 and 101 choose a bench player automatically. Any other value passes through unchecked,
-    /// and Execute then checks it only against the bench length.
+    /// 100 and 101 choose a bench player automatically. Any other value is a fixed slot, accepted
+    /// only if it is still in the pool, otherwise -1.
     /// </summary>
     private int getBench(LANTEBEX.TEAM_SIDE side, int bench, int stamen, List<int> list)
     {
@@ -398,6 +398,10 @@ public class MatchSubstitution : MonoBehaviour
         else if (bench == 101)
         {
             bench = this.getBenchDefense(side, stamen, list);
+        }
+        else if (list.Contains(bench) == false)
+        {
+            bench = -1;
         }
 
         return bench;

@@ -120,12 +120,15 @@ public class ModelManager : MonoBehaviour
 		GameObject container = CreateModel2(container_prefab, parent, pos, scale, 512);
 		// The bundle is unloaded only after Instantiate has copied the model out of it.
 		LoadABEventModel.Instance.UnloadAB();
-		// The handle may have been deleted while the download was running, since DeleteAllModel
-		// clears this table. In that case the container is still registered in modelTable, but it
-		// gets no event link.
+		// The handle may have been deleted while the download was running, by DeleteModel or by
+		// DeleteAllModel. In that case the container is deleted again instead of being linked.
 		if(eventModelTable.ContainsKey(container_prefab)){
 			eventModelTable[container_prefab] = container;
 			eventModelTableR.Add(container,container_prefab);
+		}
+		else{
+			DeleteModel(container);
+			Destroy(container);
 		}
 	}
 
@@ -272,7 +275,11 @@ public class ModelManager : MonoBehaviour
 		// real texture. The delete follows that link and removes the real entry, together with
 		// both event links, in the branch below.
 		if(eventModelTable.ContainsKey(modelTexture)){
-			DeleteModel(eventModelTable[modelTexture]);
+			if(null == eventModelTable[modelTexture]){
+				eventModelTable.Remove(modelTexture);
+			}else{
+				DeleteModel(eventModelTable[modelTexture]);
+			}
 		}
 		else if(modelTable.ContainsKey(modelTexture)){
 			// Clears the forward and reverse event links together so that neither table keeps a
@@ -295,6 +302,7 @@ public class ModelManager : MonoBehaviour
 				}
 			}
 			if(null != modelTable[modelTexture]){
+				ReleaseModelTexture(modelTable[modelTexture]);
 				Destroy(modelTable[modelTexture]);
 			}
 			modelTable.Remove(modelTexture);
@@ -308,6 +316,7 @@ public class ModelManager : MonoBehaviour
 	{
 		foreach (GameObject go in modelTable.Values) {
 			if( null != go ){
+				ReleaseModelTexture(go);
 				Destroy(go);
 			}
 		}
@@ -316,11 +325,27 @@ public class ModelManager : MonoBehaviour
 		eventModelTableR.Clear();
 	}
 
+	private void ReleaseModelTexture(GameObject model)
+	{
+		if(null == model){
+			return;
+		}
+		Camera cam = model.GetComponentInChildren<Camera>(true);
+		if(null != cam && null != cam.targetTexture){
+			RenderTexture tex = cam.targetTexture;
+			cam.targetTexture = null;
+			tex.Release();
+			Destroy(tex);
+		}
+	}
+
 	// プレビューによって指示されたアニメーションを再生する
 	public void PlayAnimation(GameObject modelTexture, string animName, WrapMode wrapMode)
 	{
 		if(eventModelTable.ContainsKey(modelTexture)){
-			PlayAnimation(eventModelTable[modelTexture], animName, wrapMode);
+			if(null != eventModelTable[modelTexture]){
+				PlayAnimation(eventModelTable[modelTexture], animName, wrapMode);
+			}
 		}
 		else if(modelTable.ContainsKey(modelTexture)){
 			modelTable[modelTexture].GetComponent<ModelController>().PlayAnimation(animName, wrapMode);
@@ -331,7 +356,9 @@ public class ModelManager : MonoBehaviour
 	public void SetPose(GameObject modelTexture, string animName, int frame)
 	{
 		if(eventModelTable.ContainsKey(modelTexture)){
-			SetPose(eventModelTable[modelTexture], animName, frame);
+			if(null != eventModelTable[modelTexture]){
+				SetPose(eventModelTable[modelTexture], animName, frame);
+			}
 		}
 		else if(modelTable.ContainsKey(modelTexture)){
 			modelTable[modelTexture].GetComponent<ModelController>().SetPose(animName, frame);

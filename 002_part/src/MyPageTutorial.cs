@@ -808,7 +808,7 @@ public class MyPageTutorial : MonoBehaviour {
 
     /// <summary>
     /// Shows the "beginner mission cleared" popup for the first beginner mission whose status is
-    /// not None. Only that one status is reset to None and persisted; the second is left for a
+    /// cleared. Only that one status is reset to None and persisted; the second is left for a
     /// later call.
     /// </summary>
     public void ShowBeginnerMissionTutorial() {
@@ -820,11 +820,11 @@ public class MyPageTutorial : MonoBehaviour {
         int mode_1_status = lu.mission_status[(int)KeyBeginnerMission.FirstMission];
         int mode_2_status = lu.mission_status[(int)KeyBeginnerMission.SecondMission];
 
-        if (mode_1_status != (int)MissionStatus.None) {
+        if (mode_1_status == (int)MissionStatus.BeginnerMissionClear) {
             lu.mission_status[(int)KeyBeginnerMission.FirstMission] = (int)MissionStatus.None;
             LdbKeyValue lkv = LDBManager.Instance.GetTable<LdbKeyValue>();
             lkv.ReplaceKeyValue(string.Format("beginner_mission_status_{0:D}", (int)KeyBeginnerMission.FirstMission), lu.mission_status[(int)KeyBeginnerMission.FirstMission].ToString());
-        } else if (mode_2_status != (int)MissionStatus.None) {
+        } else if (mode_2_status == (int)MissionStatus.BeginnerMissionClear) {
             lu.mission_status[(int)KeyBeginnerMission.SecondMission] = (int)MissionStatus.None;
             LdbKeyValue lkv = LDBManager.Instance.GetTable<LdbKeyValue>();
             lkv.ReplaceKeyValue(string.Format("beginner_mission_status_{0:D}", (int)KeyBeginnerMission.SecondMission), lu.mission_status[(int)KeyBeginnerMission.SecondMission].ToString());

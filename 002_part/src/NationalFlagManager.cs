@@ -86,12 +86,16 @@ public class NationalFlagManager : MonoBehaviour {
 			}
 			//特別ケース（外人部隊、宇宙軍など）
 			else if( (int)SPECIAL_FLAG.START >= national_flag_id && national_flag_id > (int)SPECIAL_FLAG.END ){
-				path = "Prefabs/UI_Parts/PlayerDetailPopup/national_flag/" + special_flag_tex_name[national_flag_id - (int)SPECIAL_FLAG.START];
+				path = "Prefabs/UI_Parts/PlayerDetailPopup/national_flag/" + special_flag_tex_name[(int)SPECIAL_FLAG.START - national_flag_id];
 			}
 
 			// The texture is instantiated each time so the shared material gets its own copy. Any
 			// id outside both ranges leaves path empty.
-			Texture2D nomalTex  = Instantiate((Texture2D)Resources.Load(path)) as Texture2D;
+			Texture2D loadedTex = (Texture2D)Resources.Load(path);
+			if( loadedTex == null ){
+				return;
+			}
+			Texture2D nomalTex  = Instantiate(loadedTex) as Texture2D;
 
 			UIAtlas atlas = sprite.atlas;
 			Material mat = atlas.spriteMaterial;

@@ -46,6 +46,7 @@ public class PageControl : MonoBehaviour {
 	public void	Init(int numPages)
 	{
 		this.numberOfPages		= numPages;
+		this.currentPageIndex	= 0;
 		
 		if (this.pages == null)
 		{

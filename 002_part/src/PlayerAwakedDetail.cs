@@ -675,6 +675,17 @@ public class PlayerAwakedDetail : MonoBehaviour
 		}
 
 		Destroy(twinkleEffect);
+		if(null != effectCamera)
+		{
+			Camera effect_cam = effectCamera.GetComponent<Camera>();
+			RenderTexture render_texture = (null != effect_cam) ? effect_cam.targetTexture : null;
+			if(null != render_texture)
+			{
+				effect_cam.targetTexture = null;
+				render_texture.Release();
+				Destroy(render_texture);
+			}
+		}
 		Destroy(effectCamera);
 	}
 

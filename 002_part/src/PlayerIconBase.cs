@@ -915,7 +915,7 @@ public class PlayerIconBase : MonoBehaviour
 		
 		// The switch is triggered only by the two-state def_off phase. So every tick
 		// (def_off_interval, 1.5 s) moves switch_disp_mode to its next value.
-		if( def_off_mode != mode_old_def ) {
+		if( ( is_use_def_off )&&( def_off_mode != mode_old_def ) ) {
 			SwitchDispInfo();
 		}
 		
@@ -3923,7 +3923,10 @@ public class PlayerIconBase : MonoBehaviour
 	private bool IsLevelMax( int _level )
 	{
 		int level = _level;
-		// This requires player_master_asset to be set.
+		// Without player_master_asset the level is never treated as max.
+		if( null == player_master_asset ) {
+			return false;
+		}
 		int max_level = player_master_asset.level_max;
 
 		if( level == max_level ) {

@@ -158,14 +158,15 @@ public class PlayerIconRenderTextureManager : MonoBehaviour
 		if( 0 <= _id ){
 			new_id = _id;
 		}else if( null != go_render_tex_root && null != go_icon_root ){
-			int count = list_render_tex.Count;
+			int count = list_render_tex.IndexOf( null );
+			if( count < 0 ){ count = list_render_tex.Count; }
 			
 			GameObject go = NGUITools.AddChild( go_icon_root );
 			if( null != go ){
 				// Names run from "01"; RemoveOne and SetSprite rely on this id + 1 scheme.
 				go.name = (count + 1).ToString("D2");
 				go.AddComponent<PlayerIconRenderTextureSettings>();
-				list_render_tex.Add( go );
+				if( count < list_render_tex.Count ){ list_render_tex[ count ] = go; }else{ list_render_tex.Add( go ); }
 				
 				if( null != grid ){
 					Vector3 pos	= go.transform.localPosition;
@@ -180,8 +181,7 @@ public class PlayerIconRenderTextureManager : MonoBehaviour
 					go.transform.localPosition = pos;
 				}
 				
-				// The id is the list count before adding, so after a removal a new id can match a
-				// live cell.
+				// The id is the first free list slot, so a slot emptied by a removal is reused.
 				new_id = count;
 			}
 		}
@@ -199,11 +199,12 @@ public class PlayerIconRenderTextureManager : MonoBehaviour
 		
 		string name = (_id + 1).ToString("D2");
 
-		// Cells are found by name, while the list shrinks, so later ids no longer match list
+		// Cells are found by name; the list slot is emptied so later ids keep their list
 		// positions.
 		Transform t = go_icon_root.transform.Find( name );
 		if( null != t ){
-			list_render_tex.Remove( t.gameObject );
+			int index = list_render_tex.IndexOf( t.gameObject );
+			if( 0 <= index ){ list_render_tex[ index ] = null; }
 			Destroy( t.gameObject );
 		}
 	}

@@ -497,9 +497,8 @@ public class PlayerMasterManager : MonoBehaviour
 				this.player_master_ht.Add(temp_master.player_id,Instantiate(temp_master));
 			}
 			
-			// Also set after part A alone, so is_loaded can read true while part B is still
-			// loading.
-			this.is_loaded = true;
+			// Set only once part B, the last part, has been read.
+			if( part == ASSET_PART.B ) this.is_loaded = true;
 			// アセットバンドルをアンロード.
 			this.ab.Unload( false );
 		}

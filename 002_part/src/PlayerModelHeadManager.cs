@@ -80,6 +80,7 @@ public class PlayerModelHeadManager : MonoBehaviour
       hair_model.transform.parent = _parent.transform;
       hair_model.transform.localPosition = Vector3.zero;
       hair_model.transform.localRotation = Quaternion.identity;
+      hair_model.transform.localScale = Vector3.one;
 
       SetHair( _parent, hair_id, color_id );
       SetFace( _parent, _player_master_id );

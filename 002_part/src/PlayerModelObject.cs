@@ -50,9 +50,8 @@ public class PlayerModelObject : MonoBehaviour
               modelTexChanger.SetTextures( texs, 1 );
             }
  
-            // Transform.Find returns null when the node is missing, so .gameObject throws before
-            // the null check is reached.
-            GameObject arrowBall = player.transform.Find( "arrow_ball" ).gameObject;
+            // Transform.Find returns null when the node is missing.
+            GameObject arrowBall = player.transform.Find( "arrow_ball" ) != null ? player.transform.Find( "arrow_ball" ).gameObject : null;
             if( null != arrowBall )
             {
               arrowBall.SetActive( false );
@@ -78,7 +77,7 @@ public class PlayerModelObject : MonoBehaviour
 
     // This runs even when player_master is null, using whatever headRoot is already assigned.
     if (headRoot.transform.childCount > 0) {
-      Transform child = headRoot.transform.GetChild(0);
+      Transform child = headRoot.transform.GetChild(headRoot.transform.childCount - 1);
       child.localScale = Vector3.one;
       child.gameObject.layer = gameObject.layer;
 

@@ -201,6 +201,7 @@ public class PlayerModelTextureManager : MonoBehaviour
 	{
 		bool need_unload_spike = false;
 		bool need_unload_skins = false;
+		bool[] loaded_skins = new bool[tex_names_hand.Length];
 
 		PlayerModelTextureConfigManager.S_PRESET_DATA table_data = PlayerModelTextureConfigManager.Instance.GetData( _uni_preset_id, _uni_home_or_away, _uni_col_type );
 
@@ -217,7 +218,7 @@ public class PlayerModelTextureManager : MonoBehaviour
 			for (int i=0; i<skin_texes.Length; ++i)
 			{
 				skin_texes[i] = Resources.Load("Prefabs/Model/PlayerTextures/Skin/"+tex_names_hand[i]) as Texture2D;
-				need_unload_skins = true;
+				need_unload_skins = loaded_skins[i] = true;
 			}
 		}
 		else
@@ -227,7 +228,7 @@ public class PlayerModelTextureManager : MonoBehaviour
 				if (null == skin_texes[i] )
 				{
 					skin_texes[i] = Resources.Load("Prefabs/Model/PlayerTextures/Skin/"+tex_names_hand[i]) as Texture2D;
-					need_unload_skins = true;
+					need_unload_skins = loaded_skins[i] = true;
 				}
 			}
 		}
@@ -349,7 +350,10 @@ public class PlayerModelTextureManager : MonoBehaviour
 			{
 				for (int i=0; i<skin_texes.Length; ++i)
 				{
-					Resources.UnloadAsset(skin_texes[i]);
+					if (loaded_skins[i])
+					{
+						Resources.UnloadAsset(skin_texes[i]);
+					}
 				}
 			}
 		}

@@ -143,12 +143,12 @@ public class PlayerPlateManager : MonoBehaviour
 			{
 				for (int i = 0; i < stockCounts.Count; i++)
 				{
-					// This reads stocks at i + stockCounts[i] - 1, so stocks must be long enough
-					// for every count; for example, i=2 with count 3 reads stocks[4].
-					stockListIndex = i + stockCounts[i] - 1;
+					// This reads the last stock of each entry's run, so stocks must hold
+					// stockCounts[i] items per entry; for example, counts 2 and 3 read stocks[1] and stocks[4].
+					stockListIndex += stockCounts[i];
 					// AddStock inserts at the front, so the last pair added here ends up first in
 					// stockList.
-					AddStock(stocks[stockListIndex], stockCounts[i]);
+					AddStock(stocks[stockListIndex - 1], stockCounts[i]);
 				}
 			}
 
@@ -216,11 +216,10 @@ public class PlayerPlateManager : MonoBehaviour
 		int index = 0;
 		if (stockList != null)
 		{
-			// This index is into the raw stockList, not the deduplicated icon order, so it can
-			// differ from the icon slot when duplicates appear earlier.
-			index = IsOverlapStocks(stock);
+			// This index is into the deduplicated icon order, matching the icon slots.
+			index = GetIconIndex(stock);
 			ret = icons[0];
-			if (index >= 0)
+			if (index >= 0 && index < icons.Length)
 			{
 				ret = icons[index];
 			}
@@ -228,13 +227,22 @@ public class PlayerPlateManager : MonoBehaviour
 		return ret;
 	}
 
+	private int GetIconIndex(LdbGame.Stock stock)
+	{
+		List<LdbGame.Stock> distinctStocks = new List<LdbGame.Stock>(stockList);
+		distinctStocks.Reverse();
+		distinctStocks = distinctStocks.Distinct(new StockComparer()).ToList();
+		distinctStocks.Reverse();
+		return distinctStocks.FindIndex(s => s.type == stock.type && s.param == stock.param);
+	}
+
 	public GameObject GetTargetObject(LdbGame.Stock stock)
 	{
 		List<LdbGame.Stock> afterStockList = new List<LdbGame.Stock>(stockList);
 		// Reverse, then Distinct, then Reverse keeps the first occurrence order of the
-		// newest-first list. Here default equality is used, not StockComparer.
+		// newest-first list. Here StockComparer is used, as for the icons.
 		afterStockList.Reverse();
-		afterStockList = afterStockList.Distinct().ToList();
+		afterStockList = afterStockList.Distinct(new StockComparer()).ToList();
 		afterStockList.Reverse();
 		
 		int index = -1;
@@ -252,7 +260,10 @@ public class PlayerPlateManager : MonoBehaviour
 			}
 
 			// 格納データと略語が一致したので、転送先のアイコンを返す
-			return icons[index];
+			if (index < icons.Length)
+			{
+				return icons[index];
+			}
 		}
 
 		// ここに来てたらインデックスの問題
@@ -452,7 +463,11 @@ public class PlayerPlateManager : MonoBehaviour
 		int index = 0;
 		foreach(LdbGame.Stock stock in distinctStocks)
 		{
-			// index is not bounded by icons.Length here, unlike in _appdateIcon.
+			// index is bounded by icons.Length here, as in _appdateIcon.
+			if (index >= icons.Length)
+			{
+				break;
+			}
 			Transform stockCountNum = icons[index].transform.Find("StockNum");
 			if( stockCountNum != null )
 			{

@@ -64,15 +64,16 @@ public class PlayerScoreInfo : MonoBehaviour
 		// If a digit child is missing, no score is drawn, though the number object stays active.
 		if(child_int != null && child_dec != null && child_point != null)
 		{
+			int tenths = Mathf.RoundToInt(score * 10);
 			child_int.SendMessage("Init");
-			child_int.SendMessage("SetNumber", (int)score);
+			child_int.SendMessage("SetNumber", tenths / 10);
 			
 			child_dec.SendMessage("Init");
 			// Only one decimal is shown: 7.46 gives 7 and a rounded 0.46*10 = 5, so "7.5". A
-			// fraction of .95 or more rounds to 10.
-			child_dec.SendMessage("SetNumber", Mathf.RoundToInt((score - Mathf.Floor(score)) * 10));
+			// fraction of .95 or more carries into the integer.
+			child_dec.SendMessage("SetNumber", tenths % 10);
 			//スコア＝MAXの場合は１の位を左に
-			if(score >= SCORE_MAX)
+			if(tenths >= SCORE_MAX * 10)
 			{
 				child_int.localPosition = new Vector3(-20, child_int.localPosition.y, child_int.localPosition.z);
 				child_point.localPosition = new Vector3(5, child_point.localPosition.y, child_point.localPosition.z);

@@ -215,10 +215,12 @@ public class PlayerSelectionViewController : MonoBehaviour {
                 ikusei_material_disp_index = (ikusei_material_disp_index + 1) % ikusei_material_indexes.Count;
             }
 
-            // No null check here unlike the other views; ALL is drawn white and any active
-            // condition yellow.
-            view_other.SetItem(other_disp_index, (view_other.Items[other_disp_index] == "ＡＬＬ" ? "[FFFFFF]" : "[FFFF00]"));
-            other_disp_index = (other_disp_index + 1) % view_other.Items.Length;
+            // ALL is drawn white and any active condition yellow.
+            if (view_other != null)
+            {
+                view_other.SetItem(other_disp_index, (view_other.Items[other_disp_index] == "ＡＬＬ" ? "[FFFFFF]" : "[FFFF00]"));
+                other_disp_index = (other_disp_index + 1) % view_other.Items.Length;
+            }
 
             // 時間初期化.
             disp_timer = 0;

@@ -53,9 +53,9 @@ public class PlayerStockEffectManager : PanelManagerBase
 							ts.Reset();
 							
 							tp.from = goFigure.transform.localPosition;
-							// Target is converted into the figure's own local space, the space
+							// Target is converted into the figure's parent space, the space
 							// TweenPosition animates in.
-							tp.to = goFigure.transform.InverseTransformPoint(mGoTarget.transform.position);
+							tp.to = (null != goFigure.transform.parent) ? goFigure.transform.parent.InverseTransformPoint(mGoTarget.transform.position) : mGoTarget.transform.position;
 							ts.from = goFigure.transform.localScale;
 							// Shrinks to one tenth in x and y so the figure appears to drop into
 							// the box.
@@ -109,9 +109,8 @@ public class PlayerStockEffectManager : PanelManagerBase
 					mGoMask.SetActive(false);
 				}
 
-				// The loop stops before UR, so a UR effect object is never toggled here or in
-				// StartStockEffect.
-				for(UICommon.E_RARITY eRare = UICommon.E_RARITY.NORMAL; eRare < UICommon.E_RARITY.UR; eRare++ )
+				// The loop runs through UR, so every rarity's effect object is switched off here.
+				for(UICommon.E_RARITY eRare = UICommon.E_RARITY.NORMAL; eRare <= UICommon.E_RARITY.UR; eRare++ )
 				{
 					mGoEffect[Convert.ToInt32(eRare)].SetActive(false);
 				}
@@ -138,7 +137,7 @@ public class PlayerStockEffectManager : PanelManagerBase
 			mGoMask.SetActive(true);
 		}
 
-		for( UICommon.E_RARITY eRare = UICommon.E_RARITY.NORMAL; eRare < UICommon.E_RARITY.UR; eRare++ )
+		for( UICommon.E_RARITY eRare = UICommon.E_RARITY.NORMAL; eRare <= UICommon.E_RARITY.UR; eRare++ )
 		{
 			if( eRare == mRarity )
 			{

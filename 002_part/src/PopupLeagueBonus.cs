@@ -43,9 +43,10 @@ public class PopupLeagueBonus : MonoBehaviour
 	/// </summary>
 	private void ShowBonusGuide()
 	{
-		// Reloads the rewards only before the first reward has been narrated; once the counter has
-		// advanced the array must stay the one it indexes into.
-		if (rewardCounter == 0) SetRewards();
+		// Each guide starts from the first reward, with the rewards reloaded before narration
+		// begins; while it runs the array must stay the one the counter indexes into.
+		rewardCounter = 0;
+		SetRewards();
 
 		// Queues one narration click per reward whose type is not INVALID (-1), so the number of
 		// GotABonusItem calls equals the number of real rewards.

@@ -103,7 +103,8 @@ public class RepresentRankingContents : MonoBehaviour {
                     {
                         // The own row goes in just before the first adversary ranked at or below
                         // it, which keeps the list in rank order; Contains stops a second insert.
-                        if (represent.represent_datas[eventId].order <= data.order && !target_list.Contains(me))
+                        // An own rank of -1 is out of rank, so that row is left for the end.
+                        if (represent.represent_datas[eventId].order != -1 && represent.represent_datas[eventId].order <= data.order && !target_list.Contains(me))
                         {
                             // 最初にlistに自分を入れると自分が2個はいっちゃう
                             target_list.Add(me);
@@ -151,13 +152,13 @@ public class RepresentRankingContents : MonoBehaviour {
         }
 
 		bool is_add_line = false;
-        // Walks from the bottom row up, so the first row found within border_rank is the lowest
+        // Walks from the bottom row up, so the first ranked row found within border_rank is the lowest
         // promoted one and the line goes just under it.
         for (int i = target_list.Count - 1; i >= 0; i--)
         {
             var info = target_list[i];
             // 昇格の境界線
-			if (!is_add_line && !isAllUnable && info["order"] <= phase.border_rank)
+			if (!is_add_line && !isAllUnable && info["order"] != -1 && info["order"] <= phase.border_rank)
 			{
                 borderLine.SetActive(true);
 

@@ -679,7 +679,8 @@ public class ResultWin1 : SeqBase
 
 			WarningManager.Instance.PopupWarningWithoutUserID("対抗戦集計中", "本日の対抗戦は終了しました。" + "\n" + "集計完了までお待ち下さい。" + "\n" + "\n" + "対抗戦TOP画面に戻ります。", true );
 
-			while( ok ) yield return null;
+			while( !ok ) yield return null;
+			yield break;
 		}
 
 		// 画面遷移

@@ -217,6 +217,7 @@ public class ResultWinPointContents : MonoBehaviour
 		
 		int nextRewardIndex = 0;
 		LdbLeague2.Reward nextReward = GetNextReward(ll2.before_league_id, (int)winPoint, out nextRewardIndex);
+		bool rewardsDone = false;
 		
 		int gaugeEnd = (int)winPoint + getWinPoint;
 		// Clamped to 0..winPointMax, e.g. 90 + 30 with a max of 100 ends at 100.
@@ -248,7 +249,7 @@ public class ResultWinPointContents : MonoBehaviour
 				yield return null;
 				
 				// リワード演出チェック
-				if (winPoint >= nextReward.win_point)
+				if (!rewardsDone && winPoint >= nextReward.win_point)
 				{
 					foreach (LdbLeague2.GetReward gr in ll2.get_reward)
 					{
@@ -282,7 +283,9 @@ public class ResultWinPointContents : MonoBehaviour
 					}
 					
 					// 次のリワードを取得しておく
-					nextReward = GetNextReward(ll2.before_league_id, nextReward.win_point, out nextRewardIndex);
+					int lastWinPoint = nextReward.win_point;
+					nextReward = GetNextReward(ll2.before_league_id, lastWinPoint, out nextRewardIndex);
+					rewardsDone = nextReward.win_point <= lastWinPoint;
 				}
 				
 				// 最大値に達していたら昇格バナー

@@ -187,15 +187,17 @@ public class seq_select_tactical_skill_popup : seq_tactical_skill_popup_base
 			// 使用中のスロットか
 			if (0 <= slotIndex || 0 <= exSlotIndex)
 			{	// 使用中の場合、選択したスキルにスロット番号を設定
-				// When the skill is in both lists, the regular slot wins. Only the slot number is
-				// taken here; is_ex_slots keeps the value from Init.
+				// When the skill is in both lists, the regular slot wins. The slot number and the
+				// list it belongs to are both taken here.
 				if (0 <= slotIndex)
 				{
 					selected_slot_number = slotIndex + 1;
+					is_ex_slots = false;
 				}
 				else
 				{
 					selected_slot_number = exSlotIndex + 1;
+					is_ex_slots = true;
 				}
 				skill_panels[target_skill_panel_index].ShowSelectFrame(true, UI_DP_MaskWindowController.E_COPY_TARGET.DST);
 

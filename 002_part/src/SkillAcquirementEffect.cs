@@ -360,6 +360,7 @@ public class SkillAcquirementEffect : MonoBehaviour {
 
 	private IEnumerator _misanga_action(int[] partnerPlayerIds)
 	{
+		while( contents3d == null ) yield return null;
 		contents3d.auraEffect.SetActive( false );
 
 		// This snaps the fade to fully opaque at once, so the models can be set up out of sight

@@ -535,9 +535,9 @@ public class SkillPanelBanner : MonoBehaviour
         isMoving = true;
 
         float change = Mathf.Abs(transform.localPosition.x - dragStartPos.x);
-        // Swipes of at least 100 but under 550 units go to the next nearest banner; shorter or
-        // near-full-page moves go to the closest.
-        Recenter(change >= DRAG_SCROLL_DISTANCE && change < (screenWidth - DRAG_SCROLL_DISTANCE));
+        // Swipes of at least 100 units but under half a page go to the next nearest banner; shorter
+        // or longer moves go to the closest.
+        Recenter(change >= DRAG_SCROLL_DISTANCE && change < (screenWidth * 0.5f));
     }
 
     //

@@ -354,7 +354,7 @@ public class SkillSyuutoku_Popup : MonoBehaviour
 			{
 				List<long> planDelete = new List<long>();
 				List<long> planInsert = new List<long>();
-				planInsert.Add(basePlayerAfterIkusei.player_mng_id);
+				planInsert.Add(basePlayerBeforeIkusei.player_mng_id);
 
 				ikbTeamPanel.ReLoadTeamMembers(planDelete, planInsert, true);
 
@@ -365,7 +365,7 @@ public class SkillSyuutoku_Popup : MonoBehaviour
 					label_percentage.text = percentage_now.ToString("d");
 				}
 
-				ikbTeamPanel.SetIconMask(false, basePlayerAfterIkusei.player_mng_id);
+				ikbTeamPanel.SetIconMask(false, basePlayerBeforeIkusei.player_mng_id);
 			}
 			UpdateCost();
 

@@ -169,7 +169,7 @@ public class SlideViewPanelController : MonoBehaviour {
         //1フレーム経過する前に座標を合わせるので、変わった分の座標をdragStartPosの座標に足しておく
         Vector3 dragStartDis = transform.localPosition - dragStartPos;
         transform.localPosition = new Vector3(newLocalX, transform.localPosition.y, transform.localPosition.z);
-        dragStartPos = transform.localPosition + dragStartDis;
+        dragStartPos = transform.localPosition - dragStartDis;
 
         uiPanel.clipRange = new Vector4(-transform.localPosition.x, uiPanel.clipRange.y, uiPanel.clipRange.z, uiPanel.clipRange.w);
     }

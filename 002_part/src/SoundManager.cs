@@ -299,6 +299,8 @@ public class SoundManager : MonoBehaviour {
             if (!is_other_music_playing)
             {
                 bgm.Stop();
+                bgm_title.Stop();
+                bgm_tuto.Stop();
                 if (bgm_id == BgmId.Title)
                 {
                     bgm_title.Play(0);
@@ -747,11 +749,15 @@ public class SoundManager : MonoBehaviour {
 
     private static bool OtherAudioIsPlaying()
     {
+#if !UNITY_ANDROID || UNITY_EDITOR
+        return false;
+#else
         var clazz = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         var activity = clazz.GetStatic<AndroidJavaObject>("currentActivity");
         var context = activity.Call<AndroidJavaObject>("getApplicationContext");
         var audioManager = context.Call<AndroidJavaObject>("getSystemService", new object[] { "audio" });
         return audioManager.Call<bool>("isMusicActive");
+#endif
     }
 
     //-----------------------------------------------------------
@@ -769,7 +775,7 @@ public class SoundManager : MonoBehaviour {
         uwr.downloadHandler = new FileDownloadHandler(save_path + file_name, download_buffer);
         yield return uwr.Send();
 
-        if (uwr.isError)
+        if (uwr.isError || uwr.responseCode >= 400)
         {
             //失敗したファイルを作ったなら削除する
             deleteCashedFile(file_name, save_path);

@@ -12,7 +12,7 @@ public class StageSelectTutorialFrameGenerator : ObjectGenerator
         GameObject target = GetComponent<WorldtourAreaSelect>().GetFrameTargetBanner();
         instance.transform.position      = target.transform.position;
         instance.transform.Find("Sprite").localScale = new Vector3(590,200,1);
-        // This replaces the copied world position with the local offset (3,-3,-5).
-        instance.transform.localPosition = new Vector3(3,-3,-5);
+        // This shifts the copied banner position by the local offset (3,-3,-5).
+        instance.transform.localPosition += new Vector3(3,-3,-5);
     }
 }

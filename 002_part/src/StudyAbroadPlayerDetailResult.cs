@@ -101,7 +101,7 @@ public class StudyAbroadPlayerDetailResult : SeqPopup
 			int studiedRate = ( int )LdbGame.addStudiedRate( ( true == _category_my ) ? mp.player_id : ( int )_player_id );
 			this.parameters.Init(dummyParams , this.is_gk , studiedRate);
 		}
-		if( 0 != _study_param.get_ability_id.Length )
+		if( null != _study_param.get_ability_id && 0 != _study_param.get_ability_id.Length )
 		{
 			// Added from last to first, but each panel is placed by its index. The on-screen order
 			// is therefore still by index.

@@ -335,6 +335,7 @@ public class StudyAbroadTop : SeqBase
 		}
 
 		currentSlot = no;
+		isOpenEnable = false;
 		
 		GameObject ppy = SequenceManager.Instance.OpenPopupFromSeqBase(
 			"ui_popup_message_yesno", new Vector3(0, 0, -20), this

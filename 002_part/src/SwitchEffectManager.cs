@@ -178,9 +178,11 @@ public class SwitchEffectManager : MonoBehaviour
 			}
 		}
 
-		// With nothing to remove, the completion callback fires straight away.
-		if (obj_list[array_out_mode].Count == 0)
+		// With nothing left to move, the completion callback fires straight away.
+		if (comp_counter_out >= obj_list[array_out_mode].Count)
 		{
+			obj_list[array_out_mode].Clear();
+
 			if (comp_out_func != null)
 			{
 				comp_out_func();

@@ -143,7 +143,9 @@ public class TodaysMatchBanner : Banner {
 		int dayOfWeek = LDBManager.Instance.GetTable <LdbLeagueInfo> ().Dayofweek;
 		int selectedDay = TodaysMatchUIController.selectedDay;
 
-		GameObject statusIcon = transform.Find("StatusIcon").gameObject;
+		Transform statusIconTransform = transform.Find("StatusIcon");
+		if (statusIconTransform == null) return;
+		GameObject statusIcon = statusIconTransform.gameObject;
 
 		// Shows not-yet for unplayed matches on any day but today, and for every banner while
 		// records are being calculated.

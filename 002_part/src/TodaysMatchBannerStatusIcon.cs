@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps one child icon by destroying the other. The INVALID type destroys the whole icon.
+/// Keeps one child icon by hiding the other. The INVALID type destroys the whole icon.
 /// </summary>
 public class TodaysMatchBannerStatusIcon : MonoBehaviour {
 	public enum IconType {
@@ -13,10 +13,12 @@ public class TodaysMatchBannerStatusIcon : MonoBehaviour {
 	private void SetIcon(IconType type) {
 		switch(type) {
 		case IconType.NotYet:
-			if (transform.Find("Timelimit") != null) 	Destroy(transform.Find("Timelimit").gameObject);
+			if (transform.Find("Timelimit") != null) 	transform.Find("Timelimit").gameObject.SetActive(false);
+			if (transform.Find("NotYet") != null)	transform.Find("NotYet").gameObject.SetActive(true);
 			break;
 		case IconType.Timelimit:
-			if (transform.Find("NotYet") != null)	Destroy(transform.Find("NotYet").gameObject);
+			if (transform.Find("NotYet") != null)	transform.Find("NotYet").gameObject.SetActive(false);
+			if (transform.Find("Timelimit") != null)	transform.Find("Timelimit").gameObject.SetActive(true);
 			break;
 		default:
 			Destroy (gameObject);

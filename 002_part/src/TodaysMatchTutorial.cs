@@ -83,8 +83,8 @@ public class TodaysMatchTutorial : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sets the frame's world position first, then a local z of -5, so the frame ends up at its
-	/// parent's origin, 5 units in front.
+	/// Sets the frame's world position first, then a local z of -5, so the frame ends up over the
+	/// target banner, 5 units in front.
 	/// </summary>
 	private void Finalize() {
 		GameObject framePrefab = (GameObject)Resources.Load ("Prefabs/UI_Parts/Tutorial/Frame");
@@ -93,7 +93,7 @@ public class TodaysMatchTutorial : MonoBehaviour {
 
 		GameObject banner = GetComponent<TodaysMatchAdversaryBannerGenerator>().GetFrameTargetBanner();
 		frame.transform.position = banner.transform.position;
-		frame.transform.localPosition = new Vector3(0f, 0f, -5f);
+		frame.transform.localPosition = new Vector3(frame.transform.localPosition.x, frame.transform.localPosition.y, -5f);
 		// BannerIndicator keeps the targeted banner, so that banner stays referenced after the
 		// frame is placed.
 		frame.GetComponent<BannerIndicator>().targetBanner = banner;

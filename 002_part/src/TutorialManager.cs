@@ -449,7 +449,12 @@ public class TutorialManager : Singleton<TutorialManager>
     {
         SetGrayout();
         grayout.GetComponent<UISprite>().enabled = false;
+        grayout.GetComponent<UIButtonMessage>().enabled = false;
         yield return new WaitForSeconds(2);
+        if(grayout != null)
+        {
+            grayout.GetComponent<UIButtonMessage>().enabled = true;
+        }
 
         Instance.OnClick();
     }

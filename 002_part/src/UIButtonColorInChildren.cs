@@ -64,14 +64,17 @@ public class UIButtonColorInChildren : MonoBehaviour
 		if (mStarted && tweenTarget != null)
 		{
 			TweenColor[] tweens = tweenTarget.GetComponentsInChildren<TweenColor>();
-			// Tween colors are restored only when their count matches the cached color count,
-			// since pairing is by index.
+			// Tween colors are restored only when their count matches the cached color count;
+			// each tween is taken from its own cached widget.
 			if (tweens != null && tweens.Length == colors.Length)
 			{
-				for (int i = 0 ; i < tweens.Length ; ++i)
+				for (int i = 0 ; i < widgets.Length ; ++i)
 				{
-					tweens[i].color = colors[i];
-					tweens[i].enabled = false;
+					TweenColor tween = widgets[i].GetComponent<TweenColor>();
+					if (tween == null || colors[i] == Color.clear)
+						continue;
+					tween.color = colors[i];
+					tween.enabled = false;
 				}
 			}
 		}

@@ -28,12 +28,9 @@ public class UISpriteVC : UISprite
         //-----------------------------------------------
         //vcol に指定された色をセットする
         //-----------------------------------------------
-		cols.Clear();
-        // vcol must hold at least VC_NUM entries, or this throws. The four colours are set before
-        // the fill so every fill type draws with them.
-        for( int i = 0 ; i < VC_NUM ; i++ ) {
-		    cols.Add(vcol[i]);
-        }
+		int offset = cols.size;
+        // vcol must hold at least VC_NUM entries, or this throws. The four colours are set after
+        // the fill on each quad's corners so every fill type draws with them.
 
 		// Apart from the colours, each case does the same fill as a plain UISprite.
 		switch (type)
@@ -54,6 +51,10 @@ public class UISpriteVC : UISprite
 			TiledFill(verts, uvs, cols);
 			break;
 		}
+
+        for( int i = offset ; i < cols.size ; i++ ) {
+		    cols.buffer[i] = vcol[(i - offset) % VC_NUM];
+        }
 	}
 
 	#endregion

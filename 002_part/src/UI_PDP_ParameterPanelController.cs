@@ -461,11 +461,14 @@ public class UI_PDP_ParameterPanelController : MonoBehaviour
 
 						if( null != label_value_R )
 						{
-							// Only the zero case is handled here, so a nonzero num_R leaves
-							// whatever text the label already had.
+							// A zero bonus is hidden; a nonzero one is shown with its sign.
 							if( 0 == num_R )
 							{
 								label_value_R.text = "";
+							}
+							else
+							{
+								label_value_R.text = (( 0 <= num_R ) ? "+" : "-") + Mathf.Abs(num_R).ToString("D");
 							}
 						}
 

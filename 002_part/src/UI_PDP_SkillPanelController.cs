@@ -373,6 +373,7 @@ public class UI_PDP_SkillPanelController : MonoBehaviour
 				}
 				if(null != label_level)
 				{
+					label_level.gameObject.SetActive(true);
 		            // Level meanings: 0 or above is shown as a number, or as a red "MAX" once it
 		            // reaches _level_max. -2 hides only the label. Any other negative value shows
 		            // a grey "Lv.-".
@@ -412,6 +413,7 @@ public class UI_PDP_SkillPanelController : MonoBehaviour
 			// showing a wrong sprite.
 			if(0 <= _icon_id && UI_skill_datas.icon_sp_name.Length > _icon_id)
 			{
+				sp_icon.gameObject.SetActive(true);
 				sp_icon.spriteName = UI_skill_datas.icon_sp_name[_icon_id];
 				sp_icon.MakePixelPerfect();
 			}

@@ -159,8 +159,9 @@ public class UI_PDP_Utils
 	{
 		if( null != _parent )
 		{
-			foreach( Transform tr in _parent.transform ) 
+			for (int i = _parent.transform.childCount - 1; i >= 0 ; i--)
 			{
+				Transform tr = _parent.transform.GetChild(i);
 				if( _destroy_immediate == true)
 				{
 					Object.DestroyImmediate(tr.gameObject);

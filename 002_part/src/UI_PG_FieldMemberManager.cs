@@ -435,6 +435,9 @@ public class UI_PG_FieldMemberManager : MonoBehaviour
 				// keyman value of 3 gives -1, which becomes VeryGood. This needs game_players to
 				// hold an entry for every starter slot.
 				game_players[loop].condition = (MatchPlayerCondition.Condition)(2 - (int)game_players[loop].conditionByKeyman);
+				if (this.is_my_team && _order == E_SKILL_EFFECT_ORDER.DEFAULT) {
+					game_players[loop].condition -= GetSpecialPlayerConditionUpValue(game_players[loop].player_id);
+				}
 				if (game_players[loop].condition < 0) {
 					game_players[loop].condition = MatchPlayerCondition.Condition.VeryGood;
 				} else if (game_players[loop].condition > MatchPlayerCondition.Condition.VeryBad) {
@@ -468,7 +471,7 @@ public class UI_PG_FieldMemberManager : MonoBehaviour
 		bool is_double_res = true;
 		float width = (field_width / 2.0f);
 		float height = (field_height / 2.0f);
-		if (this.go_root.name == "ui_pre_game(Clone)") {
+		if (null != this.go_root && this.go_root.name == "ui_pre_game(Clone)") {
 			is_double_res = false;
 			width = 370.0f/2.0f;
 			height = 410.0f/2.0f;
@@ -493,7 +496,9 @@ public class UI_PG_FieldMemberManager : MonoBehaviour
 	{
 		Dictionary<int,float>	ys = new Dictionary<int, float>();
 		for (int loop = 0; loop < go_member.Length; ++loop) {
-			ys[loop] = go_member[loop].transform.localPosition.y;
+			if (null != go_member[loop]) {
+				ys[loop] = go_member[loop].transform.localPosition.y;
+			}
 		}
 
 		List<KeyValuePair<int,float>> list = new List<KeyValuePair<int, float>>(ys);

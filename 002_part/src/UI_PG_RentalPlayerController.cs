@@ -75,7 +75,7 @@ public class UI_PG_RentalPlayerController : UI_PG_MemberControllerBase
 		//IDを取得
 		long rental_player_id = UI_get_comm_datas.GetRentalPlayerId( false );
 
-		click_collider = this.transform.GetComponentInChildren<PLayerIconCollider>();
+		click_collider = this.transform.GetComponentInChildren<PLayerIconCollider>( true );
 		// A negative rental id means no helper player is set; only ids of 0 or more build an icon.
 		if( 0 <= rental_player_id ) {
 			// Forced to true, so the render-texture path is the one taken and the player_icon_ctrl
@@ -123,6 +123,7 @@ public class UI_PG_RentalPlayerController : UI_PG_MemberControllerBase
 			if( null != click_collider ) {
 				// The flags differ from the role slots: the fourth argument is true here and false
 				// in UI_PG_RollController.
+				click_collider.gameObject.SetActive( true );
 				click_collider.Init( rental_player_id, this.gameObject, true, true, true, true, is_for_render_texture );
 			}
 		}

@@ -52,7 +52,7 @@ public class UI_PG_WarningManager : sub_seq_PG_base {
   public void Init( GameObject _msg_receiver ) {
 
 	//MsgReceiverが渡された場合はtimer_intervalの時間経過でTweenFinish完了メッセージを送る
-	this.message_receiver	= null;
+	this.message_receiver	= _msg_receiver;
 
 	this.is_use_timer = true;
 	this.timer_interval = 3.0f;

@@ -398,8 +398,8 @@ public class UI_PRP_MemberPanelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reset destroys the built icons and reloads the ids. gos_parents is not rebuilt, so a changed
-    /// player count leaves the parents out of step with the ids.
+    /// Reset destroys the built icons and reloads the ids. Once Init has run, the parents and the
+    /// coroutine are rebuilt so they match the new player count.
     /// </summary>
     protected void Reset()
     {
@@ -423,9 +423,28 @@ public class UI_PRP_MemberPanelManager : MonoBehaviour
         // ボタンの生成ポイント.
         this.gos_icon_root = null ;
 
+        // 親と枠を作り直すため、古い親を外して削除する.
+        bool was_initialized = ( null != this.gos_parents );
+        if( was_initialized )
+        {
+            this.StopCoroutine( "DispBannerControll" );
+            for( int i = 0; i < this.gos_parents.Length; i++ )
+            {
+                if( null != this.gos_parents[i] )
+                {
+                    this.gos_parents[i].transform.parent = null;
+                    UnityEngine.Object.Destroy(this.gos_parents[i]);
+                }
+            }
+        }
+
         this.player_ids.Clear();
         this.player_ids.AddRange(this.GetAllPLayerIds());
         this.gos_icon_root = new GameObject[this.player_ids.Count];
+        if( was_initialized )
+        {
+            this.Init();
+        }
     
         // This forces the running coroutine to rebuild visible rows on its next pass.
         this.old_disp_top_line = -1;

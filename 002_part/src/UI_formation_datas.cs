@@ -85,7 +85,7 @@ public class UI_formation_datas : MonoBehaviour {
 		DF,
 		MF,
 		FW,
-		MAX = 1
+		MAX
 	}
 	//! ポジション別区分
 	public enum E_AREA

@@ -481,10 +481,11 @@ public partial class UI_get_comm_datas : MonoBehaviour
                         break;
                     }
                     int bench_deck_id = table.op_plan.data[i].player[j].bench_deck_ids;
-                    // Unlike the other overload, this rival bench check does not test that
-                    // op_bench_players is non-empty before indexing it.
+                    // This rival bench check tests that op_bench_players is long enough before
+                    // indexing it.
                     if ((0 <= bench_deck_id)
                     && (4 >= bench_deck_id)
+                    && (bench_deck_id < table.op_bench_players.Length)
                     && (_player_id == table.op_bench_players[bench_deck_id].player_id))
                     {
                         ret = true;

@@ -884,7 +884,7 @@ public partial class UI_get_comm_datas : MonoBehaviour {
                         // player has 300+20 and the new one has 310+15, the new one (325) replaces
                         // the kept one (320). Ties keep the earlier player.
                         int sameNameIndex = PlayerMasterManager.GetIndexListContainSameName(name_ls, pm_name);
-                        if (0 <= sameNameIndex)
+                        if (0 <= sameNameIndex && (null == _exclude_positions || 0 > System.Array.IndexOf(_exclude_positions, (E_PLAYER_POSITION)playerMasterAsset.position)))
                         {
                             LdbMyPlayer.MyPlayer targetPlayer = ldbMyPlayer.GetPlayerByMngId(_list_all[sameNameIndex]);
                             LdbMyPlayer.MyPlayer tmpPlayer = ldbMyPlayer.GetPlayerByMngId(holdPlayerIdList[i]);
@@ -893,8 +893,8 @@ public partial class UI_get_comm_datas : MonoBehaviour {
                             int targetTotal = System.Convert.ToInt32(get_my_player_data(_list_all[sameNameIndex], PLAYER_DATA_INDEX.PARAM_TOTAL, false)) + get_player_studyParamTotal(targetPlayer);
                             int tmpTotal = System.Convert.ToInt32(get_my_player_data(holdPlayerIdList[i], PLAYER_DATA_INDEX.PARAM_TOTAL, false)) + get_player_studyParamTotal(tmpPlayer);
 
-                            // Exclusion positions are not rechecked here. They are already
-                            // implied, because only non-excluded players entered name_ls.
+                            // Exclusion positions are checked above, so a player in an excluded
+                            // position never reaches this replacement.
                             if (targetTotal < tmpTotal)
                             {
                                 // ポジション別(フォワード)

@@ -118,7 +118,8 @@ public class RepresentTopEntryGradeParts : MonoBehaviour
 		
 		// The pivot is switched to Left, then to Right, so the label's localPosition gives its
 		// left edge and then its right edge. Each arrow sits 30 units outside those edges, and the
-		// label is left right-pivoted afterwards. lbl_grade is null-checked above but not here.
+		// label is left right-pivoted afterwards. Nothing is positioned when lbl_grade is not assigned.
+		if( null == lbl_grade ){ return; }
 		lbl_grade.pivot = UIWidget.Pivot.Left;
 		var leftPos = lbl_grade.transform.localPosition.x - 30f;
 		titleArrowL.localPosition = new Vector3(leftPos, titleArrowL.localPosition.y, titleArrowL.localPosition.z);

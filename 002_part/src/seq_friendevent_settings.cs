@@ -1292,7 +1292,7 @@ public class seq_friendevent_settings : SeqBase
 		this.DismissConnectingPopup();
 
 		GameObject popup = SequenceManager.Instance.OpenPopupFromSeqBase("ui_popup_message", new Vector3(0.0f, 0.0f, -30.0f), this);
-		popup.GetComponent<ui_popup_message>().SetMessage("お気に入りイベント条件を保存しました。");
+		popup.GetComponent<ui_popup_message>().SetMessage(errorCode == 0 ? "お気に入りイベント条件を保存しました。" : "お気に入りイベント条件を保存できませんでした。");
 		popup.GetComponent<ResizePopup>().SizeToFit();
 	}
 

@@ -753,7 +753,7 @@ public class seq_pre_game : SeqBase {
 				game_index	= 0;
 				seq_mode = E_SEQ_MODE.VERSUS_START;
 			}
-			else if( match_mode != E_MATCH_MODE.LEAGUE )
+			else if( match_mode == E_MATCH_MODE.WORLD_TOUR || match_mode == E_MATCH_MODE.CUP )
 			{
 				game_index	= UI_get_comm_datas.GetGameCountNow_by_sub_seq_PG();
 

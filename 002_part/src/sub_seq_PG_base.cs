@@ -71,6 +71,9 @@ public class sub_seq_PG_base : MonoBehaviour {
 	/// </summary>
 	virtual public void OnFinishedAppearTween()
 	{
+		if (E_MODE.ANDER_APPEAR != mode) {
+			return;
+		}
 		tween_count_a--;
 		// Using <= rather than == keeps extra callbacks from leaving the counter stuck below zero.
 		if (0 >= tween_count_a) {

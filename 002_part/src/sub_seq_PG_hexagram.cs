@@ -294,7 +294,7 @@ public class sub_seq_PG_hexagram : sub_seq_PG_base {
 				"delay",0.0f,
 				"easetype",iTween.EaseType.easeInCubic,
 				"oncompletetarget",this.gameObject,
-				"oncomplete","OnFinishedSuccessiveWin"
+				"oncomplete","OnFinishedSuccesiveWin"
 			));
 	}
 

@@ -146,10 +146,9 @@ public class sub_seq_PG_tactical_skill : sub_seq_PG_base
 							ManagerSkillPanelController rival_component = this.go_rival_skills[n].GetComponent<ManagerSkillPanelController>();
 							if (null != rival_component)
 							{
-								// n + 1 - rival_ex_count equals skill_index + 1 on the home side,
-								// so regular skills count from 1. An extra skill here gets a
-								// number of zero or below.
-								rival_component.Init(n + 1 - rival_ex_count, rival_name, rival_description, rival_skill_level, rival_iconId, -1f, false, false, false, false, false, null, rival_is_ex);
+								// The shown number matches skill_index + 1 on the home side, so
+								// extra and regular skills each count from 1.
+								rival_component.Init((!rival_is_ex) ? (n + 1 - rival_ex_count) : (n + 1), rival_name, rival_description, rival_skill_level, rival_iconId, -1f, false, false, false, false, false, null, rival_is_ex);
 							}
 						}
 					}

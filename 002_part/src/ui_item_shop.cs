@@ -283,36 +283,36 @@ public class ui_item_shop : SeqBase {
             LimitedPanel.SetActive(true);
 
             // The sale label's base height is taken off every scroll element, so the label fits
-            // above the lists. Each refresh on this path subtracts it again from the current
-            // values, not from the saved defaults.
+            // above the lists. Each refresh on this path subtracts it from the saved defaults,
+            // not from the current values.
             float add_height = premiumSaleLabel.transform.Find("Base").localScale.y;
 
             UIPanel cp = CommonPanel.transform.Find("ScrollPanel").gameObject.GetComponent<UIPanel>();           
             // Only the w component of clipRange (the clip height) shrinks. The panel moves down by
             // the same amount, which keeps its bottom edge in place.
-            cp.clipRange += new Vector4(0, 0, 0, -add_height);
-            cp.transform.SetLocalPositionY(cp.transform.localPosition.y - add_height);
+            cp.clipRange = default_cpRange + new Vector4(0, 0, 0, -add_height);
+            cp.transform.SetLocalPositionY(default_cp_scrollPanel_localPosition.y - add_height);
 
             UIScrollBar cp_sb = cp.transform.parent.Find("ScrollBar").gameObject.GetComponent<UIScrollBar>();
-            cp_sb.background.transform.localScale = cp_sb.background.transform.localScale + new Vector3(0, -add_height, 0);
-            cp_sb.background.transform.SetLocalPositionY(cp_sb.background.transform.localPosition.y - add_height);
-            cp_sb.foreground.transform.localScale = cp_sb.foreground.transform.localScale + new Vector3(0, -add_height, 0);
-            cp_sb.foreground.transform.SetLocalPositionY(cp_sb.foreground.transform.localPosition.y - add_height);
-            cp_sb.transform.SetLocalPositionY(cp_sb.transform.localPosition.y - add_height);
+            cp_sb.background.transform.localScale = default_cp_scrollBar_bg_localScale + new Vector3(0, -add_height, 0);
+            cp_sb.background.transform.SetLocalPositionY(default_cp_scrollBar_bg_localPosition.y - add_height);
+            cp_sb.foreground.transform.localScale = default_cp_scrollBar_fg_localScale + new Vector3(0, -add_height, 0);
+            cp_sb.foreground.transform.SetLocalPositionY(default_cp_scrollBar_fg_localPosition.y - add_height);
+            cp_sb.transform.SetLocalPositionY(default_cp_scrollBar_localPosition.y - add_height);
             // Clipping is repositioned only while the panels are resized for the sale label; the
             // restore path turns it off.
             cp.gameObject.GetComponent<UIDraggablePanel>().repositionClipping = true;
            
             UIPanel lp = LimitedPanel.transform.Find("ScrollPanel").gameObject.GetComponent<UIPanel>();
-            lp.clipRange += new Vector4(0, 0, 0, -add_height);
-            lp.transform.SetLocalPositionY(lp.transform.localPosition.y - add_height);
+            lp.clipRange = default_lpRange + new Vector4(0, 0, 0, -add_height);
+            lp.transform.SetLocalPositionY(default_lp_scrollPanel_localPosition.y - add_height);
 
             UIScrollBar lp_sb = lp.transform.parent.Find("ScrollBar").gameObject.GetComponent<UIScrollBar>();
-            lp_sb.background.transform.localScale = lp_sb.background.transform.localScale + new Vector3(0, -add_height, 0);
-            lp_sb.background.transform.SetLocalPositionY(lp_sb.background.transform.localPosition.y - add_height);
-            lp_sb.foreground.transform.localScale = lp_sb.foreground.transform.localScale + new Vector3(0, -add_height, 0);
-            lp_sb.foreground.transform.SetLocalPositionY(lp_sb.foreground.transform.localPosition.y - add_height);
-            lp_sb.transform.SetLocalPositionY(lp_sb.transform.localPosition.y - add_height);
+            lp_sb.background.transform.localScale = default_lp_scrollBar_bg_localScale + new Vector3(0, -add_height, 0);
+            lp_sb.background.transform.SetLocalPositionY(default_lp_scrollBar_bg_localPosition.y - add_height);
+            lp_sb.foreground.transform.localScale = default_lp_scrollBar_fg_localScale + new Vector3(0, -add_height, 0);
+            lp_sb.foreground.transform.SetLocalPositionY(default_lp_scrollBar_fg_localPosition.y - add_height);
+            lp_sb.transform.SetLocalPositionY(default_lp_scrollBar_localPosition.y - add_height);
             lp.gameObject.GetComponent<UIDraggablePanel>().repositionClipping = true;
 
             CommonPanel.SetActive(false);

@@ -50,7 +50,7 @@ public class ui_login_bonus_shop : SeqBase
 
         LdbLogin ll = LDBManager.Instance.GetTable<LdbLogin>();
         // With an empty array the loop is skipped, and nothing else calls
-        // OnLoginBonusSlideOutFinish, so the wait below never ends.
+        // OnLoginBonusSlideOutFinish, so the wait below is skipped too.
         for (var i = 0; i < ll.login_bonuses.Length; i++)
         {
             next_login_bonus = NGUITools.AddChild(gameObject, Resources.Load("Prefabs/UI_Parts/LoginBonus/LoginBonus") as GameObject);
@@ -67,7 +67,7 @@ public class ui_login_bonus_shop : SeqBase
         }
 		
 		// Waits for the last bonus's slide-out, which sets COMPLETE, before leaving the screen.
-		while(login_type == LOGIN_TYPE.NORMAL)
+		while(login_type == LOGIN_TYPE.NORMAL && ll.login_bonuses.Length > 0)
 		{
 			yield return null;
 		}

@@ -65,6 +65,11 @@ public class ui_login_bonus_stamp : SeqBase
 				yield return null;
 			}
 		}
+		
+		if (ll.stamp_login_bonuses.Length == 0)
+		{
+			EndLoginBonusStamp();
+		}
 	}
 	
 	private void OnWaitComplete()

@@ -82,7 +82,7 @@ public class ui_now_filter_setting : MonoBehaviour
         if (now_filter != 0)
         {
             // Bits beyond the label count are ignored, so they are neither counted nor shown.
-            for (int filter_length = filter_label.Length, filter_count = 0; filter_count < filter_length; filter_count++)
+            for (int filter_length = filter_label.Length, filter_count = 0; filter_count < filter_length - 1; filter_count++)
             {
                 bool is_filter = (0 != ((int)now_filter & (1 << filter_count)));
                 if (is_filter)

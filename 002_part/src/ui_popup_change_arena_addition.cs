@@ -171,6 +171,7 @@ public class ui_popup_change_arena_addition : OneButtonPopup {
             this.GetComponent<ResizePopup> ().SizeToFit ();
             this.scrollPanelSizeDummy.SetActive (false);
             newSprite.SetActive (false);
+            Vector3 newSpriteBase = newSprite.transform.localPosition;
 
             if (la.NextMatch.add_conds_profit.Count != 0) {
                 this.profitLabel.text = string.Empty;
@@ -181,10 +182,13 @@ public class ui_popup_change_arena_addition : OneButtonPopup {
                     // gets the "new" marker.
                     var flag = prechange_profit.Find (x => x.skill_id == la.NextMatch.add_conds_profit [i].skill_id);
                     if (flag == null) {
-                        newSprite.SetActive (true);
-                        // Moves the marker down one row per index i. With several new entries it
-                        // shifts cumulatively and ends up showing only the last position reached.
-                        newSprite.transform.localPosition -= new Vector3 (0, i * profitLabel.transform.localScale.y);
+                        // Places a marker on row i, using a copy of the marker when an earlier
+                        // row already holds it.
+                        var marker = newSprite.activeSelf ? (GameObject)GameObject.Instantiate (newSprite) : newSprite;
+                        marker.transform.parent = newSprite.transform.parent;
+                        marker.transform.localScale = newSprite.transform.localScale;
+                        marker.SetActive (true);
+                        marker.transform.localPosition = newSpriteBase - new Vector3 (0, i * profitLabel.transform.localScale.y);
 
                     }
                 }
@@ -249,9 +253,13 @@ public class ui_popup_change_arena_addition : OneButtonPopup {
         this.scrollPanel.SetActive (true);
         this.scrollBar.SetActive (true);
         this.newSprite.SetActive (false);
-        // Resets the marker to its first-row position before the per-row offsets are applied
-        // again.
+        // Resets the marker to its first-row position and removes the copies an earlier pass
+        // made, before the markers are placed again.
         this.newSprite.transform.localPosition = new Vector3 (-270, 165, -1);
+        foreach (Transform t in this.newSprite.transform.parent) {
+            if (t.name == this.newSprite.name + "(Clone)") GameObject.Destroy (t.gameObject);
+        }
+        Vector3 newSpriteBase = this.newSprite.transform.localPosition;
         if (la.NextMatch.add_conds_profit.Count != 0) {
             this.profitLabel.text = string.Empty;
             var strarray = new string[] { "-", "-", "-", "-", "-" };
@@ -259,8 +267,11 @@ public class ui_popup_change_arena_addition : OneButtonPopup {
                 strarray [i] = la.NextMatch.add_conds_profit [i].text;
                 var flag = prechange_profit.Find (x => x.skill_id == la.NextMatch.add_conds_profit [i].skill_id);
                 if (flag == null) {
-                    newSprite.SetActive (true);
-                    newSprite.transform.localPosition -= new Vector3 (0, i * profitLabel.transform.localScale.y);
+                    var marker = newSprite.activeSelf ? (GameObject)GameObject.Instantiate (newSprite) : newSprite;
+                    marker.transform.parent = newSprite.transform.parent;
+                    marker.transform.localScale = newSprite.transform.localScale;
+                    marker.SetActive (true);
+                    marker.transform.localPosition = newSpriteBase - new Vector3 (0, i * profitLabel.transform.localScale.y);
                 }
             }
             this.profitLabel.text = strarray [0] + "\n" + strarray [1] + "\n" + strarray [2] + "\n" + strarray [3] + "\n" + strarray [4];

@@ -155,13 +155,14 @@ public class ui_popup_competition_reward_main_layout : MonoBehaviour {
 		{
 			for(int i = 0; i < dt.team_rewards.Length; ++i)
 			{
-				// Each entry with start_rank below 1 decrements the count again, so two such
-				// entries give -1 rather than 0 and the category-empty checks below then miss it.
+				// The first entry with start_rank below 1 hides the button and decrements the
+				// count once; later entries are not checked.
 				if(dt.team_rewards[i].start_rank < 1)
 				{
 					buttonsTotal.transform.Find("03_Button(Total)").gameObject.SetActive(false);
 					categoryTotalCount--;
 					buttonTotalHide = -270.0f;
+					break;
 				}
 			}
 		}
@@ -209,11 +210,12 @@ public class ui_popup_competition_reward_main_layout : MonoBehaviour {
 		{
 			for(int i = 0; i < dt.star_get_condition_data.Length; ++i)
 			{
-				// As with team_rewards, more than one zero-star entry drives the count below zero.
+				// As with team_rewards, only the first zero-star entry decrements the count.
 				if(dt.star_get_condition_data[i].star_count < 1)
 				{
 					buttonsOther.transform.Find("06_Button(Star)").gameObject.SetActive(false);
 					categoryOtherCount--;
+					break;
 				}
 			}
 		}

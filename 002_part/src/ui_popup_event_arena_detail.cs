@@ -49,8 +49,8 @@ public class ui_popup_event_arena_detail : SeqPopup
         if (0 <= la.EventDescBannerId)
         {
             BannerManager.Instance.StartDownload(new int[] { la.EventDescBannerId });
-            // This waits only one frame, not until loading is done.
-            if (BannerManager.Instance.isLoading())
+            // This waits until loading is done.
+            while (BannerManager.Instance.isLoading())
                 yield return null;
 
             go_banner = BannerManager.Instance.CreateBannerSprite(la.EventDescBannerId, this.go_banner_root, Vector3.zero, Vector3.zero);

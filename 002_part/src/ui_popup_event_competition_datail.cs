@@ -74,8 +74,8 @@ public class ui_popup_event_competition_datail : SeqPopup
 		{
 			BannerManager.Instance.StartDownload(new int[] { lc.event_data.detail_banner_id });
 
-			// Waits only a single frame, not until loading has finished.
-			if (BannerManager.Instance.isLoading())
+			// Waits until loading has finished.
+			while (BannerManager.Instance.isLoading())
 			{
 				yield return null;
 			}
@@ -95,7 +95,7 @@ public class ui_popup_event_competition_datail : SeqPopup
 				sp.pivot = UIWidget.Pivot.Top;
 			}
 
-			if (!BannerManager.Instance.isReadyData(lc.event_data.detail_banner_id))
+			while (!BannerManager.Instance.isReadyData(lc.event_data.detail_banner_id))
 			{
 				yield return null;
 			}

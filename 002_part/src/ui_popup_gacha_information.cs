@@ -385,9 +385,9 @@ public class ui_popup_gacha_information : SeqPopup
 				}
 				go_banner.transform.localPosition = pos;
 			}
-			// If the banner failed to be created, go_banner is null here and this line throws. The
+			// If the banner failed to be created, go_banner is null here and no height is taken. The
 			// height used is the sprite's localScale.y, not its widget bounds.
-			float num = go_banner.transform.localScale.y;
+			float num = (null != go_banner) ? go_banner.transform.localScale.y : 0f;
 			Vector3 localPosition = new Vector3(0f, 307f + b_height, 0f);
 			headerBanner_Root.transform.localPosition = localPosition;
 			b_height -= num + 20f;
@@ -567,7 +567,7 @@ public class ui_popup_gacha_information : SeqPopup
 				}
 				go_banner2.transform.localPosition = pos;
 			}
-			float num3 = go_banner2.transform.localScale.y;
+			float num3 = (null != go_banner2) ? go_banner2.transform.localScale.y : 0f;
 			Vector3 localPosition9 = new Vector3(0f, 307f + b_height, 0f);
 			footerBanner_Root.transform.localPosition = localPosition9;
 			b_height -= num3 + 20f;

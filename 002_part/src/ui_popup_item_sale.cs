@@ -191,9 +191,7 @@ public class ui_popup_item_sale : SeqPopup
                     
                     break;
                 case 27: // 勲章（銀色）
-                    // This case uses the TreasureBoxSilver type, so downstream code sees a silver
-                    // treasure box, not a badge.
-                    type = LdbPresent.PresentType.TreasureBoxSilver;
+                    type = LdbPresent.PresentType.BadgeSilver;
                     num = ldb_User.Badge_silver;
                     
                     break;

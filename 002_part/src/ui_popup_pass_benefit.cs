@@ -135,13 +135,14 @@ public class ui_popup_pass_benefit:ui_popup_message
             go.transform.SetLocalPositionX(-180f);
             newCont.transform.SetLocalPositionX(-100f);
             var label_size = newCont.transform.localPosition;
+            int baseFontSize = newCont.font.dynamicFontSize;
             // Rough width estimate of font size × character count. If the label would pass the
             // window's right half, it is moved left and its font is sized to fit, capped at 24.
             if (label_size.x + (newCont.font.size) * newCont.text.Length >= this.window.transform.localScale.x/2)
             {
                 newCont.transform.SetLocalPositionX(-120f);
-                // This writes to the shared font asset, so it can affect every label that uses the
-                // same font.
+                // This writes to the shared font asset only while this label's scale is set, and the
+                // original size is put back afterwards.
                 newCont.font.dynamicFontSize = (int)((this.window.transform.localScale.x / 2 - newCont.transform.localPosition.x) / newCont.text.Length);
                 if (newCont.font.dynamicFontSize > 24)
                 {
@@ -153,6 +154,7 @@ public class ui_popup_pass_benefit:ui_popup_message
             newCont.transform.SetLocalPositionY(go.transform.localPosition.y);
 
             newCont.MakePixelPerfect();
+            newCont.font.dynamicFontSize = baseFontSize;
             // Three items is the cut-off: below it, rows go into the panel and the popup grows to
             // fit; at three or more, rows go into the draggable grid inside the clipped itemPanel.
             if (bonusitems.Length < 3)

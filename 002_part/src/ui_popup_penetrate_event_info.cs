@@ -534,8 +534,8 @@ public class ui_popup_penetrate_event_info : OneButtonPopup
 					str = str.Substring(m.Index);
 				}
 				Match ma = imgEnd.Match(str);
-				// A "<img" with no later ">" matches nothing here and str is unchanged, so the
-				// while loop never ends.
+				// A "<img" with no later ">" matches nothing here, so the rest is kept as plain
+				// text and parsing ends.
 				if (ma.Success)
 				{
 					ret.Add(str.Substring(0, ma.Index + 1));
@@ -553,6 +553,11 @@ public class ui_popup_penetrate_event_info : OneButtonPopup
 						}
 						str = str.Substring(headIndex + 1);
 					}
+				}
+				else
+				{
+					ret.Add(str);
+					str = null;
 				}
 			}
 			else

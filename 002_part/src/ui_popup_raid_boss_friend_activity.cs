@@ -58,17 +58,19 @@ public class ui_popup_raid_boss_friend_activity : OneButtonPopup {
 
             raidFriends.Sort((LdbEventRaid.RaidFriend a, LdbEventRaid.RaidFriend b) => {
                 // The friend whose event_id is the boss's kill_user_id always sorts to the top.
-                if (rs.kill_user_id == a.event_id) return -1;
+                if (rs.kill_user_id == a.event_id) return rs.kill_user_id == b.event_id ? 0 : -1;
                 else if (rs.kill_user_id == b.event_id) return 1;
 
                 DateTime timeA;
                 DateTime timeB;
-                if (DateTime.TryParse(a.last_attack_time, out timeA) && DateTime.TryParse(b.last_attack_time, out timeB)) {
-                    return (int)(timeB - timeA).TotalSeconds;
+                bool parsedA = DateTime.TryParse(a.last_attack_time, out timeA);
+                bool parsedB = DateTime.TryParse(b.last_attack_time, out timeB);
+                if (parsedA && parsedB) {
+                    return timeB.CompareTo(timeA);
                 } else {
-                    // If either attack time fails to parse, a is placed after b whichever way
-                    // round they come.
-                    return 1;
+                    // A friend whose attack time fails to parse is placed after one whose time
+                    // parses; two unparsable times compare equal.
+                    return parsedA == parsedB ? 0 : (parsedA ? -1 : 1);
                 }
             });
 

@@ -247,7 +247,7 @@ public class ui_popup_scout_gauge_increase: OneButtonPopup
             blackPlate.SetActive(false);
             skipLabel.SetActive(false);
 
-            if (on_finish != null) on_finish();
+            if (on_finish != null && !reach_max) on_finish();
 
 			Close();
 		}

@@ -195,6 +195,7 @@ public class ui_presentbox : SeqBase
 		LdbUser table = LDBManager.Instance.GetTable<LdbUser>();
 		Dictionary<LdbPresent.PresentType, int> dictionary = new Dictionary<LdbPresent.PresentType, int>();
 		long value = 0L;
+		getPresentList.Clear();
 		// Fills in the current stock of each capped type, so the claim loop below can check gifts
 		// against amounts that grow with each one accepted.
 		for (LdbPresent.PresentType presentType = LdbPresent.PresentType.Player; presentType < LdbPresent.PresentType.Type_Len; presentType++)
@@ -280,7 +281,11 @@ public class ui_presentbox : SeqBase
 			{
 				// Gacha tickets are counted per ticket id, so the running total in dictionary2 is
 				// looked up by present.param, not by type. A ticket id missing from Gacha_ticket
-				// makes this indexer throw.
+				// starts from its current count.
+				if (!dictionary2.ContainsKey(present.param))
+				{
+					dictionary2.Add(present.param, table.GetGachaTicketNum(present.param));
+				}
 				if (CheckStockOver(present, dictionary2[present.param]))
 				{
 					// Running totals grow with each accepted present, so ten small gifts of one
@@ -410,7 +415,7 @@ public class ui_presentbox : SeqBase
 			// position.
 			if (select_present_type != 0 || lp.Presents.Length <= 3)
 			{
-				base.gameObject.transform.localPosition = def_scrPane_pos;
+				scrollPanel.gameObject.transform.localPosition = def_scrPane_pos;
 				scrollPanel.clipRange = def_scrPane_clip_pos;
 			}
 			else
@@ -424,9 +429,9 @@ public class ui_presentbox : SeqBase
 				if (num4 <= num3)
 				{
 					float num5 = num4 - num3;
-					Vector3 localPosition = base.gameObject.transform.localPosition;
+					Vector3 localPosition = scrollPanel.gameObject.transform.localPosition;
 					localPosition.y += num5;
-					base.gameObject.transform.localPosition = localPosition;
+					scrollPanel.gameObject.transform.localPosition = localPosition;
 					Vector4 clipRange = scrollPanel.clipRange;
 					clipRange.y -= num5;
 					scrollPanel.clipRange = clipRange;

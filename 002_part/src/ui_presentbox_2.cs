@@ -695,6 +695,10 @@ public partial class ui_presentbox_2 : SeqBase
 			{
 				if (present.type == LdbPresent.PresentType.GachaTicket)
 				{
+					if (!gachaTicketNumTable.ContainsKey(present.param))
+					{
+						gachaTicketNumTable.Add(present.param, 0);
+					}
 					if (this.CheckStockOver(present, gachaTicketNumTable[present.param]))
 					{
 						gachaTicketNumTable[present.param] += present.num;

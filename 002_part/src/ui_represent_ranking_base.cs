@@ -216,7 +216,7 @@ public class ui_represent_ranking_base : SeqBase {
         //テーブルを何枚スクロールしたか（正負の値で方向判定）
         float result = Mathf.Floor(current) - Mathf.Floor(old);
 
-        if(titleList == null)
+        if(titleList == null || titleList.Count == 0)
         {
             return;
         }

@@ -190,9 +190,10 @@ public class UIAnchor : MonoBehaviour
 // NGUI's growable list
 public class BetterList<T>
 {
-	readonly List<T> mList = new List<T>();
+	public T[] buffer = new T[8];
+	public int size;
 
-	public void Add(T item) { mList.Add(item); }
-	public void Clear() { mList.Clear(); }
-	public T[] ToArray() { return mList.ToArray(); }
+	public void Add(T item) { if (size == buffer.Length) System.Array.Resize(ref buffer, size * 2); buffer[size++] = item; }
+	public void Clear() { size = 0; }
+	public T[] ToArray() { var a = new T[size]; System.Array.Copy(buffer, a, size); return a; }
 }

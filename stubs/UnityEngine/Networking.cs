@@ -131,6 +131,7 @@ namespace UnityEngine.Networking
 		public string method { get; set; } = "GET";
 		public DownloadHandler downloadHandler { get; set; }
 		public bool isError { get { return m_done && m_error != null; } }
+		public long responseCode { get { return m_response == null ? 0 : (long)m_response.StatusCode; } }
 
 		public AsyncOperation Send()
 		{

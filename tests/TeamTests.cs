@@ -226,6 +226,35 @@ public class TeamTests
 		Assert.Equal(1, chosen);
 	}
 
+	// Selling with two goalkeepers (119 and 201) in a team of thirteen: the first goes on the sell list, the second is
+	// refused, so the sale leaves a goalkeeper.
+	[Fact]
+	public void SellListKeepsTheLastGoalkeeper()
+	{
+		LdbMyPlayer players = Team();
+		PlayerMasterManager.Instance.Get(19).position = 0;
+		PlayerMasterManager.Instance.Get(21).position = 0;
+		players.AddGachaPlayers(Enumerable.Range(401, 4).Select(id => new LdbMyPlayer.MyPlayer { player_mng_id = id, player_id = 1 }).ToArray());
+		GameObject go = new GameObject("BaikyakuPopup");
+		go.SetActive(false);
+		BaikyakuPopup popup = go.AddComponent<BaikyakuPopup>();
+		foreach (string label in new[] { "moneyTitleLabel", "moneyLabel", "medalTitleLabel", "medalLabel" })
+			typeof(BaikyakuPopup).GetField(label).SetValue(popup, Scene.Child(go, label).AddComponent<UILabel>());
+		popup.button = Scene.Child(go, "Button");
+		popup.button.AddComponent<UIButton>();
+		popup.buttonText = popup.button.AddComponent<UISprite>();
+		popup.selectTable = Scene.Child(go, "SelectTable");
+		popup.MoneyRoot = Scene.Child(go, "Money");
+		popup.MedalRoot = Scene.Child(go, "Medal");
+		popup.SpriteNumberPrefab = popup.SpriteCommaPrefab = Scene.Prefab<UISprite>("num").gameObject;
+		go.SetActive(true);
+		EngineLoop.RunFrame();
+
+		Assert.Equal(0, popup.SetSellPlayer(119));
+		Assert.Equal(-3, popup.SetSellPlayer(201));
+		Assert.Equal(new long[] { 119 }, popup.SellPlayerMngIds);
+	}
+
 	class Receiver : MonoBehaviour
 	{
 		public System.Action<int> on_decide;

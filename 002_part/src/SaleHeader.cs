@@ -29,8 +29,8 @@ public class SaleHeader : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		// One comma per four digit slots: numberMax 8 gives 2 commas, enough for 99,999,999.
-		commaMax = numberMax / 4;
+		// One comma before every third digit: numberMax 8 gives 2 commas, enough for 99,999,999.
+		commaMax = (numberMax - 1) / 3;
 		InitSpriteNumbers();
 		InitSpriteCommas(); //カンマ配置
 		// Commas start enabled, so SetMedal(0) must run here to hide them and show the single "0".

@@ -403,6 +403,30 @@ public class MatchTests
 		Assert.True(LDBManager.Instance.GetTable<LdbMission>().HasClearMission);
 	}
 
+	// An arena game-over answer that reports an error ("00" not 0): the user's exp and money stay as they were.
+	[Fact]
+	public void ArenaOverAnswerWithAnErrorGrantsNoExpOrMoney()
+	{
+		TestServer.Answers("match");
+		TestServer.Write("ArenaMatchOver", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "match", "ArenaMatchOver.json"))
+			.Replace("\"data\":{\"00\":0,", "\"data\":{\"00\":1,"));
+		Scene.Fresh();
+		Scene.Ldb();
+		Scene.Net();
+		bool info = false;
+		LDBManager.Instance.GetTable<LdbArena>().GetInfo(() => info = true);	// the arena's next opponent
+		Assert.True(EngineLoop.RunUntil(() => info, 300));
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		game.game_mode = LdbGame.GameMode.ARENA;
+		game.win_money_result = 500;
+		NwCmdArenaMatchOver over = NetworkManager.Instance.GetCmd<NwCmdArenaMatchOver>();
+		over.ExecCmd(new int[0], 500, 30, 0f, 0, 0, 1, 0, false);
+		Assert.True(Scene.Done(over));
+		LdbUser user = LDBManager.Instance.GetTable<LdbUser>();
+		Assert.Equal(0, user.Exp);
+		Assert.Equal(0L, user.Money);
+	}
+
 	static object Call(MatchManager mm, string method, params object[] args)
 	{
 		return typeof(MatchManager).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mm, args);

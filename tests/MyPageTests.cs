@@ -35,4 +35,19 @@ public class MyPageTests
 		Assert.Equal(new[] { 10, 5 }, System.Array.ConvertAll(rental.Rental_history, h => h.get_friend_point));
 		Assert.Equal(2, rental.friend_point_times);
 	}
+
+	// A start-up answer with more guide flags ("52") than this client has guides: the known ones are read, the rest
+	// left out.
+	[Fact]
+	public void ApplStartAnswerWithMoreGuideFlagsThanGuidesIsRead()
+	{
+		BootedScene.Boot("applstart", name => null);
+		string flags = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 80), i => "\"" + i.ToString("D2") + "\":1"));
+		string answer = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "applstart", "ApplStart.json"));
+		TestServer.Write("ApplStart", System.Text.RegularExpressions.Regex.Replace(answer, "\"52\":\\{[^}]*\\}", "\"52\":{" + flags + "}"));
+		NwCmdApplStart cmd = NetworkManager.Instance.GetCmd<NwCmdApplStart>();
+		cmd.ExecCmd();
+		Assert.True(Scene.Done(cmd));
+		Assert.True(LDBManager.Instance.GetTable<LdbTutorial>().GetGuideFlag(LdbTutorial.GuideMode.StaffRoomTutorial));
+	}
 }

@@ -377,6 +377,26 @@ public class MatchTests
 		Assert.Equal(0, game.league_error_flag);
 	}
 
+	// The league start's answer with the opponents' study records and team colours as empty values ("43", "49"): the
+	// opposing team is set up with none of either.
+	[Fact]
+	public void LeagueOpponentsWithEmptyStudyAndColourValuesAreSetUp()
+	{
+		TestServer.Answers(null);
+		TestServer.Write("League2Start", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "match", "League2Start.json"))
+			.Replace("\"43\":{\"00\":{\"00\":-1}}", "\"43\":\"\"").Replace("\"49\":{\"00\":{\"00\":-1}}", "\"49\":\"\""));
+		Scene.Fresh();
+		Scene.Ldb();
+		NwCmdLeague2Start start = Scene.Net().GetCmd<NwCmdLeague2Start>();
+		start.ExecCmd();
+		Assert.True(Scene.Done(start));
+		start.SetupOpponent();
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		Assert.Equal(11, game.op_players.Length);
+		Assert.Empty(game.op_players[0].studied_param);
+		Assert.Empty(game.op_players[0].team_color);
+	}
+
 	// The arena: with the arena's info the match is set up (as the arena screen's next button does) and started against
 	// the next opponent; the answer refuses the opponent, and the pre-game screen's refused-start branch ends the match
 	// as a 1-0 win through the arena's game-over command.

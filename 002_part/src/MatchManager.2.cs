@@ -833,10 +833,9 @@ public partial class MatchManager : MonoBehaviour
                         switch (data.effect)
                         {
                         case KEYMAN_SKILL_EFFECT.CUT_HP:
-                            // The loop passes k, the position in target_ids, as the player index
-                            // and never reads the id itself. effect_value is a percent, so 20 adds
-                            // a rate of 0.2.
-                            NativePluginMatchPlayer.PluginPlayer_AddHpRate((TEAM_SIDE)side, k, data.effect_value * 0.01f);
+                            // The value stored in target_ids is passed as the player index.
+                            // effect_value is a percent, so 20 adds a rate of 0.2.
+                            NativePluginMatchPlayer.PluginPlayer_AddHpRate((TEAM_SIDE)side, (int)target_ids[k], data.effect_value * 0.01f);
                             break;
                         }
                     }

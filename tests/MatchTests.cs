@@ -452,6 +452,48 @@ public class MatchTests
 		return typeof(MatchManager).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mm, args);
 	}
 
+	// a match object with the teams of the game's table, as the match's start sets them
+	static MatchManager Match(LdbGame game)
+	{
+		MatchManager mm = new GameObject("MainGame").AddComponent<MatchManager>();
+		foreach (string f in new[] { "_ldbGame", "my_players", "op_players" })
+			typeof(MatchManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mm, f == "_ldbGame" ? game : f == "my_players" ? game.my_players : (object)game.op_players);
+		return mm;
+	}
+
+	// A weather of two effect rows for the whole home team, each lowering offence to 0.8: the head coach skill that
+	// lifts the weather puts back the offence multiplier from before the weather, and the one that ends it applies each
+	// row once again.
+	[Fact]
+	public void WeatherOfTwoRowsIsLiftedAndBroughtBackWhole()
+	{
+		EngineLoop.Reset();
+		Scene.Ldb();
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		LdbWeather weather = LDBManager.Instance.GetTable<LdbWeather>();
+		weather.SetupDummyWeatherInfo();
+		LdbWeather.WeatherInfo info = weather.GetWeatherInfo(1);	// fine weather: every rate 1.0
+		LdbWeather.EffectParamsInfo row = info.effect[0];
+		row.team_id = 1;
+		row.attribute_id = 0;	// every player
+		row.param_effect.offense = 0.8f;
+		info.effect = new[] { row, row };
+		game.SetGameWeatherInfo(info);
+		game.my_players = Team();
+		game.op_players = Team();
+		MatchManager mm = Match(game);
+		Call(mm, "initCorrect", true);
+		Call(mm, "setWeatherCorrect", true);
+		float[,] offense = (float[,])typeof(MatchManager).GetField("offenseCorrectMul", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mm);
+		Assert.Equal(0.64f, offense[0, 0], 4);
+
+		System.Collections.Generic.List<int> players = new System.Collections.Generic.List<int> { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
+		Call(mm, "DisableWeatherCorrect", 0, players);
+		Assert.Equal(1.0f, offense[0, 0], 4);
+		Call(mm, "EnableWeatherCorrect", 0, players);
+		Assert.Equal(0.64f, offense[0, 0], 4);
+	}
+
 	// Weather resistance Lv (the rate of the trait skill): 0 none, 1 halves the weather's deviation and moves the
 	// condition 1 toward 0, 2 cancels the deviation and moves the condition 2; an unknown Lv leaves both as they are.
 	[Theory]

@@ -494,6 +494,46 @@ public class MatchTests
 		Assert.Equal(0.64f, offense[0, 0], 4);
 	}
 
+	// The user's head coach skill with a keyman whose skill then heals the players of one nation by 30%: the sixth
+	// player, the only one of that nation, gets the HP back, and the first player does not.
+	[Fact]
+	public void KeymanHealOnTheHeadCoachSkillGoesToThePlayersOfItsNation()
+	{
+		EngineLoop.Reset();
+		Scene.Ldb();
+		PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
+		System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager)
+			.GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+		for (int i = 0; i < 18; i++) {
+			PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
+			m.player_id = 1 + i;
+			m.nationality = i == 5 ? 7 : 1;
+			table[m.player_id] = m;
+		}
+		var skills = LoadKeymanSkill.keymanSkillTable;
+		LoadKeymanSkill.keymanSkillTable = new System.Collections.Generic.Dictionary<int, SkillData.KeymanSkillData[]> {
+			{ 900, new[] { new SkillData.KeymanSkillData(LANTEBEX.USER_SIDE.USER, LANTEBEX.KEYMAN_SKILL_EFFECT.HP_RECOVER, 30, 0,
+				LANTEBEX.KEYMAN_SKILL_TARGET.NATION, 7, LANTEBEX.KEYMAN_SKILL_CONDITION.HCO_OFFENSE, 0, 0) } } };
+		try {
+			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+			game.my_team_info = Info(1);
+			game.my_team_info.keyman_mng_id = 1;
+			game.my_players = Team();
+			game.my_players[0].skill_keyman_id = 900;
+			game.op_team_info = Info(2);
+			game.op_players = Team();
+			MatchManager mm = Match(game);
+			NativeMatchPlugin.Plugin_Initialize();
+			for (int i = 0; i < 11; i++) NativePluginMatchPlayer.PluginPlayer_AddHpRate(LANTEBEX.TEAM_SIDE.HOME, i, -0.5f);
+
+			Call(mm, "ActiveKeymanSkillWithHeadCoachSkill", 0);
+			Assert.Equal(0.8f, NativePluginMatchPlayer.PluginPlayer_GetHpRate(LANTEBEX.TEAM_SIDE.HOME, 5), 4);
+			Assert.Equal(0.5f, NativePluginMatchPlayer.PluginPlayer_GetHpRate(LANTEBEX.TEAM_SIDE.HOME, 0), 4);
+		} finally {
+			LoadKeymanSkill.keymanSkillTable = skills;
+		}
+	}
+
 	// Weather resistance Lv (the rate of the trait skill): 0 none, 1 halves the weather's deviation and moves the
 	// condition 1 toward 0, 2 cancels the deviation and moves the condition 2; an unknown Lv leaves both as they are.
 	[Theory]

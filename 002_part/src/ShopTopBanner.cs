@@ -292,7 +292,7 @@ public class ShopTopBanner : MonoBehaviour
         // resetする
         transform.localPosition = new Vector3(moveX, transform.localPosition.y, transform.localPosition.z);
 
-        dragStartPos = transform.localPosition + moveVector;
+        dragStartPos = transform.localPosition - moveVector;
 
 
         // クリッピング

@@ -133,7 +133,7 @@ public class seq_penetrateevent_detail : SeqBase
         // is unchanged.
         Vector3 offset = transform.localPosition - dragStartPos;
         transform.localPosition = new Vector3(roundedX, transform.localPosition.y, transform.localPosition.z);
-        dragStartPos = transform.localPosition + offset;
+        dragStartPos = transform.localPosition - offset;
         // The clip range is moved opposite to the panel, so the visible area stays on screen.
         uiPanel.clipRange = new Vector4(-transform.localPosition.x, uiPanel.clipRange.y, uiPanel.clipRange.z, uiPanel.clipRange.w);
     }

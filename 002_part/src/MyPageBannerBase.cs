@@ -169,7 +169,7 @@ public class MyPageBannerBase : MonoBehaviour
 				// counts as moved.
 				Vector3 dragDistance = transform.localPosition - dragStartPos;
 				transform.localPosition = new Vector3 (x, transform.localPosition.y, transform.localPosition.z);
-				dragStartPos = transform.localPosition + dragDistance;
+				dragStartPos = transform.localPosition - dragDistance;
 				uiPanel.clipRange = new Vector4 (-transform.localPosition.x, uiPanel.clipRange.y, uiPanel.clipRange.z, uiPanel.clipRange.w);
 		}
 

@@ -427,7 +427,7 @@ public class SkillPanelBanner : MonoBehaviour
         // not disturbed by the jump.
         Vector3 tmpVector = this.transform.localPosition - dragStartPos;
         this.transform.localPosition = new Vector3(xAmount, this.transform.localPosition.y, this.transform.localPosition.z);
-        dragStartPos = this.transform.localPosition + tmpVector;
+        dragStartPos = this.transform.localPosition - tmpVector;
         uiPanel.clipRange = new Vector4(-this.transform.localPosition.x, uiPanel.clipRange.y, uiPanel.clipRange.z, uiPanel.clipRange.w);
 
         // An active spring target is folded by one loop too, otherwise it would pull the strip

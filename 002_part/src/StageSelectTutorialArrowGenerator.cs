@@ -11,8 +11,8 @@ public class StageSelectTutorialArrowGenerator : ObjectGenerator
 
         GameObject target = GetComponent<WorldtourAreaSelect>().GetFrameTargetBanner();
         instance.transform.position      = target.transform.position;
-        // This replaces the copied world position, leaving only the (0,0,-5) local offset.
-        instance.transform.localPosition = new Vector3(0,0,-5);
+        // This shifts the copied banner position by the local offset (0,0,-5).
+        instance.transform.localPosition += new Vector3(0,0,-5);
         instance.transform.rotation      = Quaternion.Euler(0, 0, 180);
     }
 }

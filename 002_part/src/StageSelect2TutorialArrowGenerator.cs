@@ -11,10 +11,9 @@ public class StageSelect2TutorialArrowGenerator : ObjectGenerator
 
         GameObject target = GetComponent<WorldtourAreaSelect2>().GetFrameTargetBanner();
         
-        // The world position is copied and then overwritten by localPosition, so only the (0,0,-5)
-        // local offset stays.
+        // The world position is copied and then shifted by the local offset (0,0,-5).
         instance.transform.position        = target.transform.position;
-        instance.transform.localPosition   = new Vector3(0,0,-5);
+        instance.transform.localPosition  += new Vector3(0,0,-5);
         instance.transform.rotation        = Quaternion.Euler(0, 0, 180);
     }
 }

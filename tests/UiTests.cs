@@ -81,4 +81,21 @@ public class UiTests
 		Assert.False(window.competition_logo.activeSelf);
 		Assert.True(window.ranking_logo.activeSelf);
 	}
+
+	// A screen whose only sliding panel it has hidden leaves on the next change: with no tween to wait for, the
+	// frame-out ends at once, the old screen goes and the next change is accepted.
+	[Fact]
+	public void ScreenWithItsSlidingPanelHiddenLeavesOnTheNextChange()
+	{
+		SequenceManager sm = SeqScene.Create("tutorial");
+		Scene.Child(SeqScene.Asset("Prefabs/UI_Sequence/ui_first"), "Panel").AddComponent<SwitchEffect>();
+		Assert.True(sm.ChangeSequence("ui_first"));
+		EngineLoop.RunFrames(60);
+		GameObject first = GameObject.Find("ui_first(Clone)");
+		first.transform.Find("Panel").gameObject.SetActive(false);
+
+		Assert.True(sm.ChangeSequence("ui_second"));
+		Assert.True(EngineLoop.RunUntil(() => first == null && !sm.IsChanging(), 60));
+		Assert.True(sm.ChangeSequence("ui_third"));
+	}
 }

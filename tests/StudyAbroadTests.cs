@@ -41,6 +41,11 @@ static class BootedScene
 			Scene.MessagePopup<ui_popup_message>(p);
 		} else if (name == "ui_popup_waiting") {
 			p.AddComponent<ui_popup_waiting>();
+		} else if (name == "ui_popup_message_yesno") {
+			Screens.Widgets(p.AddComponent<ui_popup_message_yesno>());
+			ResizePopup resize = p.AddComponent<ResizePopup>();
+			Screens.Widgets(resize);
+			resize.contents = new System.Collections.Generic.List<Transform>();
 		} else {
 			p.AddComponent<SeqPopup>();
 		}
@@ -127,5 +132,55 @@ public class StudyAbroadTests : IDisposable
 		Assert.Equal(-1, lsa.slotData[1].playerId);
 		Assert.Equal((int)LdbStudyAbroad.eSLOT_STATE.UNLOCK, lsa.slotData[1].state);
 		Assert.Equal(501, lsa.currentlSlot.playerId);
+	}
+
+	// A slot's golden-ball unlock, confirmed after the item unlock's prompt for the same slot was turned down, pays ten
+	// golden balls (item 2/1), not the slot's study ticket. The top screen stands over the answer's slot 0 (free) and
+	// slot 1 (locked; a study ticket or ten golden balls open it), its row prefab holding the widgets the row reads.
+	[Fact]
+	public void GoldenBallUnlockAfterTheItemUnlockWasTurnedDownPaysGoldenBalls()
+	{
+		Info(name => null);
+		TestServer.Write("StudyAbroadInfo", "{\"result\":0,\"data\":{\"00\":1,\"01\":{\"00\":{\"00\":\"-1\",\"01\":-1,\"02\":-1,\"03\":1,\"04\":\"\"}},\"02\":{},"
+			+ "\"03\":{\"00\":{\"00\":-1,\"01\":-1,\"02\":\"\",\"03\":-1,\"04\":-1},\"01\":{\"00\":2,\"01\":16,\"02\":\"ticket\",\"03\":1,\"04\":10}},\"04\":10}}");
+		NwCmdStudyAbroadInfo info = NetworkManager.Instance.GetCmd<NwCmdStudyAbroadInfo>();
+		info.ExecCmd();
+		Assert.True(Scene.Done(info));
+		LDBManager.Instance.GetTable<LdbUser>().SetStudyAbroadTicket(1);
+		LDBManager.Instance.GetTable<LdbUser>().SetGoldenBall(10);
+		TestServer.Write("StudyAbroadSlotOpen", "{\"result\":0,\"data\":{\"00\":0,\"01\":2,\"02\":1,\"03\":0}}");
+
+		StudyAbroadTopSlot row = Scene.Prefab<StudyAbroadTopSlot>("study_abroad_slot");
+		Screens.Widgets(row);
+		foreach (GameObject label in new[] { row.lblPlayer, row.lblClub, row.lblTime, row.lblSlotNo }) label.AddComponent<UILabel>();
+		row.gaugeTime.AddComponent<UISlider>();
+		row.gaugeTime.AddComponent<Gauge>();
+		row.iconRoot.AddComponent<UIButtonMessage>();
+		row.iconRoot.AddComponent<ButtonSound>();
+		row.sprState = new GameObject[4];
+		row.btnState = new[] { Scene.Child(row.gameObject, "Open"), Scene.Child(row.gameObject, "Setting"), null, null };
+		GameObject go = new GameObject("ui_study_abroad_top");
+		go.SetActive(false);
+		StudyAbroadTop top = go.AddComponent<StudyAbroadTop>();
+		top.slotPrefab = row.gameObject;
+		top.scrollBass = Scene.Child(go, "ScrollBass");
+		top.tutorialPanel = Scene.Child(go, "TutorialPanel");
+		top.enabled = false;	// stands where its Start has run, its tutorial seen
+		go.SetActive(true);
+
+		top.SendMessage("TouchOpenButton", 1);
+		Answer("TouchNoButton");
+		top.SendMessage("TouchGbOpenButton", 1);
+		Answer("TouchYesButton");
+		NwCmdStudyAbroadSlotOpen open = NetworkManager.Instance.GetCmd<NwCmdStudyAbroadSlotOpen>();
+		Assert.True(Scene.Done(open));
+		Assert.Equal("1,2,1,10", string.Join(",", open.Params["slot_id"], open.Params["slot_item_type"], open.Params["slot_item_param"], open.Params["slot_item_num"]));
+	}
+
+	// a button of the yes/no popup shown, and frames until it has closed
+	static void Answer(string button)
+	{
+		UnityEngine.Object.FindObjectOfType<ui_popup_message_yesno>().SendMessage(button);
+		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ui_popup_message_yesno>() == null, 120));
 	}
 }

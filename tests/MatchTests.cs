@@ -551,4 +551,29 @@ public class MatchTests
 		Assert.Equal(resisted, (float)Call(mm, "calcResistParam", param, lv), 4);
 		Assert.Equal(resisted_condition, (int)Call(mm, "calcResistCondition", condition, lv));
 	}
+
+	// The pre-game versus step with a warning match: the versus step hands over to the warning and stops its own
+	// timer; the warning, told in Init whom to tell, ends the versus step when its three seconds are over.
+	[Fact]
+	public void WarningEndsTheVersusStepWhenItsTimeIsOver()
+	{
+		Scene.Fresh();
+		GameObject camera = (GameObject)Resources.Load("Prefabs/UI_Parts/PreGame/PreGameEffectCamera");
+		Scene.Child(camera, "eff_No17");
+		Scene.Child(camera, "eff_No18");
+		GameObject go = new GameObject("Versus");
+		go.SetActive(false);
+		sub_seq_PG_versus versus = go.AddComponent<sub_seq_PG_versus>();
+		versus.successive_win = Scene.Child(go, "SuccessiveWin");
+		versus.warning_man = Scene.Child(go, "Warning").AddComponent<UI_PG_WarningManager>();
+		go.SetActive(true);
+		EngineLoop.RunFrame();
+
+		versus.warning_man.Init(go);
+		typeof(sub_seq_PG_versus).GetField("use_warning", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(versus, true);
+		versus.StartDisAppear();
+		Assert.Equal(sub_seq_PG_base.E_MODE.PLAYING_CONTENTS, versus.warning_man.GetMode());
+		Assert.True(EngineLoop.RunUntil(() => versus.GetMode() == sub_seq_PG_base.E_MODE.ALL_OVER, 150));
+		Assert.InRange(Time.time, 3f, 3.3f);
+	}
 }

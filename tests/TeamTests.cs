@@ -278,4 +278,35 @@ public class TeamTests
 		panel.AddBenchPrefab = icon.gameObject;
 		return panel;
 	}
+
+	// The replace popup's player list after the sort and filter settings let more players through: the list makes a
+	// row for each player, with its icon, instead of its coroutine running past the rows it made first.
+	[Fact]
+	public void ReplaceListRebuildsItsRowsWhenTheSettingsShowMorePlayers()
+	{
+		Scene.Fresh();
+		GameObject go = new GameObject("LowerPanel");
+		go.SetActive(false);
+		UI_PRP_MemberPanelManager list = go.AddComponent<UI_PRP_MemberPanelManager>();
+		list.go_grid = Scene.Child(go, "Grid");
+		list.grid = list.go_grid.AddComponent<UIGrid>();
+		list.grid.cellHeight = 155f;
+		list.pnl_scroll_panel = Scene.Child(go, "ScrollPanel").AddComponent<UIPanel>();
+		list.pnl_scroll_panel.clipRange = new Vector4(0f, 0f, 640f, 620f);
+		go.SetActive(true);
+		PlayerSorter.Info.Clear();
+		foreach (long id in new long[] { 101, 102 })
+			PlayerSorter.Info.Add(new PlayerSorter.PlayerInfo { player_mng_id = id });
+		list.Init();
+		EngineLoop.RunFrames(10);
+
+		foreach (long id in new long[] { 103, 104 })
+			PlayerSorter.Info.Add(new PlayerSorter.PlayerInfo { player_mng_id = id });
+		list.OnChangeSelection();
+		EngineLoop.RunFrames(10);
+		for (int i = 1; i <= 4; i++) {
+			Transform row = list.go_grid.transform.Find(i.ToString("D5"));
+			Assert.True(row != null && row.Find(i.ToString("D5")) != null, "row " + i);
+		}
+	}
 }

@@ -447,6 +447,24 @@ public class MatchTests
 		Assert.Equal(0L, user.Money);
 	}
 
+	// The pre-game hexagram screen's appear, as the pre-game screen starts it: the team panels slide in, the VS mark
+	// lands, the streak badge slides back, and the screen goes on to its contents with no tap.
+	[Fact]
+	public void PreGameHexagramAppearEndsWithoutATap()
+	{
+		Scene.Fresh();
+		Scene.Sound();
+		GameObject screen = new GameObject("Hexagram");
+		screen.SetActive(false);
+		sub_seq_PG_hexagram hexagram = screen.AddComponent<sub_seq_PG_hexagram>();
+		hexagram.go_my_info = Scene.Child(screen, "MyInfo");
+		hexagram.go_vs = Scene.Child(screen, "VS");
+		hexagram.successive_win = Scene.Child(screen, "SuccessiveWin");
+		screen.SetActive(true);
+		hexagram.StartAppear();
+		Assert.True(EngineLoop.RunUntil(() => hexagram.GetMode() == sub_seq_PG_base.E_MODE.PLAYING_CONTENTS, 100));
+	}
+
 	static object Call(MatchManager mm, string method, params object[] args)
 	{
 		return typeof(MatchManager).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mm, args);

@@ -75,7 +75,7 @@ public class ui_popup_event_detail_banner_2text : SeqPopup
 		{
 			BannerManager.Instance.StartDownload(new int[]{ banner_id });
 
-			if( BannerManager.Instance.isLoading() == true )
+			while( BannerManager.Instance.isLoading() == true )
 			{
 				yield return null;
 			}
@@ -96,8 +96,8 @@ public class ui_popup_event_detail_banner_2text : SeqPopup
 
 			sp.transform.localPosition = new Vector3( sp.transform.localPosition.x, _y, sp.transform.localPosition.z );
 			
-			// This waits only one frame for the data, not until it is ready.
-			if( BannerManager.Instance.isReadyData( banner_id ) == false )
+			// This waits until the data is ready.
+			while( BannerManager.Instance.isReadyData( banner_id ) == false )
 			{
 				yield return null;
 			}

@@ -101,9 +101,10 @@ static class Screens
 // The present box screen (ui_presentbox_2) against the answers of data/present: two presents of friend points (71, 72).
 public class PresentBoxTests
 {
-	static ui_presentbox_2 Box(LdbPresent.BOX_FILTER filter)
+	static ui_presentbox_2 Box(LdbPresent.BOX_FILTER filter, string list = null)
 	{
 		TestServer.Answers("present");
+		if (list != null) TestServer.Write("PresentRangeList", list);
 		Screens.Manager();
 		LDBManager.Instance.GetTable<LdbPresent>().box_filter = filter;
 		GameObject banner = (GameObject)Resources.Load("Prefabs/test/present_banner");
@@ -178,5 +179,16 @@ public class PresentBoxTests
 		if (claim is NwCmdPresentPlayerReceive) Assert.True(list.IsFinished());	// no reload before the claim's answer
 		Assert.True(EngineLoop.RunUntil(() => Screens.Messages().Length > shown_before, 300));
 		Assert.Equal(shown, Screens.Messages()[shown_before]);
+	}
+
+	// A gacha ticket of an id the user holds none of yet is claimed like any other present.
+	[Fact]
+	public void ClaimTakesAGachaTicketOfAnIdNotYetHeld()
+	{
+		ui_presentbox_2 box = Box(LdbPresent.BOX_FILTER.ALL, "{\"result\":0,\"data\":{\"00\":{\"00\":{\"00\":73,\"01\":0,\"02\":\"Ticket\",\"03\":\"from the club\",\"04\":5,\"05\":99,\"06\":1}},\"01\":1,\"02\":1,\"03\":{\"00\":1,\"01\":1}}}");
+		Assert.Equal(0, LDBManager.Instance.GetTable<LdbUser>().GetGachaTicketNum(99));
+
+		Claim(box, "TouchGetAllButton");
+		Assert.Equal("73", NetworkManager.Instance.GetCmd<NwCmdPresentUpdate>().Params["present_id[0]"].ToString());
 	}
 }

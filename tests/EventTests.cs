@@ -131,4 +131,29 @@ public class EventTests
 			Assert.Equal(next, sm.CurPrefabName);
 		}
 	}
+
+	// An event notice whose text holds an image tag left open shows that rest as text; the parse must end (the frames
+	// run on a worker so that a parse that never ends fails the test instead of hanging the run).
+	[Fact]
+	public void EventNoticeShowsAnImageTagLeftOpenAsText()
+	{
+		Scene.Fresh();
+		GameObject go = Scene.Child(new GameObject("Panel"), "ui_popup_penetrate_event_info");
+		go.SetActive(false);
+		ui_popup_penetrate_event_info popup = go.AddComponent<ui_popup_penetrate_event_info>();
+		Screens.Widgets(popup);
+		InfoObject_Text text = Scene.Prefab<InfoObject_Text>("info_text");
+		text.gameObject.AddComponent<BoxCollider>();
+		text.textLabel = Scene.Child(text.gameObject, "Label").AddComponent<UILabel>();
+		popup.textPrefab = text.gameObject;
+		go.SetActive(true);
+		popup.SetTitleSkipFlag(true);
+		popup.Init(new LdbPenetrateEvent.EVENT_DETAIL_INFO { exist_ranking = true,
+			info = new LdbInformation.Information { image_id = -1, content = "Bring a friend.\r\n<img banner_id=5" } }, null);
+		popup.OpenPopupFromSeqBase();
+
+		var run = System.Threading.Tasks.Task.Run(() => EngineLoop.RunUntil(() => popup.GetComponentsInChildren<InfoObject_Text>().Length == 2, 60));
+		Assert.True(run.Wait(20000) && run.Result);
+		Assert.Equal(new[] { "Bring a friend.", "<img banner_id=5" }, Array.ConvertAll(popup.GetComponentsInChildren<InfoObject_Text>(), t => t.textLabel.text));
+	}
 }

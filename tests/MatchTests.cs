@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -593,5 +594,32 @@ public class MatchTests
 		Assert.Equal(sub_seq_PG_base.E_MODE.PLAYING_CONTENTS, versus.warning_man.GetMode());
 		Assert.True(EngineLoop.RunUntil(() => versus.GetMode() == sub_seq_PG_base.E_MODE.ALL_OVER, 150));
 		Assert.InRange(Time.time, 3f, 3.3f);
+	}
+
+	// The stock box as the match screen sets it up with the stocks drawn so far (each draw's copies in a run, its count in
+	// the count list), and the goal effect's flight target for a stock drawn again that lies past the two icon slots.
+	[Fact]
+	public void StockBoxTakesEachDrawOnceAndAStockPastTheIconsTargetsTheFirstIcon()
+	{
+		Scene.Fresh();
+		GameObject go = new GameObject("PlayerPlate");
+		go.SetActive(false);
+		PlayerPlateManager plate = go.AddComponent<PlayerPlateManager>();
+		plate.icons = new[] { Scene.Child(go, "Icon0"), Scene.Child(go, "Icon1") };
+		plate.disp_stock_count = new DisplayStockCount[2];
+		plate.bySprite = new GameObject[2];
+		for (int i = 0; i < 2; i++) {
+			plate.disp_stock_count[i] = Scene.Child(go, "Count" + i).AddComponent<DisplayStockCount>();
+			plate.disp_stock_count[i].prefab_spr_num = Scene.Prefab<UISprite>("num").gameObject;
+			plate.bySprite[i] = Scene.Child(go, "By" + i);
+			plate.bySprite[i].AddComponent<UISprite>();
+		}
+		go.SetActive(true);
+		LdbGame.Stock[] s = new LdbGame.Stock[3];
+		for (int i = 0; i < 3; i++) s[i] = new LdbGame.Stock { type = 1, param = i + 1, name = "P" + (i + 1), num = 1 };
+
+		plate.Initialize(new List<LdbGame.Stock> { s[0], s[1], s[1], s[2] }, new List<int> { 1, 2, 1 });
+		Assert.Equal(new[] { 1, 2, 1 }, Array.ConvertAll(s, plate.CountStock));
+		Assert.Same(plate.icons[0], plate.GetTargetObject(s[0]));
 	}
 }

@@ -622,4 +622,34 @@ public class MatchTests
 		Assert.Equal(new[] { 1, 2, 1 }, Array.ConvertAll(s, plate.CountStock));
 		Assert.Same(plate.icons[0], plate.GetTargetObject(s[0]));
 	}
+
+	// A competition match the user retired from after the day's match had ended: the result screen's next button shows
+	// the tally warning and stays until it is confirmed, then goes to the league top.
+	[Fact]
+	public void RetiredCompetitionResultWaitsForTheTallyWarningThenGoesToTheLeagueTop()
+	{
+		TestServer.Answers("match");
+		SequenceManager sm = Screens.Manager();
+		Scene.Sound();
+		LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+		game.game_mode = LdbGame.GameMode.COMPETITION;
+		game.is_retire = true;
+		LdbCompetition competition = LDBManager.Instance.GetTable<LdbCompetition>();
+		competition.current_match_id = 1;
+		competition.match_datas = new[] { new LdbCompetition.MATCH_DATA { match_id = 1, end = DateTime.Now.AddHours(-1) } };
+		GameObject go = new GameObject("ui_result_win1");
+		go.SetActive(false);
+		ResultWin1 screen = go.AddComponent<ResultWin1>();
+		Screens.Widgets(screen);
+		screen.expBar.SetActive(false);
+		go.SetActive(true);
+		screen.enabled = false;	// stands where its Start's waits have ended
+		string shown = sm.CurPrefabName;
+
+		screen.SendMessage("TouchNextButton");
+		EngineLoop.RunFrames(30);
+		Assert.Equal(shown, sm.CurPrefabName);
+		UnityEngine.Object.FindObjectOfType<ui_popup_warning_message>().SendMessage("TouchButton");
+		Assert.True(EngineLoop.RunUntil(() => sm.CurPrefabName == "ui_league_top2", 100));
+	}
 }

@@ -5,7 +5,7 @@ using LitJson;
 /// </summary>
 public class NwCmdGameRetire : NwCmdBase
 {
-	// リーグ (LdbGame.5 が 4 で送る) とアリーナは応答を各テーブルに渡す
+	// リーグ (LdbGame._setResultRetireLeague が 4 で送る) とアリーナは応答を各テーブルに渡す
 	const int GAME_MODE_LEAGUE2 = 4;
 
 	int game_mode;

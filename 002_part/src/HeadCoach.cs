@@ -239,7 +239,7 @@ public class HeadCoach
 					break;
 				}
 				if ((HeadCoachSkillData.Target)target == HeadCoachSkillData.Target.ATTRIBUTE) {
-					hit = (int)master.attribute == value;
+					hit = master.attribute == value;
 				} else if ((HeadCoachSkillData.Target)target == HeadCoachSkillData.Target.NATION) {
 					hit = master.nationality == value;
 				} else {

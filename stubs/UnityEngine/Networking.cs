@@ -19,7 +19,7 @@ namespace UnityEngine
 		AssetBundle m_bundle;
 		string m_cacheFile;
 
-		public WWW(string url) : this(url, (string)null) { }
+		public WWW(string url) : this(url, null) { }
 		// a POST of postData with the headers
 		public WWW(string url, byte[] postData, System.Collections.Generic.Dictionary<string, string> headers)
 		{

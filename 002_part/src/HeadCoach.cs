@@ -215,7 +215,7 @@ public class HeadCoach
 	private static List<int> ListTargets(int target, int value, LdbGame.GamePlayer[] players)
 	{
 		List<int> list = new List<int>();
-		for (int i = 0; i < 11; i++) {
+		for (int i = 0; i < MatchManager.PLAYER_NUM; i++) {
 			int pos = (int)UI_formation_datas.GetPosition(players[i].field_pos.x, players[i].field_pos.y);
 			bool hit = false;
 			switch ((HeadCoachSkillData.Target)target) {

@@ -10,8 +10,8 @@ public class SkillManager
 	/// <summary>
 	/// 試合中のスキル補正 (コンディション低下回避・スタミナ消費率) をチーム・選手ごとに保持する
 	/// </summary>
-	public static bool[,]	avoidCondition	= new bool[2, 11];
-	public static float[,]	avoidStamina	= new float[2, 11];
+	public static bool[,]	avoidCondition	= new bool[2, MatchManager.PLAYER_NUM];
+	public static float[,]	avoidStamina	= new float[2, MatchManager.PLAYER_NUM];
 
 	private enum KIND { KEYMAN, BENCH, FRIEND }
 

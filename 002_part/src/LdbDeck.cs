@@ -300,7 +300,7 @@ public class LdbDeck : LDBTableBase
 	public void SetFirstTeamPosition()
 	{
 		Deck deck = GetCurDeck();
-		deck.field_pos = new Vector2[11];
+		deck.field_pos = new Vector2[UI_formation_datas.USER_PLAYER_MAX];
 		for (int i = 0; i < deck.field_pos.Length; i++) {
 			UI_formation_datas.s_position_data data = (UI_formation_datas.s_position_data)UI_formation_datas.get_formation_data(deck.formation, (UI_formation_datas.FORMATION_DATA_INDEX)((int)UI_formation_datas.FORMATION_DATA_INDEX.POSITION_01 + i));
 			Vector2 pos = UI_formation_datas.AdjustGrid(new Vector2(data.position_x * 192.5f, data.position_y * 255.0f));

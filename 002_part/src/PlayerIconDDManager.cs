@@ -43,7 +43,7 @@ public class PlayerIconDDManager : MonoBehaviour
 	public static E_PLACE GetPlace(string _name)
 	{
 		int num;
-		if (int.TryParse(_name, out num) && 1 <= num && num <= 11) {
+		if (int.TryParse(_name, out num) && 1 <= num && num <= UI_formation_datas.USER_PLAYER_MAX) {
 			return (E_PLACE)(num - 1);
 		}
 		switch (_name) {
@@ -146,7 +146,7 @@ public class PlayerIconDDManager : MonoBehaviour
 		Vector3 pos = (Vector3)_ht["position"];
 		int index = (int)place;
 		if (deck.field_pos.Length <= index) {
-			Array.Resize(ref deck.field_pos, 11);
+			Array.Resize(ref deck.field_pos, UI_formation_datas.USER_PLAYER_MAX);
 		}
 		deck.field_pos[index] = new Vector2(pos.x, pos.y);
 	}

@@ -14,7 +14,7 @@ public class UI_TCC_Formation : MonoBehaviour
 	}
 
 	public Vector2		field_size = new Vector2(400f, 500f);
-	public UISprite[]	sp_marks = new UISprite[11];
+	public UISprite[]	sp_marks = new UISprite[UI_formation_datas.USER_PLAYER_MAX];
 	public Color[]		condition_colors = { Color.gray, Color.white, Color.green, Color.red };	// AreaCondition の順
 
 	/// <summary>

@@ -8,9 +8,9 @@ public static class HelperFunctions
 	/// </summary>
 	public enum PlayerPosition
 	{
-		COACH		= 4,
-		HEAD_COACH	= 6,
-		MISANGA_01	= 8,
+		COACH		= MstDefine.E_POSITION.COACH,
+		HEAD_COACH	= MstDefine.E_POSITION.MANAGER,
+		MISANGA_01	= MstDefine.E_POSITION.MISANGA,
 	}
 
 	/// <summary>

@@ -54,7 +54,7 @@ public class AtomManager : MonoBehaviour
 	private const string CID_JIZEN = "sktk_pre_a";
 	private const string CID_INVITE = "sktk_invite";
 	private const string CID_CAMPAIN = "sktk_campaign";
-	private const string SECRET_KEY = "YOUR_SECRET_KEY";
+	private static readonly string SECRET_KEY = NwConfig.atom_secret_key;
 
 	public static string SCHEME_NAME = "com.dorbetor.sakatsukushoot.atom"; //スキーム名
 

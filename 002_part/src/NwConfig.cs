@@ -22,6 +22,7 @@ public class NwConfig
 	public static string hash_key = Setting("GAME_HASH_KEY", string.Empty);
 	public static string rj256_key = Setting("GAME_RJ256_KEY", string.Empty);
 	public static string rj256_iv = Setting("GAME_RJ256_IV", string.Empty);
+	public static string atom_secret_key = Setting("GAME_ATOM_SECRET_KEY", string.Empty);
 
 	static string Setting(string name, string default_value)
 	{

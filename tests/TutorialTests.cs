@@ -173,4 +173,19 @@ public class TutorialTests
 		Assert.Equal(SequenceManager.LoadingMode.TutorialEnd, sm.loading_mode);
 		Assert.Equal("ui_now_downloading", sm.CurPrefabName);
 	}
+
+	// The world-tour area select's last tutorial step sends InstantiatePrefab to the screen: the arrow goes into the
+	// screen's banner panel (here scrolled down a banner) at its offset inside that panel.
+	[Fact]
+	public void AreaSelectTutorialArrowSitsAtItsOffsetInsideTheBannerPanel()
+	{
+		Scene.Fresh();
+		GameObject screen = new GameObject("ui_worldtour_area_select2(Clone)");
+		GameObject panel = Scene.At(screen, "Anchor(Center)/Panel");
+		panel.transform.localPosition = new Vector3(0, -220, 0);
+		screen.AddComponent<AreaSelectTutorialArrowGenerator>().prefabPath = "Tutorial/Arrow";
+
+		screen.SendMessage("InstantiatePrefab");
+		Assert.Equal(new Vector3(0, 160, -5), panel.transform.GetChild(0).localPosition);
+	}
 }

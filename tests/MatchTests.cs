@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -281,6 +282,51 @@ public class MatchTests
 		game.area_id = area_id;
 		LDBManager.Instance.GetTable<LdbDeck>().decks = new LdbDeck.Deck[] { new LdbDeck.Deck() };
 		return sm;
+	}
+
+	// A tap on the mask skips the stage-select screen's new-stage release effect: the stage counts as released, so the
+	// screen's mission check waits for the white-out's end, as after the effect played out.
+	[Fact]
+	public void SkippedNewStageReleaseLeavesTheMissionCheckToTheWhiteOutsEnd()
+	{
+		SeqScene.Create("match");
+		NwCmdMyPage mypage = NetworkManager.Instance.GetCmd<NwCmdMyPage>();
+		mypage.ExecCmd(true);
+		Assert.True(Scene.Done(mypage));
+		LDBManager.Instance.GetTable<LdbGame>().area_id = 1;
+		LDBManager.Instance.GetTable<LdbPenetrateEvent>().on_finished_get_event_info = true;
+		LDBManager.Instance.GetTable<LdbTutorial>().GuideFlag[(int)LdbTutorial.GuideMode.Worldtour] = true;
+		LDBManager.Instance.GetTable<LdbMyPage>().is_stage_clear_effect_flag = true;
+		GameObject mask = SeqScene.Asset("Prefabs/test/Mask");
+		Scene.At(mask, "Collider").AddComponent<UIButtonMessage>();
+		GameObject white = SeqScene.Asset("Prefabs/test/WhiteOut");
+		Scene.At(white, "GoingToBeWhite").AddComponent<TweenColor>();
+		Scene.At(white, "GoingToBeTransparent");
+		white.AddComponent<WhiteOut>();
+		int checks = 0;
+		WorldtourStageSelect screen = SeqScene.Screen<WorldtourStageSelect>(s => {
+			s.ruleButton = Scene.At(s.gameObject, "RuleButton");
+			s.effectCameraPrefab = SeqScene.Asset("Prefabs/test/EffectCamera");
+			s.maskPrefab = mask;
+			s.whiteOutPrefab = white;
+			s.whiteOut = Scene.At(s.gameObject, "WhiteOut");
+			s.scrollPanel = Scene.At(s.gameObject, "ScrollPanel");
+			s.scrollPanel.AddComponent<TweenPosition>().enabled = false;
+			s.playerIconManager = Scene.At(s.gameObject, "PlayerIconManager");
+			GameObject banner = SeqScene.Asset("Prefabs/test/StageBanner");
+			Scene.At(banner, "Arrow");
+			s.bannerPrefab = new[] { banner, banner, banner, banner };
+			s.uiGridObject = new[] { "Grid0", "Grid1", "Grid2", "Grid3" }.Select(n => Scene.At(s.gameObject, n)).ToArray();
+			s.wInfoParent = Scene.At(s.gameObject, "WeatherInfo");
+			Scene.At(s.gameObject, "SlidPanel/PlayerIconManager/Panel_PlayerIcon_Lower/ScrollBar/Foreground").AddComponent<UISprite>();
+			s.gameObject.AddComponent<RaidBossArrivalChecker>();
+		});
+		Assert.True(EngineLoop.RunUntil(() => screen.transform.Find("Mask(Clone)") != null, 120));
+		screen.GetComponent<RaidBossArrivalChecker>().onFinishArrivalAnnounce = () => checks++;
+
+		screen.transform.Find("Mask(Clone)/Collider").SendMessage("OnClick");
+		EngineLoop.RunFrames(10);
+		Assert.Equal(0, checks);
 	}
 
 	// the match's start, as the pre-game confirm screen starts it with the user's team set up

@@ -449,11 +449,9 @@ public class WorldtourAreaSelect : SeqShowingBanners
 		hasSkippedReleasingNewAreaEffect = true;
 		
 		// EffectFinish is true
-		LdbMyPage ldbMyPage = LDBManager.Instance.GetTable<LdbMyPage>();
-		// The flag is only set here while a clear effect is still pending. Once ShiftForNewArea
-		// has cleared the flags, it was already set by the coroutine.
-		if (ldbMyPage.is_area_clear_effect_flag_2 || ldbMyPage.is_cup_area_clear_effect_flag_2)
-			newAreaHasBeenReleased = true;
+		// ShiftForNewArea has already cleared the clear-effect flags when its mask sends this,
+		// and sets the flag itself only after its wait, so a skip during the wait sets it here.
+		newAreaHasBeenReleased = true;
 
 		if (effectCamera != null)
 		{

@@ -726,10 +726,9 @@ public class WorldtourAreaSelect2 : SeqShowingBanners {
 		// scroll tween.
 		hasSkippedReleasingNewAreaEffect = true;
 		
-		LdbMyPage ldbMyPage = LDBManager.Instance.GetTable<LdbMyPage>();
-		if(ldbMyPage.is_area_clear_effect_flag_2 || ldbMyPage.is_cup_area_clear_effect_flag_2) {
-			newAreaHasBeenReleased = true;
-		}
+		// The clear-effect flags were cleared when ShiftForNewArea started, which sets this only
+		// after its wait, so a skip during the wait sets it here.
+		newAreaHasBeenReleased = true;
         
 		if(effectCamera != null) {
 			effectCamera.GetComponent<Camera>().enabled = false;

@@ -889,11 +889,9 @@ public class WorldtourStageSelect : SeqShowingBanners
 	private void EffectSkip()
 	{
 		hasSkipped = true;
-		LdbMyPage ldbMyPage = LDBManager.Instance.GetTable<LdbMyPage>();
-		// Skipping counts as released only while a stage-clear flag is still set.
-		if (ldbMyPage.is_stage_clear_effect_flag || ldbMyPage.is_cup_stage_clear_effect_flag) {
-			newStageIsReleased = true;
-		}
+		// The mask that sends this exists only while the release effect runs, whose start has
+		// already cleared the stage-clear flags, so a skip always counts as released.
+		newStageIsReleased = true;
 		
 		if (effectCamera != null) {
 			effectCamera.SendMessage("Reset");

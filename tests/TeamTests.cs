@@ -255,6 +255,25 @@ public class TeamTests
 		Assert.Equal(new long[] { 119 }, popup.SellPlayerMngIds);
 	}
 
+	// The sell screen's dialog holder starts hidden, so its Start runs after the first Show; Dismiss still closes the
+	// dialog shown.
+	[Fact]
+	public void SellDialogShownBeforeTheHoldersStartIsDismissed()
+	{
+		Scene.Fresh();
+		Sequence();
+		new GameObject("IKB_MainSetting").AddComponent<IKB_MainSetting>().enabled = false;
+		GameObject go = new GameObject("Baikyaku_Dialog");
+		go.SetActive(false);
+		Baikyaku_Dialog dialogs = go.AddComponent<Baikyaku_Dialog>();
+		Screens.Widgets(dialogs);
+
+		dialogs.Show((int)Baikyaku_Dialog.DialogId.ProfitsEarnedDialogBox);
+		EngineLoop.RunFrame();
+		dialogs.Dismiss();
+		Assert.False(dialogs.profitsEarnedDialogBox.gameObject.activeSelf);
+	}
+
 	class Receiver : MonoBehaviour
 	{
 		public System.Action<int> on_decide;

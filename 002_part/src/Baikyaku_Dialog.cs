@@ -81,9 +81,8 @@ public class Baikyaku_Dialog : MonoBehaviour
             dialogBoxArray[(int)DialogId.LockedPlayerDialog].onClickButton = OnClickButton;
             dialogBoxArray[(int)DialogId.FewPlayersDialog].onClickButton = OnClickButton;
         
+            currentDialogBox = null;
         }
-
-        currentDialogBox = null;
     }
 
 

@@ -88,9 +88,9 @@ public class Ikusei_Dialog : MonoBehaviour
 			dialogBoxArray[(int)DialogId.FewPlayersDialog].onClickButton 		= OnClickButton;
 			dialogBoxArray[(int)DialogId.PlayerPartnerDialog].onClickButton 	= OnClickButton;
 			dialogBoxArray[(int)DialogId.HeadCoachPartnerDialog].onClickButton 	= OnClickButton;
-		}
 
-		currentDialogBox 	= null;
+			currentDialogBox 	= null;
+		}
 	}
 
 	/// <summary>

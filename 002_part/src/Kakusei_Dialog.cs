@@ -75,10 +75,10 @@ public class Kakusei_Dialog : MonoBehaviour
 			dialogBoxArray[(int)DialogId.ThereAreNoPlayerToChange].onClickButton = OnClickButton;
 			dialogBoxArray[(int)DialogId.LockedPartnerDialog].onClickButton = OnClickButton;
 			dialogBoxArray[(int)DialogId.FewPlayersDialog].onClickButton = OnClickButton;
-			}
 
-		// This runs on every Init call, so Start clears a dialog that Show had already picked.
-		currentDialogBox = null;
+			// Cleared only with the first build, so Start after Show keeps the dialog Show picked.
+			currentDialogBox = null;
+			}
 	}
 	
 	public void Show(int dialogId)

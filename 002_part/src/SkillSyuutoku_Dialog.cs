@@ -208,8 +208,8 @@ public class SkillSyuutoku_Dialog : MonoBehaviour {
             dialogBoxArray[(int)DialogId.PlayerAlreadySetWarningDialog].onClickButton   = OnClickButton;
 			dialogBoxArray[(int)DialogId.AlreadyHaveSkill4WarningDialog].onClickButton  = OnClickButton;
 
+			currentDialogBox = null;
         }
-		currentDialogBox = null;
 	}
 
 	/// <summary>

@@ -181,6 +181,15 @@ public class PresentBoxTests
 		Assert.Equal(shown, Screens.Messages()[shown_before]);
 	}
 
+	// The staff claim (LdbPresent.ReceivePresent) reports its own end, not only the list update's.
+	[Fact]
+	public void StaffClaimReportsTheReceiveFinished()
+	{
+		ui_presentbox_2 box = Box(LdbPresent.BOX_FILTER.ALL);
+		Claim(box, "TouchGetStaffButton");
+		Assert.True(LDBManager.Instance.GetTable<LdbPresent>().Is_finish_receive_present);
+	}
+
 	// A gacha ticket of an id the user holds none of yet is claimed like any other present.
 	[Fact]
 	public void ClaimTakesAGachaTicketOfAnIdNotYetHeld()

@@ -578,9 +578,9 @@ public class LdbPresent : LDBTableBase
 				al_table.AddFromMyPlayer();
 			}
 
-			// This sets the update flag (reset in ReceivePresent), not is_finish_receive_present, so
-			// callers of ReceivePresent must poll Is_finish_present_update.
+			// Both flags (reset in ReceivePresent) are set; the present box polls Is_finish_present_update.
 			is_finish_present_update = true;
+			is_finish_receive_present = true;
 			
 			// ヘッダー情報更新
 			Singleton<Header>.Instance.Refresh();

@@ -274,6 +274,32 @@ public class TeamTests
 		Assert.False(dialogs.profitsEarnedDialogBox.gameObject.activeSelf);
 	}
 
+	// The team profile's formation of the user's own deck with its second starter slot empty (-1): every starter slot
+	// gets its icon, the empty one a blank icon.
+	[Fact]
+	public void ProfileFormationOfTheOwnDeckWithAnEmptyStarterSlot()
+	{
+		Team();
+		LDBManager.Instance.GetTable<LdbDeck>().GetDeck(0).player_mng_id[1] = -1;
+		GameObject go = new GameObject("FormationContents");
+		FormationFriendEventContents contents = go.AddComponent<FormationFriendEventContents>();
+		contents.formation = Scene.Child(go, "Formation");
+		contents.attribute = Scene.At(go, "Attribute");
+		contents.camera3D = Scene.Child(go, "Camera3D").AddComponent<Camera>();
+		contents.fieldTexture = Scene.Child(go, "Field").AddComponent<UITexture>();
+		contents.fieldTexture.transform.localScale = new Vector3(380f, 390f, 1f);
+		contents.spr_attribute = Scene.At(go, "Attribute/Text").AddComponent<UISprite>();
+		contents.spr_attribute_effect = Scene.At(go, "Attribute/Light").AddComponent<UISprite>();
+		contents.spr_field_attribute_effect = Scene.Child(go, "FieldEffect").AddComponent<UISprite>();
+		contents.playerIconPrefab = Scene.Prefab<PlayerIconB>("PlayerIconB").gameObject;
+		contents.playerIconParent = Scene.Child(go, "Players");
+		contents.benchIconParents = Enumerable.Range(0, 5).Select(i => Scene.Child(go, "Bench" + i)).ToArray();
+		contents.headCoachIconParents = Scene.Child(go, "HeadCoach");
+
+		contents.Init(TeamProfile.Type.My, 0, false, 101, 1, (user, id) => { });
+		Assert.Equal(3, contents.playerIconParent.GetComponentsInChildren<PlayerIconB>().Length);
+	}
+
 	class Receiver : MonoBehaviour
 	{
 		public System.Action<int> on_decide;

@@ -187,9 +187,10 @@ public class FormationFriendEventContents : MonoBehaviour
 		if (type == ui_popup_team_profile.Type.MyDeck2)
 		{
 			LdbDeck table10 = LDBManager.Instance.GetTable<LdbDeck>();
-			// In MyDeck2, player_mst_ids is never filled. A -1 slot here would index a null array
-			// in the starter loop.
+			// In MyDeck2 the master ids are looked up from the user's players. A -1 slot has no
+			// record, so its master id is -1.
 			player_ids = table10.GetDeck(_selectDeckId).player_mng_id;
+			player_mst_ids = Array.ConvertAll(player_ids, id => table.GetPlayerByMngId(id).player_id);
 			bench_ids = table10.GetDeck(_selectDeckId).bench_info.player_mng_ids;
 			array7 = table10.GetDeck(_selectDeckId).field_pos;
 			hco_id = table10.GetDeck(_selectDeckId).headcoach_mng_id;

@@ -449,8 +449,8 @@ public class IKB_SelectBox : MonoBehaviour
 		// 選手先頭アイテムの場合 areaBox paddingX補正
 		if (parentTable)
 		{
-			// Each drag lowers the table's horizontal padding by paddingX (0.8 by default). For
-			// example, a padding of 10 becomes 9.2 after one drag and 8.4 after a second.
+			// A drag lowers the table's horizontal padding by paddingX (0.8 by default), and the
+			// drop gives it back. For example, a padding of 10 is 9.2 while a player is dragged.
 			parentTable.padding.x = parentTable.padding.x - paddingX;
 			// This makes the NGUI UITable lay out its children again on its next update, so the
 			// padding change shows.
@@ -465,6 +465,8 @@ public class IKB_SelectBox : MonoBehaviour
 
 		if (parentTable)
 		{
+			parentTable.padding.x = parentTable.padding.x + paddingX;
+			parentTable.repositionNow = true;
 		}
 	}
 

@@ -18,7 +18,7 @@ public class Gacha_National_Flag : MonoBehaviour {
     public int national_flag_id = -1;
     private int national_flag_size = 64;
     /// <summary>
-    /// Indexed by (id - START), so -2 maps to 0 and -3 maps to 1; order must match the enum.
+    /// Indexed by (START - id), so -2 maps to 0 and -3 maps to 1; order must match the enum.
     /// </summary>
     static string[] special_flag_tex_name = {
         "national_flag_64px_89",
@@ -75,7 +75,7 @@ public class Gacha_National_Flag : MonoBehaviour {
             else if ((int)SPECIAL_FLAG.START >= national_flag_id && (int)SPECIAL_FLAG.END < national_flag_id)
             {
                 tex_name = "Prefabs/UI_Parts/PlayerDetailPopup/national_flag/" +
-                    special_flag_tex_name[(national_flag_id - (int)SPECIAL_FLAG.START)];
+                    special_flag_tex_name[((int)SPECIAL_FLAG.START - national_flag_id)];
             }
 
             // Ids of -1 or below -3 leave tex_name empty, and the load result is then cast and

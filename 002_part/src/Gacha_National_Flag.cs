@@ -78,9 +78,14 @@ public class Gacha_National_Flag : MonoBehaviour {
                     special_flag_tex_name[((int)SPECIAL_FLAG.START - national_flag_id)];
             }
 
-            // Ids of -1 or below -3 leave tex_name empty, and the load result is then cast and
-            // used without a check.
-            Texture2D tex = (Texture2D)GameObject.Instantiate(Resources.Load(tex_name));
+            // Ids of -1 or below -3 leave tex_name empty, and -3 names no texture either. Nothing
+            // is loaded then, and the sprite is left as it is.
+            Object loadedTex = Resources.Load(tex_name);
+            if (null == loadedTex)
+            {
+                return;
+            }
+            Texture2D tex = (Texture2D)GameObject.Instantiate(loadedTex);
             print("###BaseTexture: " + tex.name);
             ChangeAtlasTexture changeAtlasTexture = sp.GetComponent<ChangeAtlasTexture>();
             // The sprite is expected to carry a ChangeAtlasTexture that builds an atlas from the

@@ -231,4 +231,29 @@ public class LdbTests
 		Assert.Equal(fever, daily.IsFeverTime(gacha));
 		Assert.Equal(gain, daily.GetGaugeUpRateWithFever(gacha, multi), 6);
 	}
+
+	// The history detail of friend event 5, as its history screen asks for it: home matches 1 and 2, one goal each
+	// (minutes 30 and 60); the goal log of each home match is kept.
+	[Fact]
+	public void FriendEventHistoryDetailKeepsTheGoalLogOfEachHomeMatch()
+	{
+		TestServer.Answers(null);
+		TestServer.Write("FriendEventGetHistory", "{\"result\":0,\"data\":{\"00\":5,\"01\":\"e\",\"02\":\"2026-05-10 12:00:00\",\"03\":{\"00\":0,\"01\":0,\"02\":4,\"03\":\"1\",\"04\":{\"00\":0,\"01\":0,\"02\":0,\"03\":0}},"
+			+ "\"04\":{},\"05\":{\"00\":" + HomeMatch(1, 30) + ",\"01\":" + HomeMatch(2, 60) + "},\"06\":{}}}");
+		Scene.Fresh();
+		Scene.Ldb();
+		Scene.Net();
+		LdbFriendEvent table = LDBManager.Instance.GetTable<LdbFriendEvent>();
+		bool done = false;
+		table.GetHistoryDetail(5, () => done = true);
+
+		Assert.True(EngineLoop.RunUntil(() => done, 300));
+		Assert.Equal(2, table.event_history_detail.matches_home.Count);
+		Assert.Equal(new[] { 30f, 60f }, table.match_histories.ConvertAll(h => h.goal_data_list[0].clock_time));
+	}
+
+	static string HomeMatch(int index, int clock)
+	{
+		return "{\"00\":" + index + ",\"01\":9,\"02\":1,\"03\":0,\"04\":{\"00\":{\"00\":" + clock + ",\"01\":0,\"02\":3,\"03\":99}}}";
+	}
 }

@@ -1789,6 +1789,7 @@ public class LdbFriendEvent : LDBTableBase {
 
 				this.event_history_detail.matches_home = new List<EVENT_HISTORY_DETAIL.MATCH>();
 				if (j[ "05" ].IsObject) {
+					this.match_histories.Clear();
 					for (int i = 0 ; i < j[ "05" ].Count ; ++i) {
 						string key = string.Format( "{0:D2}", i );
 						EVENT_HISTORY_DETAIL.MATCH match = new EVENT_HISTORY_DETAIL.MATCH();
@@ -1798,10 +1799,6 @@ public class LdbFriendEvent : LDBTableBase {
 						match.op_score = (int) j[ "05" ][ key ][ "03" ];		// 失点にこのキー
 						
 						match.goals = new List<EVENT_HISTORY_DETAIL.MATCH.GOAL>();
-						// match_histories is cleared on every loop pass, so after the loop it
-						// holds at most the goal log of the last home match read, and matches with
-						// no goal object also clear it.
-						this.match_histories.Clear();
 						if ( j[ "05" ][ key ][ "04" ].IsObject ) {
 							for ( int g = 0 ; g < j[ "05" ][ key ][ "04" ].Count ; ++g ) {
 								string goal_key = string.Format( "{0:D2}", g );
@@ -1855,6 +1852,7 @@ public class LdbFriendEvent : LDBTableBase {
 				this.event_history_detail.matches_away = new List<EVENT_HISTORY_DETAIL.MATCH>();
 
 				if (j[ "06" ].IsObject) {
+					this.match_histories_away.Clear();
 					for (int i = 0 ; i < j[ "06" ].Count ; ++i) {
 						string key = string.Format( "{0:D2}", i );
 
@@ -1867,9 +1865,6 @@ public class LdbFriendEvent : LDBTableBase {
 						match.op_score = (int) j[ "06" ][ key ][ "02" ];
 
                         match.goals = new List<EVENT_HISTORY_DETAIL.MATCH.GOAL>();
-						// As with the home list, match_histories_away is cleared inside the loop,
-						// so only the goal log of the last away match read survives.
-						this.match_histories_away.Clear();
 						if ( j[ "06" ][ key ][ "04" ].IsObject ) {
 							for ( int g = 0 ; g < j[ "06" ][ key ][ "04" ].Count ; ++g ) {
 								string goal_key = string.Format( "{0:D2}", g );

@@ -115,4 +115,44 @@ public class FriendTests
 	{
 		return screen.bannerParent.GetComponentsInChildren<FriendListBanner>();
 	}
+
+	// A friend's team profile: defence sums of power 10, speed 5 and technique 20 (players of masters 1, 2, 3 of those
+	// attributes) show the technique badge.
+	[Fact]
+	public void FriendTeamProfileShowsTheAttributeOfTheLargestDefenceSum()
+	{
+		Scene.Fresh();
+		Scene.Ldb();
+		PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
+		System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager).GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+		LdbGame.GamePlayer[] players = new LdbGame.GamePlayer[3];
+		int[] defence = { 10, 5, 20 };
+		for (int i = 0; i < players.Length; i++) {
+			PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
+			m.player_id = 1 + i;
+			m.attribute = i;	// POWER, SPEED, TECHNIQUE
+			table[m.player_id] = m;
+			players[i].player_id = m.player_id;
+			players[i].player_mng_id = 11 + i;
+			players[i].current.defence = defence[i];
+		}
+		LdbFriend friends = LDBManager.Instance.GetTable<LdbFriend>();
+		friends.friend = new LdbFriend.Friend[0];
+		friends.friend_detail.players = players;
+		friends.friend_detail.bench_players = new LdbGame.GamePlayer[0];
+		FormationContents contents = new GameObject("FormationContents").AddComponent<FormationContents>();
+		contents.formation = Scene.At(contents.gameObject, "Formation");
+		contents.attribute = Scene.At(contents.gameObject, "Attribute");
+		contents.spr_attribute = Scene.At(contents.gameObject, "Attribute/Text").AddComponent<UISprite>();
+		contents.spr_attribute_effect = Scene.At(contents.gameObject, "Attribute/Light").AddComponent<UISprite>();
+		contents.spr_field_attribute_effect = Scene.At(contents.gameObject, "FieldEffect").AddComponent<UISprite>();
+		contents.fieldTexture = Scene.At(contents.gameObject, "Field").AddComponent<UITexture>();
+		contents.camera3D = Scene.At(contents.gameObject, "Camera3D").AddComponent<Camera>();
+		contents.playerIconParent = Scene.At(contents.formation, "Icons");
+		contents.playerIconPrefab = SeqScene.Asset("Prefabs/test/PlayerIconB");
+		contents.playerIconPrefab.AddComponent<PlayerIconB>();
+
+		contents.Init(ui_popup_team_profile.Type.Friend, 0, false, -1);
+		Assert.Equal("text_TCH", contents.spr_attribute.spriteName);
+	}
 }

@@ -322,11 +322,11 @@ public partial class LdbGame : LDBTableBase
                 }
             }
         }
-        // Each branch returns a label by the fixed mapping shown. For example, power 10, technique
-        // 20 and speed 5 returns SPEED, and power 10, technique 5 and speed 20 returns TECHNIQUE.
-        if (power_defence < technique_defence)
+        // The largest sum names the attribute. For example, power 10, technique 20 and speed 5
+        // returns TECHNIQUE, and power 10, technique 5 and speed 20 returns SPEED.
+        if (power_defence < speed_defence)
         {
-            if (technique_defence < speed_defence)
+            if (speed_defence < technique_defence)
             {
                 res = Attribute.TECHNIQUE;
             }
@@ -337,7 +337,7 @@ public partial class LdbGame : LDBTableBase
         }
         else
         {
-            if (power_defence < speed_defence)
+            if (power_defence < technique_defence)
             {
                 res = Attribute.TECHNIQUE;
             }

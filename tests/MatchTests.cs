@@ -512,6 +512,38 @@ public class MatchTests
 		Assert.True(EngineLoop.RunUntil(() => hexagram.GetMode() == sub_seq_PG_base.E_MODE.PLAYING_CONTENTS, 100));
 	}
 
+	// The pre-game team review skipped by a tap after the key-man skill panel has landed and before the friend
+	// skill panel has: the skip applies the friend (rental) player's skill that the screen had not applied yet.
+	[Fact]
+	public void ReviewSkippedAfterTheKeymanSkillAppliesTheFriendSkill()
+	{
+		EngineLoop.Reset();
+		Scene.Ldb();
+		var skills = LoadKeymanSkill.keymanSkillTable;
+		LoadKeymanSkill.keymanSkillTable = new System.Collections.Generic.Dictionary<int, SkillData.KeymanSkillData[]> {
+			{ 901, new[] { new SkillData.KeymanSkillData(LANTEBEX.USER_SIDE.USER, LANTEBEX.KEYMAN_SKILL_EFFECT.DEFENSE, 20, 0,
+				LANTEBEX.KEYMAN_SKILL_TARGET.NONE, 0, LANTEBEX.KEYMAN_SKILL_CONDITION.NONE, 0, 0) } } };
+		try {
+			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
+			game.my_team_info = Info(1);
+			game.my_team_info.rental_mng_id = 2;
+			game.my_players = Team();
+			game.my_players[1].skill_keyman_id = 901;
+			game.my_bench_players = new LdbGame.GamePlayer[0];
+			GameObject screen = new GameObject("ReviewTeam");
+			Scene.At(screen, "MyTeam/UI_2D_FW/Anchor_Center/Panel/Members").AddComponent<UI_PG_FieldMemberManager>();
+			Scene.At(screen, "MyTeam").AddComponent<UI_PG_RV_MyTeamManager>();
+			sub_seq_PG_review_team review = screen.AddComponent<sub_seq_PG_review_team>();
+			review.go_players = new GameObject[11];
+
+			review.SendMessage("OnFinishedKeymanSkill");	// the key-man panel's tween lands
+			review.FixAppear();
+			Assert.Equal(1.2f, game.my_players[0].friend_defense_up, 4);
+		} finally {
+			LoadKeymanSkill.keymanSkillTable = skills;
+		}
+	}
+
 	static object Call(MatchManager mm, string method, params object[] args)
 	{
 		return typeof(MatchManager).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mm, args);

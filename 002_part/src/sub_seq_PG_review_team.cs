@@ -659,7 +659,7 @@ public class sub_seq_PG_review_team : sub_seq_PG_base
 		{
 			// Each following check applies one more step when its stage has not yet been reached.
 			// They fall through, so every later step also runs. For example, with a value of 2
-			// only KEYMAN and BENCH are applied.
+			// only FRIEND and BENCH are applied.
 			if(0 == this.skill_effect_proccess)
 			{
 				if(sub_seq_PG_review_team.E_TEAM.MY == this.team)
@@ -677,25 +677,7 @@ public class sub_seq_PG_review_team : sub_seq_PG_base
 					}
 				}
 			}
-			// This check applies FRIEND before KEYMAN, which is the reverse of the animated order.
 			if(1 >= this.skill_effect_proccess)
-			{
-				if(sub_seq_PG_review_team.E_TEAM.MY == this.team)
-				{
-					if(null != this.my_team)
-					{
-						this.my_team.SetPlayerCondition(UI_PG_FieldMemberManager.E_SKILL_EFFECT_ORDER.FRIEND);
-					}
-				}
-				else if (sub_seq_PG_review_team.E_TEAM.RIVAL == this.team)
-				{
-					if(null != this.rival_team)
-					{
-						this.rival_team.SetPlayerCondition(UI_PG_FieldMemberManager.E_SKILL_EFFECT_ORDER.FRIEND);
-					}
-				}
-			}
-			if(2 >= this.skill_effect_proccess)
 			{
 				if(sub_seq_PG_review_team.E_TEAM.MY == this.team)
 				{
@@ -709,6 +691,23 @@ public class sub_seq_PG_review_team : sub_seq_PG_base
 					if(null != this.rival_team)
 					{
 						this.rival_team.SetPlayerCondition(UI_PG_FieldMemberManager.E_SKILL_EFFECT_ORDER.KEYMAN);
+					}
+				}
+			}
+			if(2 >= this.skill_effect_proccess)
+			{
+				if(sub_seq_PG_review_team.E_TEAM.MY == this.team)
+				{
+					if(null != this.my_team)
+					{
+						this.my_team.SetPlayerCondition(UI_PG_FieldMemberManager.E_SKILL_EFFECT_ORDER.FRIEND);
+					}
+				}
+				else if (sub_seq_PG_review_team.E_TEAM.RIVAL == this.team)
+				{
+					if(null != this.rival_team)
+					{
+						this.rival_team.SetPlayerCondition(UI_PG_FieldMemberManager.E_SKILL_EFFECT_ORDER.FRIEND);
 					}
 				}
 			}

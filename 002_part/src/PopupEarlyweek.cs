@@ -42,7 +42,7 @@ public class PopupEarlyweek : MonoBehaviour
 	private void SetInformation ()
 	{
 		LdbLeagueInfo.ClassChangeStatus status = LDBManager.Instance.GetTable<LdbLeagueInfo> ().My_class_change_status;
-		// League 1 has nothing above it, so an Up there is shown as Stay. StartAnimation repeats
+		// League 1 has nothing below it, so an Up there is shown as Stay. StartAnimation repeats
 		// this check so the text and the animation agree.
 		if (newLeague == 1 && status == LdbLeagueInfo.ClassChangeStatus.Up) {
 			status = LdbLeagueInfo.ClassChangeStatus.Stay;
@@ -122,7 +122,7 @@ public class PopupEarlyweek : MonoBehaviour
 
 		LdbUser user = LDBManager.Instance.GetTable<LdbUser> ();
 		newLeague = user.League_class;
-		// Gives the league before the change. Up means a lower number, so league 2 came from 3;
+		// Gives the league before the change. Up means a higher number, so league 3 came from 2;
 		// Down goes the other way. Clamped to at least 1.
 		int tmpNewLeague = 1;
 		switch (LDBManager.Instance.GetTable<LdbLeagueInfo> ().My_class_change_status) 

@@ -519,11 +519,8 @@ public class MatchTests
 	{
 		EngineLoop.Reset();
 		Scene.Ldb();
-		var skills = LoadKeymanSkill.keymanSkillTable;
-		LoadKeymanSkill.keymanSkillTable = new System.Collections.Generic.Dictionary<int, SkillData.KeymanSkillData[]> {
-			{ 901, new[] { new SkillData.KeymanSkillData(LANTEBEX.USER_SIDE.USER, LANTEBEX.KEYMAN_SKILL_EFFECT.DEFENSE, 20, 0,
-				LANTEBEX.KEYMAN_SKILL_TARGET.NONE, 0, LANTEBEX.KEYMAN_SKILL_CONDITION.NONE, 0, 0) } } };
-		try {
+		WithKeymanSkill(901, new SkillData.KeymanSkillData(LANTEBEX.USER_SIDE.USER, LANTEBEX.KEYMAN_SKILL_EFFECT.DEFENSE, 20, 0,
+				LANTEBEX.KEYMAN_SKILL_TARGET.NONE, 0, LANTEBEX.KEYMAN_SKILL_CONDITION.NONE, 0, 0), () => {
 			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
 			game.my_team_info = Info(1);
 			game.my_team_info.rental_mng_id = 2;
@@ -539,6 +536,16 @@ public class MatchTests
 			review.SendMessage("OnFinishedKeymanSkill");	// the key-man panel's tween lands
 			review.FixAppear();
 			Assert.Equal(1.2f, game.my_players[0].friend_defense_up, 4);
+		});
+	}
+
+	// Runs a test with the key-man skill table holding only the given skill under its id, and puts the table back.
+	static void WithKeymanSkill(int id, SkillData.KeymanSkillData skill, System.Action test)
+	{
+		var skills = LoadKeymanSkill.keymanSkillTable;
+		LoadKeymanSkill.keymanSkillTable = new System.Collections.Generic.Dictionary<int, SkillData.KeymanSkillData[]> { { id, new[] { skill } } };
+		try {
+			test();
 		} finally {
 			LoadKeymanSkill.keymanSkillTable = skills;
 		}
@@ -607,11 +614,8 @@ public class MatchTests
 			m.nationality = i == 5 ? 7 : 1;
 			table[m.player_id] = m;
 		}
-		var skills = LoadKeymanSkill.keymanSkillTable;
-		LoadKeymanSkill.keymanSkillTable = new System.Collections.Generic.Dictionary<int, SkillData.KeymanSkillData[]> {
-			{ 900, new[] { new SkillData.KeymanSkillData(LANTEBEX.USER_SIDE.USER, LANTEBEX.KEYMAN_SKILL_EFFECT.HP_RECOVER, 30, 0,
-				LANTEBEX.KEYMAN_SKILL_TARGET.NATION, 7, LANTEBEX.KEYMAN_SKILL_CONDITION.HCO_OFFENSE, 0, 0) } } };
-		try {
+		WithKeymanSkill(900, new SkillData.KeymanSkillData(LANTEBEX.USER_SIDE.USER, LANTEBEX.KEYMAN_SKILL_EFFECT.HP_RECOVER, 30, 0,
+				LANTEBEX.KEYMAN_SKILL_TARGET.NATION, 7, LANTEBEX.KEYMAN_SKILL_CONDITION.HCO_OFFENSE, 0, 0), () => {
 			LdbGame game = LDBManager.Instance.GetTable<LdbGame>();
 			game.my_team_info = Info(1);
 			game.my_team_info.keyman_mng_id = 1;
@@ -626,9 +630,7 @@ public class MatchTests
 			Call(mm, "ActiveKeymanSkillWithHeadCoachSkill", 0);
 			Assert.Equal(0.8f, NativePluginMatchPlayer.PluginPlayer_GetHpRate(LANTEBEX.TEAM_SIDE.HOME, 5), 4);
 			Assert.Equal(0.5f, NativePluginMatchPlayer.PluginPlayer_GetHpRate(LANTEBEX.TEAM_SIDE.HOME, 0), 4);
-		} finally {
-			LoadKeymanSkill.keymanSkillTable = skills;
-		}
+		});
 	}
 
 	// Weather resistance Lv (the rate of the trait skill): 0 none, 1 halves the weather's deviation and moves the

@@ -2,8 +2,13 @@ using UnityEngine;
 using Xunit;
 
 // The start-up and my-page commands as SeqLogin sends them after login, against the answers of data/applstart and data/mypage.
-public class MyPageTests
+public class MyPageTests : System.IDisposable
 {
+	public void Dispose()
+	{
+		EngineLoop.ResourceProvider = null;
+	}
+
 	[Fact]
 	public void MyPageAnswerFillsTheScreensTables()
 	{

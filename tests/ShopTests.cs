@@ -120,4 +120,23 @@ public class ShopTests
 		Assert.False(ShopContentsManager.IsPurchaseing());
 		Assert.Equal(golden_balls, LDBManager.Instance.GetTable<LdbUser>().Golden_ball);
 	}
+
+	// A medal shop answer with no payload (an empty array) empties the list and leaves no banner or information.
+	[Fact]
+	public void EmptyMedalShopAnswerLeavesNoShopAndNoBanner()
+	{
+		TestServer.Answers(null);
+		TestServer.Write("MedalShop", "{\"result\":0,\"data\":[]}");
+		Scene.Fresh();
+		Scene.Ldb();
+		Scene.Net();
+		LdbMedalShop table = LDBManager.Instance.GetTable<LdbMedalShop>();
+		table.banner_id = 7;
+		NwCmdMedalShop cmd = new NwCmdMedalShop();
+		cmd.ExecCmd();
+
+		Assert.True(Scene.Done(cmd));
+		Assert.Empty(table.medal_shop_list);
+		Assert.Equal(-1, table.banner_id);
+	}
 }

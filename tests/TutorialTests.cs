@@ -188,4 +188,26 @@ public class TutorialTests
 		screen.SendMessage("InstantiatePrefab");
 		Assert.Equal(new Vector3(0, 160, -5), panel.transform.GetChild(0).localPosition);
 	}
+
+	// The beginner popup's button starts mission 1 on the clipped view (showing mission 2's banner): the mission
+	// banner moves into the header and sits at its my-page place there.
+	[Fact]
+	public void FirstMissionBannerSitsAtItsPlaceInTheHeader()
+	{
+		Scene.Fresh();
+		Scene.Ldb().GetTable<LdbMyPage>().mission_time_2 = "12:00:00";
+		new GameObject("BannerManager").AddComponent<BannerManager>();
+		GameObject window = new GameObject("WindowPanel");
+		GameObject header = Scene.At(window, "Header");
+		header.transform.localPosition = new Vector3(0, 300, 0);
+		Scene.At(window, "WindowPanel");
+		GameObject view = Scene.At(window, "UIPanel (Clipped View)");
+		view.AddComponent<SwitchEffect>();
+		Scene.At(view, "Label").AddComponent<MyPageMissionBannerLabel>();
+		view.AddComponent<MyPageMissionBanner>();
+
+		view.SendMessage("StartMission1");
+		Assert.Same(header.transform, view.transform.parent);
+		Assert.Equal(new Vector3(0, 141, 0), view.transform.localPosition);
+	}
 }

@@ -98,4 +98,20 @@ public class UiTests
 		Assert.True(EngineLoop.RunUntil(() => first == null && !sm.IsChanging(), 60));
 		Assert.True(sm.ChangeSequence("ui_third"));
 	}
+
+	// A stock count without a "BySprite" suffix centres on the mean x of its visible digits (0 and -20 for 23).
+	[Fact]
+	public void StockCountWithoutSuffixCentresItsDigits()
+	{
+		Scene.Fresh();
+		GameObject go = new GameObject("NumText");
+		go.SetActive(false);
+		DisplayStockCount count = go.AddComponent<DisplayStockCount>();
+		count.prefab_spr_num = Scene.Prefab<UISprite>("num").gameObject;
+		go.SetActive(true);
+		count.Init(23);
+
+		count.CenteringPlus();
+		Assert.Equal(10f, go.transform.localPosition.x);
+	}
 }

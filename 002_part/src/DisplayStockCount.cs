@@ -121,9 +121,8 @@ public class DisplayStockCount : DisplayNumber
             return;
         }
 
-        // One digit fewer is counted when a "BySprite" child exists, pulling the shift; Find
-        // returning null throws before the null check.
-        GameObject goConve_BP = gameObject.transform.Find("BySprite").gameObject;
+        // One digit fewer is counted when a "BySprite" child exists, pulling the shift.
+        Transform goConve_BP = gameObject.transform.Find("BySprite");
         if (goConve_BP != null)
         {
             if (num > 1)

@@ -57,8 +57,7 @@ public class LdbMedalShop : LDBTableBase {
 
     public void ResponseMedalShop( JsonData j ) {
 
-        // A non-object payload yields an empty list, but the banner keys below are still read from
-        // the same node.
+        // A non-object payload yields an empty list and no banner or information (-1).
         if ( j.IsObject ) {
             int count = j["00"].Count;
 
@@ -118,6 +117,8 @@ public class LdbMedalShop : LDBTableBase {
 
         }else{
             medal_shop_list = new MedalShopList[0];
+            banner_id = info_id = badge_banner_id = badge_info_id = -1;
+            return;
         }
 
         banner_id = (int)j["01"];

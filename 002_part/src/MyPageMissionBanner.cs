@@ -61,9 +61,9 @@ public class MyPageMissionBanner : MonoBehaviour {
 		CheckMission();
 		SetBanner();
 		
-		transform.localPosition = positionInMyPage;
-		// Reparented after moving, so positionInMyPage ends up relative to the new Header parent.
+		// Reparented before moving, so positionInMyPage is relative to the new Header parent.
 		transform.parent = transform.parent.Find("Header");
+		transform.localPosition = positionInMyPage;
 	}
 	
 	/// <summary>

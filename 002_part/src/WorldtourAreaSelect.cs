@@ -165,8 +165,8 @@ public class WorldtourAreaSelect : SeqShowingBanners
 				if (wtArea.area_id > maxAreaGroupId)
 					continue;
 				// A status-1 area is shown as status 3 until the release has played, so the banner
-				// keeps its cleared look during the effect. This changes the shared WTArea object
-				// itself, not a copy local to this screen.
+				// keeps its cleared look during the effect. WTArea is a struct, so this changes only
+				// the copy in the banner list, not LdbMyPage's record.
 				if (!newAreaHasBeenReleased && ldbMypage.Wt_area[i].status == 1 && ldbMypage.is_area_clear_effect_flag_2)
 					wtArea.status = 3;
 				bannerInformationArray.Add(wtArea);

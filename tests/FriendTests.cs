@@ -123,8 +123,7 @@ public class FriendTests
 	{
 		Scene.Fresh();
 		Scene.Ldb();
-		PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
-		System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager).GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+		System.Collections.Hashtable table = Scene.Masters();
 		LdbGame.GamePlayer[] players = new LdbGame.GamePlayer[3];
 		int[] defence = { 10, 5, 20 };
 		for (int i = 0; i < players.Length; i++) {

@@ -18,6 +18,14 @@ static class Scene
 		return dir;
 	}
 
+	// The boot scene's player master manager, its table empty: a test puts in the masters that its code reads.
+	public static System.Collections.Hashtable Masters()
+	{
+		PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
+		return (System.Collections.Hashtable)typeof(PlayerMasterManager)
+			.GetField("player_master_ht", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(masters);
+	}
+
 	// The boot scene's database object: LDBManager's Awake adds every table.
 	public static LDBManager Ldb()
 	{

@@ -1,7 +1,7 @@
-using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -179,9 +179,7 @@ public class MatchTests
 			new GameObject("FaceTextureManager").AddComponent<FaceTextureManager>();
 			typeof(LoadABHeadModels).GetField("ab", BindingFlags.NonPublic | BindingFlags.Instance)
 				.SetValue(new GameObject("LoadABHeadModels").AddComponent<LoadABHeadModels>(), new AssetBundle());
-			PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
-			System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager)
-				.GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+			System.Collections.Hashtable table = Scene.Masters();
 			for (int i = 0; i < 18; i++) {
 				PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
 				m.player_id = 1 + i;
@@ -540,10 +538,10 @@ public class MatchTests
 	}
 
 	// Runs a test with the key-man skill table holding only the given skill under its id, and puts the table back.
-	static void WithKeymanSkill(int id, SkillData.KeymanSkillData skill, System.Action test)
+	static void WithKeymanSkill(int id, SkillData.KeymanSkillData skill, Action test)
 	{
 		var skills = LoadKeymanSkill.keymanSkillTable;
-		LoadKeymanSkill.keymanSkillTable = new System.Collections.Generic.Dictionary<int, SkillData.KeymanSkillData[]> { { id, new[] { skill } } };
+		LoadKeymanSkill.keymanSkillTable = new Dictionary<int, SkillData.KeymanSkillData[]> { { id, new[] { skill } } };
 		try {
 			test();
 		} finally {
@@ -605,9 +603,7 @@ public class MatchTests
 	{
 		EngineLoop.Reset();
 		Scene.Ldb();
-		PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
-		System.Collections.Hashtable table = (System.Collections.Hashtable)typeof(PlayerMasterManager)
-			.GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+		System.Collections.Hashtable table = Scene.Masters();
 		for (int i = 0; i < 18; i++) {
 			PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
 			m.player_id = 1 + i;

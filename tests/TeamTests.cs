@@ -21,8 +21,7 @@ public class TeamTests
 		// the player part of the start-up answer (NwCmdApplStart): limit-break and skill level caps, no recycling; it
 		// loads the saved list filters
 		ldb.GetTable<LdbMyPlayer>().ResponseApplStart(LitJson.JsonMapper.ToObject("{\"72\":3,\"73\":10,\"90\":\"\"}"));
-		PlayerMasterManager masters = new GameObject("PlayerMasterManager").AddComponent<PlayerMasterManager>();
-		Hashtable table = (Hashtable)typeof(PlayerMasterManager).GetField("player_master_ht", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(masters);
+		Hashtable table = Scene.Masters();
 		foreach (int id in new[] { 1, 2, 3, 12, 13, 19, 21, 31, 32 }) {
 			PlayerMasterAsset m = ScriptableObject.CreateInstance<PlayerMasterAsset>();
 			m.player_id = id;
